@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// Dropdown row for shadow level; the option index is cast straight to ShadowLevel.
+/// </summary>
+public class AddOptionsShadowQualityDropdown : AddOptionsDropdown
+{
+	[DefaultParentAttribute]
+	public CanvasGroupShowHideAnimator canvasParent;
+
+	public void Awake()
+	{
+		if (canvasParent != null)
+		{
+			canvasParent.OnWillShow += HandleOnWillShow;
+		}
+	}
+	
+	void OnDestroy()
+	{
+		if (canvasParent != null)
+		{
+			canvasParent.OnWillShow -= HandleOnWillShow;
+		}
+	}
+
+	public void HandleOnWillShow()
+	{
+		ForceSelection((int)SingletonMonoBehaviour<GraphicsQualityManager>.instance.ShadowLevel);
+	}
+
+	protected override void OnEnable()
+	{
+		base.OnEnable();
+		
+		// The quality event is static, so it is unsubscribed in OnDisable; a disabled dropdown
+		// would otherwise still be called.
+		GraphicsQualityManager.OnQualityLevelChanged += HandleOnQualityLevelChanged;
+	}
+
+	protected override void OnDisable()
+	{
+		base.OnDisable();
+		
+		GraphicsQualityManager.OnQualityLevelChanged -= HandleOnQualityLevelChanged;
+	}
+	
+	void HandleOnQualityLevelChanged()
+	{
+		// A new quality level may change the shadow level, so the dropdown is resynced.
+		ForceSelection((int)SingletonMonoBehaviour<GraphicsQualityManager>.instance.ShadowLevel);
+	}
+	
+    protected override void HandleOnValueChanged(int selection)
+    {
+		// Reading the value back means the dropdown shows what the manager kept.
+		SingletonMonoBehaviour<GraphicsQualityManager>.instance.ShadowLevel = (ShadowLevel)selection;
+		ForceSelection((int)SingletonMonoBehaviour<GraphicsQualityManager>.instance.ShadowLevel);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members and only adds the IEditModeBehaviour interface.
+/// </summary>
+public class CheckPlayMakerVariables : MonoBehaviour, IEditModeBehaviour
+{
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class FixAnimatorReveal : MonoBehaviour
+{
+	public AnimatorSendTrigger triggerToFix;
+
+	/// <summary>
+	/// Points the trigger at its parent's Animator, replacing whatever was assigned before.
+	/// </summary>
+	private void Start()
+	{
+		if (triggerToFix != null && triggerToFix.transform.parent != null)
+		{
+			Animator component = triggerToFix.transform.parent.GetComponent<Animator>();
+			triggerToFix.animator = component;
+		}
+	}
+}
