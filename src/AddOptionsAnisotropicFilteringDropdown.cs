@@ -1,5 +1,4 @@
 using UnityEngine;
-using UITools;
 
 public class AddOptionsAnisotropicFilteringDropdown : AddOptionsDropdown
 {

@@ -1,4 +1,3 @@
-using UITools;
 using UnityEngine;
 
 public class AddOptionsAntiAliasingDropdown : AddOptionsDropdown {

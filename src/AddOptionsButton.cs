@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UITools;
 using UnityEngine.SceneManagement;
 
 public class AddOptionsButton : AddOptionsComponent {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Dropdown row for the overall graphics quality; it resyncs to the manager's value whenever its

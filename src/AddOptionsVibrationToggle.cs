@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 using Rewired;
 
 // Manages the UI toggle component for controlling vibration/rumble

@@ -1,8 +1,5 @@
 using UnityEngine;
 using DarkTonic.MasterAudio;
-using UnityEngine.Assertions;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 /// <summary>
 /// Slider row for one volume channel; moving it plays a sound and a rumble pulse for the direction

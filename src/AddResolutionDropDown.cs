@@ -1,8 +1,6 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using System;
 using System.Collections.Generic;
-using UnityEngine.UI;
 
 /// <summary>
 /// Width and height pair. Implementing IEquatable makes List.Contains compare by size, so 1920 x

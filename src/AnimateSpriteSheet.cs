@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using AttributeManager;
 
 /// <summary>
 /// Controls animating a sprite sheet set as a texture on a material using currentTime.

@@ -77,7 +77,7 @@ public class AssetBundleSceneReference : SceneReference
 		return AssetBundles.AssetBundleManager.LoadAssetBundleAsync(assetBundleName);
 	}
 
-	public void UnloadBundle(bool unloadDependencies)
+	public void UnloadBundle(bool unloadDependencies = false)
 	{
 		AssetBundles.AssetBundleManager.UnloadAssetBundle(assetBundleName, unloadDependencies);
 	}

@@ -1,5 +1,4 @@
 using DarkTonic.MasterAudio;
-using RedBlueGames.Tools.TextTyper;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

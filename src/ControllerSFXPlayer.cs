@@ -1,5 +1,3 @@
-using DarkTonic.MasterAudio;
-
 // The controller SFX has been disabled
 public static class ControllerSFXPlayer
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Hides renderers that sit inside a shortened camera frustum ending at the game camera's

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Hides this renderer when it lies between the camera and a cut-off point placed along the line

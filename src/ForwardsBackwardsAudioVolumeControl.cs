@@ -76,8 +76,8 @@ public class ForwardsBackwardsAudioVolumeControl : MonoBehaviour {
         SetForwardVolume(GetTarget(forwardsVolumeCurve,  forwardsVolume));
         SetBackwardsVolume(GetTarget(backwardsVolumeCurve, backwardsVolume));
 
-        // Music level is left alone during LevelOuttro and IntroExitTree.
-        if ( SingletonMonoBehaviour<ActManager>.instance != null && SingletonMonoBehaviour<ActManager>.instance.currentAct != Act.LevelOuttro && SingletonMonoBehaviour<ActManager>.instance.currentAct != Act.IntroExitTree)
+        // Music level is left alone during LevelOuttro and LevelIntro.
+        if ( SingletonMonoBehaviour<ActManager>.instance != null && SingletonMonoBehaviour<ActManager>.instance.currentAct != Act.LevelOuttro && SingletonMonoBehaviour<ActManager>.instance.currentAct != Act.LevelIntro)
         {
             SetMusicVolume(GetTarget(musicVolumeCurve, currentMusicValue));
         }

@@ -1,8 +1,6 @@
 using System;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 [RequireComponent(typeof(GameLevelsManager))]
 public class GameLevelsInputController : MonoBehaviour, IStageTimeController {

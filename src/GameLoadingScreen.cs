@@ -96,7 +96,7 @@ public class GameLoadingScreen : MonoBehaviour
         LoadIntoScene(OUTRO_SCENE);
     }
 
-    public static void LoadIntoOverworld(bool fromSnapshot)
+    public static void LoadIntoOverworld(bool fromSnapshot = false)
     {
         doSnapshotLoading = fromSnapshot;
         InternalLoadSceneGroup(new [] {OVERWORLD_SCENE}, 0);
@@ -337,7 +337,7 @@ public class GameLoadingScreen : MonoBehaviour
                 yield return null;
             }
 
-            IEnumerator sceneLoading = globalsScene.LoadSceneBundleAsync(isAdditive: true);
+            IEnumerator sceneLoading = globalsScene.LoadSceneBundleAsync(additive: true);
             while (sceneLoading != null && sceneLoading.MoveNext())
             {
                 yield return null;

@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
 using AssetBundles;
-using ObjectExtensions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityHelpers;
 
 [ExecuteInEditMode]
 [RequireComponent(typeof(GardenConstellationPositionManager))]

@@ -1,4 +1,3 @@
-using CoreLib;
 using System;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
 using System;
-using CI.QuickSave;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 

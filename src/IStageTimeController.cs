@@ -8,7 +8,6 @@ public delegate void ProcessTimeCallback(TimeType type, ref float stageTime);
 public interface IStageTimeController {
 	bool isFocused { get; set; }
 	float GetTargetStageTime(TimeType type, float currentStageTime, FloatRange stageTimeLimits);
-	void Cancel();
 	void CleanUp();
 
 	void OnPostUpdate(float currentStageTime);

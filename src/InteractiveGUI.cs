@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System;
 
-using DG.Tweening;
 
 [ExecuteInEditMode]
 public class InteractiveGUI : MonoBehaviour

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UITools;
 
 public class IntroStartMenu : MonoBehaviour, ICancelHandler, IXboxSignOutHandler {
     [Header("Setup")]

@@ -152,8 +152,8 @@ public class LetterboxHelper : SingletonMonoBehaviour<LetterboxHelper>
         }
         else if (_gameState == GameStateManager.State.Garden)
         {
-            // Gardens letterbox only when no act is set.
-            if (_act == Act.None)
+            // Gardens letterbox only in the level intro, the act a garden starts in.
+            if (_act == Act.LevelIntro)
             {
                 shouldBeIn = true;
             }

@@ -1,5 +1,3 @@
-using Rewired;
-
 using UnityEngine;
 
 public class LightPhobicBranchToggle : MonoBehaviour

@@ -1,7 +1,5 @@
 using UnityEngine;
-using Rewired;
 using UnityEngine.Rendering;
-using DoozyUI;
 
 /// <summary>
 /// Shared tuning asset for the vines' visual response to light and proximity.

@@ -39,7 +39,7 @@ public class LoadGardenButton : MonoBehaviour
             return false;
         }
 
-        if (interaction == InputManager.Interaction.PRESS && !hasLoaded )
+        if (interaction == InputManager.Interaction.INTERACT && !hasLoaded )
         {
             if (button != null)
             {

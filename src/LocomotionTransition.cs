@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Serialization;
 
-using Pathfinding;
 
 
 /// <summary>
@@ -282,7 +281,7 @@ public class LocomotionTransition : StageTimeDirection
 	[DisabledProperty("overrideAnimationBlend")]
 	public AnimationCurve animBlendCurve;
 	public int nodeCountToInclude = 1;
-	[CharacterAnimationPair(CharacterAnimationType.Movement)]
+	[CharacterAnimationPair(CharacterAnimationType.Locomotion)]
 	public CharacterActionAnimationPair motionAnim;
 	public RotationData rotationData;
 }

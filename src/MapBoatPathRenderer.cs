@@ -1,7 +1,4 @@
-using Nordato.Algorithms;
 using UnityEngine;
-using UnityEngine.Assertions;
-using UnityEngine.Events;
 
 /// <summary>
 /// Runs in edit mode too, so the path and gradient update in the scene view without entering play

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// Adds nothing to the base behaviour beyond a typed instance accessor.

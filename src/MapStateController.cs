@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using HutongGames.PlayMaker;
 using UnityEngine;
 
 public class MapStateController : MonoBehaviour

@@ -26,4 +26,17 @@ public static class ParticleUtils
 		// withChildren is true only in the pass above, so only that pass reaches child systems.
 		particleSys.Simulate(subFramePass, true, false, false);
 	}
+
+	public static void EnableEmission(this ParticleSystem sys, bool enabled)
+	{
+		// The emission module is a handle onto the system, so setting it on the copy applies.
+		var emission = sys.emission;
+		emission.enabled = enabled;
+	}
+
+	public static void SetEmissionRate(this ParticleSystem sys, float ratePerSecond)
+	{
+		var emission = sys.emission;
+		emission.rateOverTime = ratePerSecond;
+	}
 }

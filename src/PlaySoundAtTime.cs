@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Plays once when the chosen clock passes a fixed time or a sync marker time plus timeOffset.

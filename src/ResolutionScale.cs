@@ -1,4 +1,3 @@
-using HighlightingSystem;
 using UnityEngine;
 
 /// <summary>

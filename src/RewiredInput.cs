@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using Rewired;
-using Rewired.Data;
-using Rewired.UI.ControlMapper;
 
 public class RewiredInput : SingletonMonoBehaviour<RewiredInput> 
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using DG.Tweening;
 
 public class SnapshotInputManager : InputManager, IStageTimeController
 {

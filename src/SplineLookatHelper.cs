@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using System;
-using SOLRALIX;
-using MapMagic;
 
 /// <summary>
 /// Edit-mode helper that rewrites the hold's white list, placement and action sequence from the

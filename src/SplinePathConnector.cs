@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FullSerializer;
 using UnityEngine;
 
 /// <summary>

@@ -1,9 +1,7 @@
 using System;
-using EasyButtons;
 using UnityEngine;
 using UnityEngine.Serialization;
 
-using Pathfinding;
 
 
 /// <summary>

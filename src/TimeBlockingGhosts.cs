@@ -51,7 +51,7 @@ public class TimeBlockingGhosts : MonoBehaviour
 
     void OnStageTimeBlockerStateChanged(StageTimeBlocker blocker)
     {
-        if (blocker.blockDirection == StageTimeDirection.Forwards)
+        if (blocker.blockDirection == Direction.Forwards)
         {
             CheckToClearForwardsBlockers(TimeTypeUtils.GetTime(TimeType.StageTime));
         }

@@ -242,8 +242,8 @@ public class TimePauseDistortEffect : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The effect is off in snapshots, the constellation state, with no act manager, no act, or the
-	/// level outro.
+	/// The effect is off in snapshots, the constellation state, with no act manager, in the level
+	/// intro, or in the level outro.
 	/// </summary>
 	private float GetTargetStrength()
 	{
@@ -251,7 +251,7 @@ public class TimePauseDistortEffect : MonoBehaviour
 		{
 			return 0f;
 		}
-		if (SingletonMonoBehaviour<ActManager>.instance == null || SingletonMonoBehaviour<ActManager>.instance.currentAct == Act.Null || SingletonMonoBehaviour<ActManager>.instance.currentAct == Act.LevelOuttro)
+		if (SingletonMonoBehaviour<ActManager>.instance == null || SingletonMonoBehaviour<ActManager>.instance.currentAct == Act.LevelIntro || SingletonMonoBehaviour<ActManager>.instance.currentAct == Act.LevelOuttro)
 		{
 			return 0f;
 		}

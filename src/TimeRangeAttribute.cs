@@ -1,5 +1,4 @@
 using System;
-using Logicality.Serializables;
 
 /// <summary>
 /// Applicable to any attribute target, not only fields.

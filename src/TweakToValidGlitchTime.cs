@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using DefaultSelf;
 
 public class TweakToValidGlitchTime : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Keeps pressed and interactive flags and mirrors each into its animator bool when set.

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using FormerlySerializedAsAttribute = UnityEngine.Serialization.FormerlySerializedAsAttribute;
 
 /// <summary>

@@ -27,7 +27,7 @@ namespace UnityStandardAssets.Utility
 		/// The update list is picked in OnEnable, so changing useLateUpdate takes effect only after
 		/// the component is enabled again.
 		/// </summary>
-		public override UpdateType updateType => useLateUpdate ? UpdateType.T_LateUpdate : UpdateType.T_Update;
+		public override UpdateType updateType => useLateUpdate ? UpdateType.LateUpdate : UpdateType.Update;
 
 		public override void OnEnable()
 		{
@@ -35,7 +35,7 @@ namespace UnityStandardAssets.Utility
 			{
 				base.transform.localRotation = Quaternion.identity;
 			}
-			if (updateType == UpdateType.T_Update)
+			if (updateType == UpdateType.Update)
 			{
 				CentralUpdateManager.AddToUpdate(this);
 			}

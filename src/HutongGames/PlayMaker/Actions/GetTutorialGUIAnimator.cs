@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 
 // this makes it appear in that category's folder in the actions menu

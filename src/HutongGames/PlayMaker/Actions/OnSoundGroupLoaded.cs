@@ -2,7 +2,6 @@ using DarkTonic.MasterAudio;
 using System.Collections.Generic;
 using UnityEngine;
 using HutongGames.PlayMaker;
-using HutongGames.PlayMaker.Actions;
 
 namespace HutongGames.PlayMaker.Actions
 {

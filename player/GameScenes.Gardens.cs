@@ -1,0 +1,6 @@
+namespace Player {
+    public static partial class GameScenes {
+        static void RegisterGardens() {
+        }
+    }
+}

@@ -1,0 +1,148 @@
+using DarkTonic.MasterAudio;
+using Rewired.Integration.UnityUI;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using static Player.Host;
+
+namespace Player {
+    /// <summary>
+    /// The scenes of the game as the scene files would hold them, and the data assets they point at.
+    /// Each builder only creates objects and writes their serialized fields; the game's own code does
+    /// the rest once the scene is loaded.
+    /// </summary>
+    public static partial class GameScenes {
+        public const string FirstScene = "Preloader";
+        public const string Globals = "Globals";
+        public const string Loading = "LoadingScreen";
+        public const string DemoLoading = "DemoLoadingScreen";
+        public const string Intro = "Intro";
+        public const string Map = "OverworldMap";
+        public const string Outro = "Outro";
+
+        public static LevelSequenceList levels;
+
+        /// <summary>Registers every scene's builder and the data assets with the stand-in player.</summary>
+        public static void Register() {
+            // The assets are made once per process, as Unity loads an asset once.
+            if (levels == null) {
+                levels = GameData.Create();
+            }
+            StandInPlayer.RegisterScene(FirstScene, BuildPreloader);
+            StandInPlayer.RegisterScene(Globals, BuildGlobals);
+            StandInPlayer.RegisterScene(Loading, BuildLoading);
+            StandInPlayer.RegisterScene(Intro, BuildIntro);
+            RegisterGardens();
+        }
+
+        static void BuildPreloader() {
+            var loader = Add<LoadFirstScene>("LoadFirstScene");
+            loader.levelSequenceList = levels;
+            loader.delay = 1f;
+        }
+
+        static void BuildGlobals() {
+            Transform managers = null;   // each manager is a root object: they keep themselves across scenes
+            Add<GameStateManager>("GameStateManager", managers).levelSequenceList = levels;
+            Add<RewiredInput>("RewiredInput", managers);
+            var mixer = new AudioMixer();
+            mixer.name = "MainMixer";
+            Add<AudioManager>("AudioManager", managers).mainMixer = mixer;
+            Add<GraphicsQualityManager>("GraphicsQualityManager", managers).defaultQuality = QualityPresets();
+            var achievements = Add<AchievementsManager>("AchievementsManager", managers);
+            achievements.SteamAchievementIDs = System.Enum.GetNames(typeof(Achievement));
+            Add<RumbleManager>("RumbleManager", managers);
+            Add<CentralUpdateManager>("CentralUpdateManager", managers);
+            Add<AlienFXManagedWrapper.AlienFXManager>("AlienFXManager", managers);
+
+            var audio = Add<MasterAudio>("MasterAudio");
+            audio.musicPlaylists.Add(Playlist("IntroAmbience", "Intro_Loop"));
+            audio.musicPlaylists.Add(Playlist("GardenMusic", "Garden_Loop"));
+            audio.musicPlaylists.Add(Playlist("GardenAmbience", "Ambience_Loop"));
+            foreach (var controller in new[] { "PlaylistControllerAmbience", "PlaylistControllerGardenMusic", "PlaylistControllerGardenAmbience" }) {
+                Add<PlaylistController>(controller);
+            }
+
+            var events = Add<EventSystem>("EventSystem");
+            var module = events.gameObject.AddComponent<RewiredStandaloneInputModule>();
+            module.submitActionId = 4;
+            module.cancelActionId = 5;
+            Add<HideInactiveMouseCursor>("HideInactiveMouseCursor").inputModule = module;
+
+            var ui = Object("UI").transform;
+            Add<UICamera>("UICamera", ui).gameObject.AddComponent<Camera>();
+            var letterbox = Add<LetterboxHelper>("Letterbox", ui);
+            letterbox.letterboxCanvas = letterbox.gameObject.AddComponent<Canvas>();
+            letterbox.topBar = Add<RectTransform>("TopBar", letterbox.transform);
+            letterbox.bottomBar = Add<RectTransform>("BottomBar", letterbox.transform);
+            Add<TouchInputCanvasControl>("TouchInput", ui).canvasGroup = Object("TouchCanvas", ui).AddComponent<CanvasGroup>();
+            Add<ActiveControllerUI>("ActiveControllerUI", ui);
+            var pause = Add<PauseMenu>("PauseMenu", ui);
+            pause.pausePanel = Add<CanvasGroupShowHideAnimator>("PausePanel", pause.transform);
+        }
+
+        /// <summary>The settings each quality preset starts with, one per GraphicsQuality value.</summary>
+        static GraphicsQualitySettings[] QualityPresets() {
+            var presets = new GraphicsQualitySettings[System.Enum.GetValues(typeof(GraphicsQuality)).Length];
+            for (int i = 0; i < presets.Length; i++) {
+                int level = Mathf.Min(i, 2);   // Low, Medium, High; the console presets as High
+                presets[i] = new GraphicsQualitySettings {
+                    graphicsQuality = (GraphicsQuality)i,
+                    shadowLevel = (ShadowLevel)(level + 1),
+                    antiAliasing = (AntiAliasing)level,
+                    anisotropicFiltering = level == 0 ? AnisotropicFilteringQuality.Disable : AnisotropicFilteringQuality.Enable,
+                    frameLimitingOption = FrameLimitingOption.Off,
+                    reflections = level == 0 ? ReflectionQuality.Off : ReflectionQuality.On,
+                    vsync = VSync.EveryVBlank,
+                };
+            }
+            return presets;
+        }
+
+        static MasterAudio.Playlist Playlist(string name, params string[] songs) {
+            var playlist = new MasterAudio.Playlist();
+            playlist.playlistName = name;
+            playlist.songNames.AddRange(songs);
+            return playlist;
+        }
+
+        static void BuildLoading() {
+            var screen = Object("GameLoadingScreen");
+            screen.SetActive(false);
+            var loading = screen.AddComponent<GameLoadingScreen>();
+            loading.fadeGroup = screen.AddComponent<CanvasGroup>();
+            loading.spinnerAnimator = Add<Animator>("Spinner", screen.transform);
+            loading.fadeInTime = 0.5f;
+            loading.fadeOutTime = 0.5f;
+            loading.fadeInCurve = Linear();
+            loading.fadeOutCurve = Linear();
+            loading.minimumLoadTime = 1f;
+            screen.SetActive(true);
+        }
+
+        static void BuildIntro() {
+            var menuObject = Object("IntroStartMenu");
+            menuObject.SetActive(false);
+            var menu = menuObject.AddComponent<IntroStartMenu>();
+            menu.canvasManager = menuObject.AddComponent<ShowHideCanvasManager>();
+            menu.canvas = menuObject.AddComponent<CanvasGroupShowHideAnimator>();
+            menu.mainAnimator = Add<Animator>("IntroAnimation");
+            menu.startButton = Add<Button>("StartButton", menuObject.transform);
+            menu.startButtonText = Add<LocalisedUIText>("StartButtonText", menu.startButton.transform);
+            menu.startButtonText.text = menu.startButtonText.gameObject.AddComponent<Text>();
+            menu.startStringNewGame = new LocalisedString("NEW_GAME");
+            menu.startStringContinue = new LocalisedString("CONTINUE");
+            menu.titleMenuPanel = Add<CanvasGroupShowHideAnimator>("TitleMenu", menuObject.transform);
+            menu.newGameButton = Add<Button>("NewGameButton", menu.titleMenuPanel.transform);
+            menu.skipButton = Add<PressAndHoldButton>("SkipButton", menuObject.transform);
+            menu.skipButton.holdDuration = 1f;
+
+            // The title animation's event that brings the menu up.
+            var trigger = menu.mainAnimator.gameObject.AddComponent<IntroTriggerStartMenu>();
+            trigger.startMenu = menu;
+            menu.mainAnimator.gameObject.AddComponent<AnimationEvents>().At(2f, trigger.TriggerStartMenu);
+            menuObject.SetActive(true);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows an int field as a choice of the animator's states, optionally from the Animator in the
+/// named field.
+/// </summary>
+public class AnimatorStateAttribute : PropertyAttribute {
+    public readonly string animatorField;
+
+    public AnimatorStateAttribute(string animatorField = "") {
+        this.animatorField = animatorField;
+    }
+}

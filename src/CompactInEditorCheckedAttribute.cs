@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Like CompactInEditor, with the first field a bool drawn as a checkbox that enables the rest.
+/// </summary>
+public class CompactInEditorCheckedAttribute : PropertyAttribute {
+    public readonly string label;
+    public readonly string[] fields;
+
+    public CompactInEditorCheckedAttribute(string label, params string[] fields) {
+        this.label = label;
+        this.fields = fields;
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Which way time moves.
+/// </summary>
+public enum Direction {
+    Forwards,
+    Backwards,
+
+    Forward = Forwards,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Easing curves for Easing.Ease.
+/// </summary>
+public enum EasingType {
+    linear,
+    easeInOutQuad,
+}

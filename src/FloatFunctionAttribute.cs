@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Edits a float through a function of it: as a percentage, or as the root of a stored square.
+/// </summary>
+public class FloatFunctionAttribute : PropertyAttribute {
+    public enum FloatFunction {
+        PERCENT,
+        SQUARE,
+    }
+
+    public readonly FloatFunction function;
+
+    public FloatFunctionAttribute(FloatFunction function) {
+        this.function = function;
+    }
+}

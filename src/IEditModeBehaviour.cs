@@ -1,0 +1,5 @@
+/// <summary>
+/// Marks a component that also does work in edit mode, the counterpart of IPlayModeBehaviour.
+/// </summary>
+public interface IEditModeBehaviour {
+}

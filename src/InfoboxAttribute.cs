@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows a message box above the field in the inspector.
+/// </summary>
+public class InfoboxAttribute : PropertyAttribute {
+    public enum MessageType {
+        None,
+        Info,
+        Error,
+    }
+
+    public readonly string message;
+    public readonly MessageType type;
+
+    public InfoboxAttribute(string message, MessageType type = MessageType.Info) {
+        this.message = message;
+        this.type = type;
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Accepts only objects that implement the given interface in an Object field.
+/// </summary>
+public class RequireInterfaceAttribute : PropertyAttribute {
+    public readonly Type interfaceType;
+
+    public RequireInterfaceAttribute(Type interfaceType) {
+        this.interfaceType = interfaceType;
+    }
+}

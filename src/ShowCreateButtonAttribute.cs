@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds a button that creates the referenced object at the given hierarchy path.
+/// </summary>
+public class ShowCreateButtonAttribute : PropertyAttribute {
+    public enum Type {
+        Absolute,
+    }
+
+    public readonly string path;
+    public readonly Type type;
+
+    public ShowCreateButtonAttribute(string path, Type type) {
+        this.path = path;
+        this.type = type;
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Draws a bool as a button labelled for its on and off states; with a property name the button
+/// sets that property instead of the field.
+/// </summary>
+public class ShowToggleAsButtonAttribute : PropertyAttribute {
+    public readonly string onLabel;
+    public readonly string offLabel;
+    public readonly string propertyName;
+
+    public ShowToggleAsButtonAttribute(string onLabel, string offLabel = null, string propertyName = null) {
+        this.onLabel = onLabel;
+        this.offLabel = offLabel;
+        this.propertyName = propertyName;
+    }
+}

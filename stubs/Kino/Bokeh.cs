@@ -1,0 +1,11 @@
+// Stand-in for Kino's Bokeh depth-of-field camera effect (holds its settings, draws nothing).
+using UnityEngine;
+
+namespace Kino {
+    public class Bokeh : MonoBehaviour {
+        public Transform pointOfFocus;
+        public float focusDistance = 10f;
+        public float fNumber = 1.4f;
+        public float focalLength = 0.05f;
+    }
+}

@@ -1,0 +1,32 @@
+// Stand-in for Unity's UnityEngine.EventSystems handler interfaces (the ones the game implements or sends).
+namespace UnityEngine.EventSystems {
+    public interface IEventSystemHandler { }
+
+    public interface ISubmitHandler : IEventSystemHandler {
+        void OnSubmit(BaseEventData eventData);
+    }
+
+    public interface ICancelHandler : IEventSystemHandler {
+        void OnCancel(BaseEventData eventData);
+    }
+
+    public interface ISelectHandler : IEventSystemHandler {
+        void OnSelect(BaseEventData eventData);
+    }
+
+    public interface IDeselectHandler : IEventSystemHandler {
+        void OnDeselect(BaseEventData eventData);
+    }
+
+    public interface IPointerDownHandler : IEventSystemHandler {
+        void OnPointerDown(PointerEventData eventData);
+    }
+
+    public interface IPointerUpHandler : IEventSystemHandler {
+        void OnPointerUp(PointerEventData eventData);
+    }
+
+    public interface IPointerExitHandler : IEventSystemHandler {
+        void OnPointerExit(PointerEventData eventData);
+    }
+}

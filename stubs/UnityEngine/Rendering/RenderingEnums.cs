@@ -1,0 +1,21 @@
+// Stand-in for Unity's UnityEngine.Rendering enums AmbientMode, DefaultReflectionMode and ShadowCastingMode (engine API).
+namespace UnityEngine.Rendering {
+    public enum AmbientMode {
+        Skybox = 0,
+        Trilight = 1,
+        Flat = 3,
+        Custom = 4
+    }
+
+    public enum DefaultReflectionMode {
+        Skybox = 0,
+        Custom = 1
+    }
+
+    public enum ShadowCastingMode {
+        Off = 0,
+        On = 1,
+        TwoSided = 2,
+        ShadowsOnly = 3
+    }
+}

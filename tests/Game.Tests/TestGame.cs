@@ -1,0 +1,42 @@
+using System.IO;
+using System.Reflection;
+using Player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests {
+    /// <summary>
+    /// Starts the game as the player does, from a clean stand-in and with the game's own statics that
+    /// survive scene changes put back as a new process would have them.
+    /// </summary>
+    public static class TestGame {
+        public const float Frame = 1f / 60f;
+
+        public static void Reset() {
+            StandInPlayer.Reset();
+            Rewired.StandInInput.Reset();
+            StandInPlayer.SetPersistentDataPath(Directory.CreateTempSubdirectory("game-tests").FullName);
+            SetStatic(typeof(GameStateManager), "_state", GameStateManager.State.Initial_Load);
+            SetStatic(typeof(GameLoadingScreen), "scenesToLoad", null);
+            SetStatic(typeof(LevelSequenceList), "hasLoadedGlobals", false);
+        }
+
+        /// <summary>Boots from the first scene and runs the given seconds of frames.</summary>
+        public static void Boot(float seconds) {
+            Reset();
+            GameScenes.Register();
+            StandInPlayer.Start(GameScenes.FirstScene);
+            Run(seconds);
+        }
+
+        public static void Run(float seconds) {
+            StandInPlayer.Run(seconds, Frame);
+        }
+
+        static void SetStatic(System.Type type, string field, object value) {
+            type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
+        }
+    }
+}
