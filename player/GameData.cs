@@ -1,10 +1,12 @@
+using System.Collections.Generic;
 using UnityEngine;
 using static Player.Host;
 
 namespace Player {
     /// <summary>
     /// The data assets the scenes point at (in Unity they are .asset files): the level sequence with
-    /// its demo settings, one memory of two gardens and a snapshot, and the intro, map and outro.
+    /// its demo settings, one memory of two gardens and a snapshot, the intro, map and outro, and
+    /// the gardens' character data and the settings loaded from Resources.
     /// </summary>
     public static class GameData {
         public const string Memory = "Memory_MovingIn";
@@ -12,6 +14,7 @@ namespace Player {
         static readonly GardenID[] GardenIds = { GardenID.S01G1_MovingIn_LanternIsland, GardenID.S01G2_MovingIn_FrontDoor, GardenID.S01GX_MovingIn_Snapshot };
 
         public static LevelSequenceList Create() {
+            CreateGardenAssets();
             var levels = Asset<LevelSequenceList>("LevelSequenceList");
             levels.preLoaderScene = new SceneReference { sceneName = GameScenes.FirstScene };
             levels.loadingScene = new SceneReference { sceneName = GameScenes.Loading };
@@ -38,6 +41,61 @@ namespace Player {
             levels.memories = new[] { memory };
             levels.Set("_gardens", memory.gardens);
             return levels;
+        }
+
+        /// <summary>The characters' movement data: speeds (units a second) by movement speed index.</summary>
+        public static SplineObjectData HeroData;
+        public static CharacterData Characters;
+        public static Mesh BodyMesh;
+        public static RecordedStageTimePhysicsData CrateFall;
+        public static ResolutionScale Resolution;
+        public static ElementalManager Elementals;
+        public static GlobalCameraControllerSettings CameraSettings;
+
+        /// <summary>The assets the garden scenes point at and the settings the code loads from Resources.</summary>
+        public static void CreateGardenAssets() {
+            HeroData = Asset<SplineObjectData>("HeroData");
+            HeroData.movementSpeedValues = new[] { 0f, 2f, 4f };
+            Characters = Asset<CharacterData>("CharacterData");
+            Characters.heroData = HeroData;
+            Characters.defaultMaterial = new Material((Shader)null) { name = "CharacterSkin", color = new Color(0.9f, 0.7f, 0.6f, 1f) };
+            Characters.ghostData.ghostMaterials = new[] { new Material((Shader)null) { name = "Ghost", renderQueue = 3000 } };
+            BodyMesh = new Mesh { name = "Body" };
+            BodyMesh.vertices = new[] { new Vector3(-0.3f, 0f, 0f), new Vector3(0.3f, 0f, 0f), new Vector3(0f, 1.6f, 0f) };
+            BodyMesh.triangles = new[] { 0, 1, 2 };
+
+            // A crate's fall off a 2 m ledge, sampled every 0.1 s: it drops, bounces once and comes to rest.
+            CrateFall = Asset<RecordedStageTimePhysicsData>("CrateFall");
+            CrateFall.step = 0.1f;
+            var fall = new List<QuantTx>();
+            for (int i = 0; i <= 12; i++) {
+                float t = i * 0.1f;
+                float height = t < 0.64f ? 2f - 4.9f * t * t : Mathf.Max(0f, 1.5f * (t - 0.64f) - 4.9f * (t - 0.64f) * (t - 0.64f));
+                fall.Add(new QuantTx(new Vector3(8f, height, 2f + t), Quaternion.Euler(0f, 0f, 45f * t)));
+            }
+            CrateFall.transformHistory = fall.ToArray();
+
+            Resolution = Asset<ResolutionScale>("ResolutionScale");
+            Resolution._576pScale = Resolution._720pScale = Resolution._1080pScale = Resolution._4KScale = Resolution._5KScale = ResolutionScale.DefaultData;
+            Resolution._SwitchScale = Resolution._1080pSwitchScale = Resolution._PS4Scale = Resolution._PS4_4KScale = ResolutionScale.DefaultData;
+
+            // Glitch time blends its camera layers in and out over half a second.
+            CameraSettings = Asset<GlobalCameraControllerSettings>("GlobalCameraControllerSettings");
+            CameraSettings.glitchSettings = new AltTimeManager.GlitchTimeBlendingSettings {
+                cameraIn = AnimationCurveUtils.EaseIn, cameraOut = AnimationCurveUtils.EaseOutDown, blendInTime = 0.5f, blendOutTime = 0.5f,
+            };
+
+            Elementals = Asset<ElementalManager>("ElementalManager");
+            Elementals.elementalPrefab = StandInPlayer.CreatePrefab("Elemental", root => {
+                var glob = root.AddComponent<StarLightGlob>();
+                glob.Set("animator", root.AddComponent<Animator>());
+                var elemental = root.AddComponent<Elemental>();
+                elemental.elementAnimator = glob;
+                elemental.flyingTransform = root.transform;
+                foreach (var ease in new[] { "lightBridgeAbsorb", "beaconAbsorb", "toLantern", "toVacuum", "toVoid" }) {
+                    elemental.Set(ease, new Elemental.QuickEase { duration = 0.5f });
+                }
+            }).GetComponent<Elemental>();
         }
 
         static GardenData Garden(string scene, GardenID id) {

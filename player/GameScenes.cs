@@ -17,9 +17,10 @@ namespace Player {
         public const string Globals = "Globals";
         public const string Loading = "LoadingScreen";
         public const string DemoLoading = "DemoLoadingScreen";
-        public const string Intro = "Intro";
-        public const string Map = "OverworldMap";
-        public const string Outro = "Outro";
+        // The names the game's level select (SROptions) asks for.
+        public const string Intro = "3_Intro";
+        public const string Map = "2_OverworldLevelSelect";
+        public const string Outro = "4_Outro";
 
         public static LevelSequenceList levels;
 
@@ -28,12 +29,15 @@ namespace Player {
             // The assets are made once per process, as Unity loads an asset once.
             if (levels == null) {
                 levels = GameData.Create();
+                CreateMenuAssets();
             }
             StandInPlayer.RegisterScene(FirstScene, BuildPreloader);
             StandInPlayer.RegisterScene(Globals, BuildGlobals);
             StandInPlayer.RegisterScene(Loading, BuildLoading);
             StandInPlayer.RegisterScene(Intro, BuildIntro);
+            StandInPlayer.RegisterScene(Outro, BuildOutro);
             RegisterGardens();
+            RegisterServices();   // GameScenes.Services.cs
         }
 
         static void BuildPreloader() {
@@ -48,24 +52,36 @@ namespace Player {
             Add<RewiredInput>("RewiredInput", managers);
             var mixer = new AudioMixer();
             mixer.name = "MainMixer";
-            Add<AudioManager>("AudioManager", managers).mainMixer = mixer;
+            var audioManager = Add<AudioManager>("AudioManager", managers);
+            audioManager.mainMixer = mixer;
+            audioManager.footstepPhysicsSoundMappings = FootstepSounds();   // (GameScenes.Gardens.cs)
             Add<GraphicsQualityManager>("GraphicsQualityManager", managers).defaultQuality = QualityPresets();
             var achievements = Add<AchievementsManager>("AchievementsManager", managers);
             achievements.SteamAchievementIDs = System.Enum.GetNames(typeof(Achievement));
-            Add<RumbleManager>("RumbleManager", managers);
+            RumbleFiles(Add<RumbleManager>("RumbleManager", managers));
             Add<CentralUpdateManager>("CentralUpdateManager", managers);
-            Add<AlienFXManagedWrapper.AlienFXManager>("AlienFXManager", managers);
+            Add<AlienFXManagedWrapper.AlienFXManager>("AlienFXManager", managers).gameObject.AddComponent<AlienFXExamples>();   // the SDK sample: keys r/g/b/1-4/space/z/o/x
 
             var audio = Add<MasterAudio>("MasterAudio");
             audio.musicPlaylists.Add(Playlist("IntroAmbience", "Intro_Loop"));
             audio.musicPlaylists.Add(Playlist("GardenMusic", "Garden_Loop"));
             audio.musicPlaylists.Add(Playlist("GardenAmbience", "Ambience_Loop"));
-            foreach (var controller in new[] { "PlaylistControllerAmbience", "PlaylistControllerGardenMusic", "PlaylistControllerGardenAmbience" }) {
+            audio.musicPlaylists.Add(Playlist(OutroMusicAndAmbience.MUSIC_PLAYLIST_NAME, OutroMusicAndAmbience.OUTRO_MUSIC, OutroMusicAndAmbience.CREDITS_MUSIC));
+            audio.musicPlaylists.Add(Playlist(OutroMusicAndAmbience.AMBIENCE_PLAYLIST_NAME, "Outro_Ambience"));
+            foreach (var controller in new[] { "PlaylistControllerAmbience", "PlaylistControllerGardenMusic", "PlaylistControllerGardenAmbience", OutroMusicAndAmbience.MUSIC_PLAYLIST_CONTROLLER_NAME }) {
                 Add<PlaylistController>(controller);
             }
+            audio.customEventNames.Add(OutroSoundsLoaded);
+            foreach (var group in new[] { ButtonPress, VolumeUp, VolumeDown }) {
+                SoundGroup(audio, group);
+            }
+            ServiceSounds(audio);   // the garden's songs and sound groups (GameScenes.Services.cs)
+            GardenSounds(audio);    // footsteps and hold moments (GameScenes.Gardens.cs)
 
             var events = Add<EventSystem>("EventSystem");
             var module = events.gameObject.AddComponent<RewiredStandaloneInputModule>();
+            module.horizontalActionId = UIHorizontal;
+            module.verticalActionId = UIVertical;
             module.submitActionId = 4;
             module.cancelActionId = 5;
             Add<HideInactiveMouseCursor>("HideInactiveMouseCursor").inputModule = module;
@@ -79,7 +95,8 @@ namespace Player {
             Add<TouchInputCanvasControl>("TouchInput", ui).canvasGroup = Object("TouchCanvas", ui).AddComponent<CanvasGroup>();
             Add<ActiveControllerUI>("ActiveControllerUI", ui);
             var pause = Add<PauseMenu>("PauseMenu", ui);
-            pause.pausePanel = Add<CanvasGroupShowHideAnimator>("PausePanel", pause.transform);
+            pause.pausePanel = Panel("PausePanel", pause.transform);
+            PauseMenuContent(pause.pausePanel);
         }
 
         /// <summary>The settings each quality preset starts with, one per GraphicsQuality value.</summary>
@@ -126,22 +143,31 @@ namespace Player {
             menuObject.SetActive(false);
             var menu = menuObject.AddComponent<IntroStartMenu>();
             menu.canvasManager = menuObject.AddComponent<ShowHideCanvasManager>();
-            menu.canvas = menuObject.AddComponent<CanvasGroupShowHideAnimator>();
+            menu.canvas = Panel("StartPanel", menuObject.transform);
             menu.mainAnimator = Add<Animator>("IntroAnimation");
-            menu.startButton = Add<Button>("StartButton", menuObject.transform);
+            menu.triggerContinueAnimation = Animator.StringToHash("start");
+            menu.startButton = Add<Button>("StartButton", menu.canvas.transform);
+            menu.startButton.gameObject.AddComponent<ButtonSFX>().button = menu.startButton;
             menu.startButtonText = Add<LocalisedUIText>("StartButtonText", menu.startButton.transform);
             menu.startButtonText.text = menu.startButtonText.gameObject.AddComponent<Text>();
             menu.startStringNewGame = new LocalisedString("NEW_GAME");
             menu.startStringContinue = new LocalisedString("CONTINUE");
-            menu.titleMenuPanel = Add<CanvasGroupShowHideAnimator>("TitleMenu", menuObject.transform);
-            menu.newGameButton = Add<Button>("NewGameButton", menu.titleMenuPanel.transform);
+            TitleMenu(menu);
             menu.skipButton = Add<PressAndHoldButton>("SkipButton", menuObject.transform);
             menu.skipButton.holdDuration = 1f;
 
-            // The title animation's event that brings the menu up.
+            // The cinematic's end switches on the object that loads the first garden.
+            var loader = Object("LoadToGarden");
+            loader.SetActive(false);
+            menu.gardenLoader = loader.AddComponent<LoadToGarden>();
+            menu.gardenLoader.load = LoadToGarden.Scene.Garden;
+            menu.gardenLoader.gardenData = levels.memories[0].gardens[0];
+
+            // The title animation's event brings the menu up; the "start" trigger plays the cinematic.
             var trigger = menu.mainAnimator.gameObject.AddComponent<IntroTriggerStartMenu>();
             trigger.startMenu = menu;
             menu.mainAnimator.gameObject.AddComponent<AnimationEvents>().At(2f, trigger.TriggerStartMenu);
+            menu.mainAnimator.gameObject.AddComponent<AnimationEvents>().OnTrigger("start").At(IntroCinematicLength, () => loader.SetActive(true));
             menuObject.SetActive(true);
         }
     }

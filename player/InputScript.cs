@@ -7,12 +7,15 @@ namespace Player {
     /// <summary>
     /// Plays the input lines one after another, as a controller would be used:
     /// <c>wait S</c>, <c>press ID</c> (Rewired button for one frame), <c>hold ID S</c>,
-    /// <c>axis ID VALUE S</c>, <c>key KEYCODE down|up</c>. Blank lines and lines starting with # are skipped.
+    /// <c>axis ID VALUE S</c>, <c>key KEYCODE down|up</c>, <c>mouse X Y</c>, <c>joystick NAME</c> (plug one in),
+    /// <c>unplug</c> (the one plugged in last), <c>option NAME [VALUE]</c> (the debug panel: press an SROptions
+    /// button or set an option). Blank lines and lines starting with # are skipped.
     /// </summary>
     public class InputScript {
         readonly Queue<string[]> lines = new Queue<string[]>();
         float busy;            // seconds until the next line may run
         Action release;        // what ends the current press, hold or axis
+        readonly Stack<Rewired.Joystick> joysticks = new Stack<Rewired.Joystick>();
 
         public InputScript(IEnumerable<string> input) {
             foreach (var raw in input) {
@@ -63,6 +66,20 @@ namespace Player {
                     var key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
                     StandInPlayer.SetKey(key, words.Length < 3 || words[2] == "down");
                     break;
+                case "mouse":
+                    StandInPlayer.SetMousePosition(new Vector3(Number(words[1]), Number(words[2]), 0f));
+                    break;
+                case "joystick":
+                    joysticks.Push(Rewired.StandInInput.ConnectJoystick(string.Join(" ", words, 1, words.Length - 1)));
+                    break;
+                case "unplug":
+                    if (joysticks.Count > 0) {
+                        Rewired.StandInInput.DisconnectJoystick(joysticks.Pop());
+                    }
+                    break;
+                case "option":
+                    Option(words[1], words.Length > 2 ? words[2] : null);
+                    break;
                 default:
                     Console.WriteLine("input: unknown line '" + string.Join(" ", words) + "'");
                     break;
@@ -73,6 +90,20 @@ namespace Player {
             Rewired.StandInInput.SetButton(button, true);
             busy = seconds;
             release = () => Rewired.StandInInput.SetButton(button, false);
+        }
+
+        /// <summary>What the debug panel does with a row: a button calls the method, a field sets the property.</summary>
+        static void Option(string name, string value) {
+            var options = SROptions.Current;
+            var property = typeof(SROptions).GetProperty(name);
+            if (property != null) {
+                var type = property.PropertyType;
+                property.SetValue(options, type.IsEnum ? Enum.Parse(type, value, true) : Convert.ChangeType(value, type, CultureInfo.InvariantCulture));
+                Console.WriteLine("option: " + name + " = " + property.GetValue(options));
+            } else {
+                typeof(SROptions).GetMethod(name).Invoke(options, null);
+                Console.WriteLine("option: " + name + "()");
+            }
         }
 
         static float Number(string s) {

@@ -1,3 +1,4 @@
+using Player;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -10,7 +11,7 @@ namespace Game.Tests {
 
             Assert.NotNull(LevelSequenceList.instance);
             Assert.True(SceneManager.GetSceneByName("Globals").isLoaded);
-            Assert.True(SceneManager.GetSceneByName("Intro").isLoaded);
+            Assert.True(SceneManager.GetSceneByName(GameScenes.Intro).isLoaded);
             Assert.False(SceneManager.GetSceneByName("LoadingScreen").isLoaded);
             Assert.False(GameLoadingScreen.IsLoading());
             Assert.Equal(GameStateManager.State.Menu_Start, GameStateManager.state);

@@ -21,6 +21,15 @@ namespace Game.Tests {
             SetStatic(typeof(GameStateManager), "_state", GameStateManager.State.Initial_Load);
             SetStatic(typeof(GameLoadingScreen), "scenesToLoad", null);
             SetStatic(typeof(LevelSequenceList), "hasLoadedGlobals", false);
+            SetStatic(typeof(UnlockFinishGameAchievement), "IsFinishGameAchievementPending", false);   // set by a finale, never cleared
+            SetStatic(typeof(BigHairCheat), "_enableMassiveHair", false);   // the cheats are static switches
+            SetStatic(typeof(InputManager), "_enableSpeedHacks", false);
+            foreach (var style in new[] { "_lastActiveInput", "_activeJoystick", "_activeInputStyle" }) {
+                SetStatic(typeof(ActiveControllerUI), style, InputStyle.Unknown);   // the control style outlives its component
+            }
+            SetStatic(typeof(SROptions), "defaultWidth", 0);   // the debug panel's screen size, taken once
+            SetStatic(typeof(SROptions), "defaultHeight", 0);
+            SetStatic(typeof(SROptions), "res", SROptions.ScreenResolution.Normal);
         }
 
         /// <summary>Boots from the first scene and runs the given seconds of frames.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.EventSystems.BaseEventData and PointerEventData.
+// Stand-in for Unity's UnityEngine.EventSystems.BaseEventData, PointerEventData, AxisEventData and MoveDirection.
 namespace UnityEngine.EventSystems {
     public class BaseEventData {
         bool used;
@@ -11,5 +11,19 @@ namespace UnityEngine.EventSystems {
 
     public class PointerEventData : BaseEventData {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+    }
+
+    public enum MoveDirection {
+        Left,
+        Up,
+        Right,
+        Down
+    }
+
+    // A UI navigation move, sent to the selected object.
+    public class AxisEventData : BaseEventData {
+        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
+
+        public MoveDirection moveDir { get; set; }
     }
 }

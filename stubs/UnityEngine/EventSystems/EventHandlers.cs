@@ -29,4 +29,8 @@ namespace UnityEngine.EventSystems {
     public interface IPointerExitHandler : IEventSystemHandler {
         void OnPointerExit(PointerEventData eventData);
     }
+
+    public interface IMoveHandler : IEventSystemHandler {
+        void OnMove(AxisEventData eventData);
+    }
 }

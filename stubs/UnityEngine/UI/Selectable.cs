@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.UI.Selectable (with Navigation and ColorBlock): interactable state,
-// selection through the EventSystem, pointer and select handlers that drive the selection state.
+// selection through the EventSystem, pointer and select handlers that drive the selection state, and
+// explicit up/down navigation on a move event.
 using System;
 using UnityEngine.EventSystems;
 
@@ -26,7 +27,7 @@ namespace UnityEngine.UI {
         public Color disabledColor { get { return m_DisabledColor; } set { m_DisabledColor = value; } }
     }
 
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler {
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler, IMoveHandler {
         protected enum SelectionState {
             Normal,
             Highlighted,
@@ -128,6 +129,15 @@ namespace UnityEngine.UI {
 
         public virtual void OnPointerExit(PointerEventData eventData) {
             EvaluateAndTransition();
+        }
+
+        // Up and down select the explicit neighbour when there is one and it is active; left and right have no
+        // neighbours here.
+        public virtual void OnMove(AxisEventData eventData) {
+            Selectable next = null;
+            if (eventData.moveDir == MoveDirection.Up) next = m_Navigation.selectOnUp;
+            if (eventData.moveDir == MoveDirection.Down) next = m_Navigation.selectOnDown;
+            if (next != null && next.IsActive()) next.Select();
         }
 
         public virtual void OnSelect(BaseEventData eventData) {

@@ -1,7 +1,8 @@
 // Stand-in for Unity's UnityEngine.UI.Slider: a value kept within minValue..maxValue (whole numbers if asked)
-// that fires onValueChanged when it changes.
+// that fires onValueChanged when it changes; a left or right move steps it.
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI {
     public class Slider : Selectable {
@@ -49,6 +50,18 @@ namespace UnityEngine.UI {
         public SliderEvent onValueChanged {
             get { return m_OnValueChanged; }
             set { m_OnValueChanged = value; }
+        }
+
+        // Right adds a step, left takes one away: 1 with whole numbers, else a tenth of the range. Up and down
+        // navigate as any selectable.
+        public override void OnMove(AxisEventData eventData) {
+            bool horizontal = eventData.moveDir == MoveDirection.Left || eventData.moveDir == MoveDirection.Right;
+            if (!horizontal || !IsActive() || !IsInteractable()) {
+                base.OnMove(eventData);
+                return;
+            }
+            float step = m_WholeNumbers ? 1f : (maxValue - minValue) * 0.1f;
+            Set(value + (eventData.moveDir == MoveDirection.Right ? step : -step));
         }
 
         float ClampValue(float input) {

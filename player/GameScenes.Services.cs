@@ -1,0 +1,301 @@
+using DarkTonic.MasterAudio;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.UI;
+using static Player.Host;
+
+namespace Player {
+    /// <summary>
+    /// The parts of the scenes that serve jobs 25-35: in Globals the rumble files the RumbleManager
+    /// plays, the garden's songs and sound groups, the AlienFX SDK sample beside the AlienFX manager;
+    /// in a garden its camera shots, music, time-synchronised sounds, rumble and the audio FSM.
+    /// </summary>
+    public static partial class GameScenes {
+        // The garden's sound groups (in the Globals MasterAudio): the wind follows the scrub
+        // direction over the first seconds of stage time, the bell rings as time crosses a mark.
+        public const string WindForwards = "Garden_WindForwards";
+        public const string WindBackwards = "Garden_WindBackwards";
+        public const string Bell = "Garden_Bell";
+        public const string ChimeSting = "Garden_ChimeSting";
+        public const float WindStartTime = 1f;
+        public const float BellTime = 2f;
+        // The stage time at which the camera has moved over to the blocker's shot (before Frendt reaches it).
+        public const float BlockerShotTime = 3f;
+        // The songs of the garden playlists: by act, and the one glitch time plays.
+        public const string IntroSong = "Garden_Loop";
+        public const string Act2Song = "Garden_Act2";
+        public const string GlitchSong = "Glitch";
+        // The mixer snapshots the garden's audio FSM blends to.
+        public static readonly AudioMixerSnapshot GardenSnapshot = Named(new AudioMixerSnapshot(), "Garden");
+        public static readonly AudioMixerSnapshot StruckSnapshot = Named(new AudioMixerSnapshot(), "ChimeStruck");
+
+        static AudioMixerSnapshot Named(AudioMixerSnapshot snapshot, string name) {
+            snapshot.name = name;
+            return snapshot;
+        }
+
+        public const string Trailer = "Trailer_LanternIsland";
+
+        static void RegisterServices() {
+            StandInPlayer.RegisterScene(Trailer, BuildTrailer);
+        }
+
+        /// <summary>
+        /// 31: the trailer capture scene (opened beside Globals for recording): the garden's path and
+        /// characters under the trailer's scrub control, with its stage-time display.
+        /// </summary>
+        static void BuildTrailer() {
+            BuildStage<TrailerInputManager>();
+            var time = Add<TrailerTimeManager>("TrailerTime");
+            time.timeDisplay = Add<Text>("TimeDisplay", time.transform).gameObject;
+            time.timeDisplay.SetActive(false);
+        }
+
+        /// <summary>The rumble files of the Globals RumbleManager (designer data: short pulses and loops).</summary>
+        static RumbleManager RumbleFiles(RumbleManager rumble) {
+            rumble.menuSubmit = Rumble("MenuSubmit", 0.15f, 0.6f);
+            rumble.menuCancel = Rumble("MenuCancel", 0.15f, 0.4f);
+            rumble.menuSliderUp = Rumble("MenuSliderUp", 0.1f, 0.3f);
+            rumble.menuSliderDown = Rumble("MenuSliderDown", 0.1f, 0.2f);
+            rumble.enableRumble = Rumble("EnableRumble", 0.5f, 1f);
+            rumble.enterInteractionZone = Rumble("EnterInteractionZone", 0.2f, 0.5f);
+            rumble.exitInteractionZone = Rumble("ExitInteractionZone", 0.2f, 0.3f);
+            rumble.pushbackForwards = Rumble("PushbackForwards", 0.5f, 1f);
+            rumble.pushbackBackwards = Rumble("PushbackBackwards", 0.5f, 1f);
+            return rumble;
+        }
+
+        /// <summary>A file whose amplitude holds at <paramref name="amp"/> for its duration.</summary>
+        static RumbleFile Rumble(string id, float duration, float amp) {
+            var file = Asset<RumbleFile>(id);
+            file.id = id;
+            file.duration = duration;
+            file.ampCurve = new RumbleCurve { curve = AnimationCurve.Linear(0f, amp, duration, amp) };
+            file.loAmpCurve = new RumbleCurve { curve = AnimationCurve.Linear(0f, amp, duration, amp) };
+            file.hiAmpCurve = new RumbleCurve { curve = AnimationCurve.Linear(0f, amp, duration, amp) };
+            file.loFreqCurve = new RumbleCurve { curve = AnimationCurve.Linear(0f, 160f, duration, 160f) };
+            file.hiFreqCurve = new RumbleCurve { curve = AnimationCurve.Linear(0f, 320f, duration, 320f) };
+            return file;
+        }
+
+        /// <summary>The garden's songs and sound groups in the Globals MasterAudio.</summary>
+        static void ServiceSounds(MasterAudio audio) {
+            MasterAudio.Playlist music = audio.musicPlaylists.Find(p => p.playlistName == "GardenMusic");
+            music.songNames.AddRange(new[] { Act2Song, GlitchSong });
+            ClipGroup(audio, WindForwards, 2f);
+            ClipGroup(audio, WindBackwards, 2f);
+            ClipGroup(audio, Bell, 1f);
+            ClipGroup(audio, ChimeSting, 1f);
+        }
+
+        static void ClipGroup(MasterAudio audio, string name, float seconds) {
+            var variation = Add<AudioSource>(name + "_1", Object(name, audio.transform).transform);
+            variation.clip = AudioClip.Create(name, Mathf.RoundToInt(seconds * 44100), 1, 44100, false);
+            variation.gameObject.AddComponent<SoundGroupVariation>();
+        }
+
+        /// <summary>What a garden holds for jobs 25-35 (called at the end of the garden's builder).</summary>
+        static void GardenServices(Stage stage) {
+            GardenCamera(stage);
+            GardenLook(stage);
+
+            // 26: the garden's music by act (glitch time plays the glitch song) and its ambience.
+            var music = Add<GardenMusicAndAmbience>("MusicAndAmbience");
+            music.musicSets = new[] {
+                new GardenMusicAndAmbience.GardenMusicSet { actsEnabledIn = new[] { Act.LevelIntro, Act.Act1 }, musicTrackName = IntroSong },
+                new GardenMusicAndAmbience.GardenMusicSet { actsEnabledIn = new[] { Act.Act2, Act.LevelOuttro }, musicTrackName = Act2Song },
+            };
+            music.ambienceSets = new[] {
+                new GardenMusicAndAmbience.GardenAmbienceSet { actsEnabledIn = (Act[])System.Enum.GetValues(typeof(Act)), ambienceTrackName = "Ambience_Loop" },
+            };
+            music.musicFadeInTime = 2f;
+
+            // 27: the wind plays forwards or backwards with the scrub over its window; the bell
+            // rings each time stage time crosses its mark.
+            var wind = Add<StageTimeAudioEvent>("Wind");
+            wind.forwardsSoundGroup = WindForwards;
+            wind.backwardsSoundGroup = WindBackwards;
+            var windPlayer = wind.gameObject.AddComponent<StageTimeAudioEventPlayer>();
+            windPlayer.audioEvent = wind;
+            windPlayer._startTime = WindStartTime;
+            stage.behaviours.Add(windPlayer);
+            var bell = Add<StageTimeSFX>("Bell");
+            bell.audio = bell.gameObject.AddComponent<AudioSource>();
+            bell.sfx = new SFXGroupTrigger { groupname = Bell };
+            bell.creationTime = BellTime;
+            stage.behaviours.Add(bell);
+
+            // 28: removing the blocker (the chime does it) earns an achievement.
+            var unlock = UnityEngine.Object.FindObjectOfType<StageTimeBlocker>().gameObject.AddComponent<UnlockBlockRemovedAchievement>();
+            unlock.stageTimeBlocker = unlock.GetComponent<StageTimeBlocker>();
+            unlock.achievementToUnlock = Achievement.LearnSaw;
+
+            // 29: rumble as time pushes back at a blocker, and at the chime's zone.
+            stage.managers.AddComponent<PushbackRumble>();
+            stage.managers.AddComponent<InteractionZoneRumble>();
+
+            // 33: the audio FSM: the garden mix from the start; once the chime is struck (Act2) a
+            // sting plays, the camera shakes and the mix blends to the struck snapshot.
+            var fsm = Add<PlayMakerFSM>("AudioSequence").Fsm;
+            fsm.AddState("Garden", new TransitionToSnapshot { audioSnapshot = GardenSnapshot, transitionTime = new FsmFloat(0f) });
+            fsm.AddState("Struck",
+                Action<MasterAudioPlaySoundAdvanced>(a => {
+                    a.gameObject = new FsmOwnerDefault();
+                    a.soundGroupName = new FsmString(ChimeSting);
+                    a.useThisLocation = new FsmBool(false);
+                }),
+                new ShakeCameraAction { camera = Owner(UnityEngine.Object.FindObjectOfType<CameraMain>().gameObject), settings = ShakeCameraSettings.Default },
+                new TransitionToSnapshot { audioSnapshot = StruckSnapshot, transitionTime = new FsmFloat(1f) });
+            fsm.AddGlobalTransition(Act.Act2.ToString(), "Struck");
+        }
+
+        /// <summary>
+        /// 34, 35: the garden's look: lighting that blends from the start's to the blocker's as
+        /// Arina walks, an ocean with a boat floating on its waves, a turning weathervane, and the HUD
+        /// icon coloured from the lighting's palette, with a hint shown in Chinese only.
+        /// </summary>
+        static void GardenLook(Stage stage) {
+            var ocean = Object("Ocean");
+            var sea = new Material((Shader)null) { name = "Ocean" };
+            sea.SetFloat("_WaveScale", 8f);
+            sea.SetFloat("_WaveSpeed", 2f);
+            sea.SetFloat("_WaveAlt", 0.5f);
+            sea.SetTexture(Shader.PropertyToID("_BumpMap"), WaveTexture());
+            var seaRenderer = ocean.AddComponent<MeshRenderer>();
+            seaRenderer.sharedMaterial = sea;
+            ocean.AddComponent<WorldBouyancyController>().oceanRenderer = seaRenderer;
+            var boat = Object("Boat");
+            boat.transform.position = new Vector3(4f, 0f, 8f);
+            Add<FakeBouyancy>("Float", boat.transform);
+
+            var vane = Add<Spin>("Weathervane");
+            vane.speed = 90f;
+            vane.timeType = TimeType.Realtime;
+
+            var start = Lighting("StartLighting", new Color(0.2f, 0.3f, 0.6f, 1f), new Color(1f, 0.8f, 0.2f, 1f));
+            var blocker = Lighting("BlockerLighting", new Color(0.6f, 0.3f, 0.2f, 1f), new Color(0.2f, 0.4f, 1f, 1f));
+            var lighting = Add<SceneLightingController>("SceneLighting");
+            lighting.settingsA = start;
+            var blend = lighting.gameObject.AddComponent<SplineLightingControls>();
+            blend.controller = stage.arina;
+            blend.lightingPoints = new[] {
+                LightingPoint("StartLight", stage.path, 0f, start, stage),
+                LightingPoint("BlockerLight", stage.path, BlockerOffset, blocker, stage),
+            };
+            blend.writeToTextures = new[] { new Texture2D(4, 1), new Texture2D(4, 1) };
+
+            var hud = Add<Canvas>("GardenHUD");
+            var icon = Add<Image>("InteractIcon", hud.transform);
+            var named = icon.gameObject.AddComponent<UINamedColour>();
+            named.graphic = icon;
+            named.colour = new SceneNamedColour(PathColour);
+            var hint = Add<Text>("ChineseHint", hud.transform);
+            var toggle = hint.gameObject.AddComponent<ToggleForLanguage>();
+            toggle.target = hint;
+            toggle.toggleForLang = GameLanguage.ChineseSimplified;
+            toggle.isOn = true;
+        }
+
+        public const string PathColour = "Path";
+
+        static SceneLightingSettings Lighting(string name, Color ambient, Color path) {
+            var settings = Asset<SceneLightingSettings>(name);
+            settings.ambientColour = ambient;
+            settings.lightColour = Color.Lerp(ambient, Color.white, 0.5f);
+            settings.skybox = new Material((Shader)null) { name = name + "Sky" };
+            settings.oceanMaterial = new Material((Shader)null) { name = name + "Ocean" };
+            settings.colourGroup = Asset<VPaintColourGroup>(name + "Palette");
+            settings.colourGroup.colours = new[] { new VPaintColourGroup.NamedColour { name = PathColour, colour = path } };
+            settings.globalMaterialProperties = Asset<RendererMaterialPropertyData>(name + "Globals");
+            return settings;
+        }
+
+        static SplineLightingControlPoint LightingPoint(string name, Spline spline, float offset, SceneLightingSettings lighting, Stage stage) {
+            var point = OnSpline<SplineLightingControlPoint>(name, spline, offset, stage.behaviours);
+            point.lighting = lighting;
+            point.texturesToLerp = new[] { Gradient(lighting.ambientColour), Gradient(lighting.lightColour) };
+            return point;
+        }
+
+        static Texture2D Gradient(Color colour) {
+            var texture = new Texture2D(4, 1);
+            var pixels = new Color32[4];
+            for (int i = 0; i < pixels.Length; i++) {
+                pixels[i] = Color.Lerp(Color.black, colour, i / 3f);
+            }
+            texture.SetPixels32(pixels);
+            return texture;
+        }
+
+        /// <summary>The ocean's normal map: the wave rises along x, so the water is higher further along.</summary>
+        static Texture2D WaveTexture() {
+            var texture = new Texture2D(16, 16);
+            var pixels = new Color32[16 * 16];
+            for (int y = 0; y < 16; y++) {
+                for (int x = 0; x < 16; x++) {
+                    pixels[x + 16 * y] = new Color32(128, (byte)(x * 16), 128, 128);
+                }
+            }
+            texture.SetPixels32(pixels);
+            return texture;
+        }
+
+        /// <summary>An action as the designer adds it (with its defaults) and then sets it.</summary>
+        static T Action<T>(System.Action<T> set) where T : FsmStateAction, new() {
+            var action = new T();
+            action.Reset();
+            set(action);
+            return action;
+        }
+
+        /// <summary>
+        /// 25: the stick's pitch and pan, and the garden's timeline shots: one over the start of the
+        /// path, one over the blocker, blended as stage time moves between their keyframes.
+        /// </summary>
+        static void GardenCamera(Stage stage) {
+            var controller = UnityEngine.Object.FindObjectOfType<CameraController>();
+            // The rig is pivot, offset, camera: the camera hangs under the offset.
+            controller.camera.transform.SetParent(controller.cameraOffset, false);
+            controller.pitchControl = controller.gameObject.AddComponent<CameraPitchInputController>();
+            var timeline = Add<TimelineCameraSnapshots>("TimelineCameras");
+            timeline.shots = new CameraShotGroup {
+                shots = new[] {
+                    Shot("Start", 0, new Vector3(0f, 0f, 0f), 30f),
+                    Shot("Blocker", 1, new Vector3(BlockerOffset, 0f, 0f), 20f),
+                },
+            };
+            timeline.keyFrames = new[] {
+                new TimelineCameraSnapshots.SnapshotKeyFrame { time = 0f, snapShotKey = 0 },
+                new TimelineCameraSnapshots.SnapshotKeyFrame { time = BlockerShotTime, snapShotKey = 1 },
+            };
+        }
+
+        /// <summary>The point the shot's camera looks from: beyond the focus: the camera sits on the near side, looking along +z.</summary>
+        static Transform Yaw(string name, Transform focus) {
+            var yaw = Object(name + "Yaw", focus).transform;
+            yaw.localPosition = new Vector3(0f, 0f, 10f);
+            return yaw;
+        }
+
+        static CameraShot Shot(string name, int id, Vector3 focus, float distance) {
+            var target = Add<CameraTargetWeight>(name + "Focus");
+            target.transform.position = focus;
+            var settings = Asset<CameraControllerSettings>(name + "Camera");
+            var values = CameraSettings.Default;
+            values.baseCameraDistance = distance;
+            values.pitchModRange = new FloatRange(-15f, 15f);
+            values.yawModRange = new FloatRange(-30f, 30f);
+            settings.CameraSettings = values;
+            return new CameraShot {
+                name = name,
+                uniqueID = id,
+                cameraSettings = settings,
+                yawTarget = Yaw(name, target.transform),
+                trackingPositions = new[] { new CameraShot.CameraTarget(target) },
+                lookAtTargets = new CameraShot.CameraTarget[0],
+            };
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+using Xunit;
+using static Game.Tests.MenuInput;
+
+namespace Game.Tests {
+    /// <summary>Job 9: the cheats panel opens after the finale; Big Head mode and the speed runner's time boost.</summary>
+    public class CheatsTests {
+        static CanvasGroup OpenCheats(IntroStartMenu menu) {
+            Press(Submit);
+            Down();
+            Down();
+            Press(Submit);   // Options
+            for (int i = 0; i < 4; i++) {
+                Down();
+            }
+            Press(Submit);   // Cheats
+            return Object.FindObjectOfType<IntroStartMenu>().GetComponentInChildren<CheatPanel>().canvas;
+        }
+
+        [Fact]
+        public void AfterTheFinaleBigHeadModeFromTheMenuEnlargesHeadsUntilItIsTurnedOff() {
+            TestGame.Boot(1f);
+            LevelSequenceList.instance.HackCompleteAllLevels();
+            TestGame.Run(4.5f);
+            var head = new GameObject("Head").AddComponent<BigHairCheat>();
+            head.target = head.transform;
+            head.addScale = Vector3.one;
+            var cheats = OpenCheats(Object.FindObjectOfType<IntroStartMenu>());
+            Assert.True(cheats.gameObject.activeSelf);
+
+            Down();
+            Press(Submit);
+            Assert.True(BigHairCheat.EnableMassiveHair);
+            Assert.Equal(new Vector3(2f, 2f, 2f), head.transform.localScale);
+
+            Press(Submit);
+            Assert.False(BigHairCheat.EnableMassiveHair);
+            Assert.Equal(Vector3.one, head.transform.localScale);
+        }
+
+        [Fact]
+        public void TheCheatsShowOnceTheFinaleIsDoneAndTheSpeedRunnerBoostsTimeOnlyWhileShiftIsHeld() {
+            var menu = StartMenu();
+            var cheats = OpenCheats(menu);
+            Assert.False(cheats.gameObject.activeSelf);
+            LevelSequenceList.instance.HackCompleteAllLevels();
+            Press(Submit);   // Back
+            Press(Submit);   // Cheats again: checked as the panel shows
+            Assert.True(cheats.gameObject.activeSelf);
+
+            Rewired.StandInInput.SetButton(14, true);
+            TestGame.Run(TestGame.Frame * 2);
+            Assert.Equal(1f, InputManager.EditorHackTimeSpeed);
+            Row<AddOptionsCheatsToggle>(menu, "SpeedRunner").toggle.button.onClick.Invoke();
+            Assert.True(InputManager.EnableSpeedHacks);
+            Assert.Equal(GlobalGameSettings.instance.HACK_TIME_SPEED, InputManager.EditorHackTimeSpeed);
+            Rewired.StandInInput.SetButton(14, false);
+            TestGame.Run(TestGame.Frame * 2);
+            Assert.Equal(1f, InputManager.EditorHackTimeSpeed);
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using DarkTonic.MasterAudio;
+using Facepunch.Steamworks;
+using Player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static Game.Tests.MenuInput;
+
+namespace Game.Tests {
+    /// <summary>Job 11: the start menu's Credits row and the outro with its credits roll.</summary>
+    public class CreditsTests {
+        [Fact]
+        public void TheCreditsRowReplaysTheFinaleOnceItIsCompleteAndIsSkippedBefore() {
+            var menu = StartMenu();
+            Press(Submit);
+            Down();
+            Down();
+            var credits = Row<AddStartMenuCreditsButton>(menu, "Credits");
+            Assert.False(credits.GetSelectable().interactable);
+            Down();
+            Assert.Equal(Row<AddOptionsShowHideButton>(menu, "Options").button.gameObject, Selected);
+
+            TestGame.Boot(1f);
+            LevelSequenceList.instance.HackCompleteAllLevels();
+            TestGame.Run(4.5f);
+            menu = Object.FindObjectOfType<IntroStartMenu>();
+            Press(Submit);
+            Down();
+            Down();
+            Down();
+            credits = Row<AddStartMenuCreditsButton>(menu, "Credits");
+            Assert.Equal(credits.button.gameObject, Selected);
+            Press(Submit);
+            Assert.True(GameLoadingScreen.IsLoading());
+            Assert.Same(GameScenes.FinaleGarden, GameLoadingScreen.lastGardenRequested);
+        }
+
+        [Fact]
+        public void TheOutroRollsTheCreditsToTheirOwnTrackHandsOutThePendingAchievementAndReturnsToTheStart() {
+            TestGame.Boot(8f);
+            var fsm = Listener("State_Cine_Outro");
+            GameLoadingScreen.LoadOutroScene();
+            TestGame.Run(2.5f);
+            Assert.True(SceneManager.GetSceneByName(GameScenes.Outro).isLoaded);
+            Assert.Equal(GameStateManager.State.Cine_Outro, GameStateManager.state);
+            Assert.Equal("State_Cine_Outro", fsm.Fsm.ActiveStateName);
+            var music = PlaylistController.InstanceByName(OutroMusicAndAmbience.MUSIC_PLAYLIST_CONTROLLER_NAME);
+            Assert.Equal(OutroMusicAndAmbience.MUSIC_PLAYLIST_NAME, music.PlaylistName);
+            Assert.Equal(OutroMusicAndAmbience.OUTRO_MUSIC, music.GetCurrentTrackName());
+
+            TestGame.Run(GameScenes.CreditsStart);
+            Assert.Equal(OutroMusicAndAmbience.CREDITS_MUSIC, music.GetCurrentTrackName());
+            TestGame.Run(GameScenes.CreditsDuration);
+            Assert.InRange(music._playlistVolume, 0.01f, 0.99f);   // fading as the credits stop
+
+            UnlockFinishGameAchievement.IsFinishGameAchievementPending = true;   // the finale's beacon was lit
+            using (var steam = new Client()) {
+                TestGame.Run(3f);
+                Assert.Equal(new[] { "FinishGame" }, steam.Achievements.Triggered);
+            }
+            TestGame.Run(4f);
+            Assert.Equal(GameStateManager.State.Menu_Start, GameStateManager.state);
+            Assert.False(SceneManager.GetSceneByName(GameScenes.Outro).isLoaded);
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using Player;
+using Rewired;
+using Rewired.Integration.UnityUI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests {
+    /// <summary>Job 30: joysticks, the control style, the idle mouse cursor and press-and-hold.</summary>
+    public class InputDeviceTests {
+        [Fact]
+        public void PluggingInAPadSwitchesTheControlStyleAndUnpluggingFallsBackToTheKeyboard() {
+            TestGame.Boot(3.5f);   // the start menu is up
+            int got = 0;
+            Action onGot = () => got++;
+            RewiredInput.OnPrimaryPlayerGotController += onGot;
+            try {
+                StandInInput.SetButton(4, true);   // a key on the keyboard
+                TestGame.Run(3 * TestGame.Frame);
+                Assert.Equal(InputStyle.Keyboard, ActiveControllerUI.activeInputStyle);
+
+                var pad = StandInInput.ConnectJoystick("Sony DualShock 4");
+                TestGame.Run(2 * TestGame.Frame);
+                Assert.Equal(InputStyle.PS4_Control, ActiveControllerUI.activeInputStyle);
+                Assert.Equal(1, got);
+                var ui = UnityEngine.Object.FindObjectOfType<ActiveControllerUI>();
+                Assert.Same(ui.GetAxisSensitivityCurve(InputStyle.PS4_Control), InputManager.axisSentivityCurve);
+
+                StandInInput.DisconnectJoystick(pad);
+                TestGame.Run(2 * TestGame.Frame);
+                Assert.Equal(InputStyle.Keyboard, ActiveControllerUI.activeInputStyle);
+            } finally {
+                RewiredInput.OnPrimaryPlayerGotController -= onGot;
+            }
+        }
+
+        [Fact]
+        public void ThePadNameGivesTheStyleAndOnlyTheFirstPadCounts() {
+            TestGame.Boot(3.5f);   // the start menu is up
+            var styles = new List<InputStyle>();
+            foreach (var name in new[] { "XBox One For Windows", "Wireless Dualshock", "PS3 pad", "Logitech F310", "xbox pad" }) {
+                var pad = StandInInput.ConnectJoystick(name);
+                var second = StandInInput.ConnectJoystick("Sony DualShock 4");   // a second pad is not looked at
+                TestGame.Run(TestGame.Frame);
+                styles.Add(ActiveControllerUI.activeInputStyle);
+                StandInInput.DisconnectJoystick(pad);
+                StandInInput.DisconnectJoystick(second);
+            }
+            Assert.Equal(new[] { InputStyle.XboxOneControlPad, InputStyle.PS4_Control, InputStyle.PS4_Control,
+                InputStyle.Generic_ControlPad, InputStyle.Generic_ControlPad }, styles);   // "xbox": the match is case-sensitive
+        }
+
+        [Fact]
+        public void AnIdleMouseCursorHidesAfterFiveSecondsAndAPadPressHidesItAtOnce() {
+            TestGame.Boot(3.5f);   // the start menu is up
+            var module = UnityEngine.Object.FindObjectOfType<RewiredStandaloneInputModule>();
+            StandInPlayer.SetMousePosition(new Vector3(100f, 100f, 0f));
+            TestGame.Run(2 * TestGame.Frame);
+            Assert.True(Cursor.visible);
+            Assert.True(module.allowMouseInput);
+
+            StandInPlayer.SetMousePosition(new Vector3(100.05f, 100f, 0f));   // under the move threshold
+            TestGame.Run(4.8f);
+            Assert.True(Cursor.visible);
+            TestGame.Run(0.3f);
+            Assert.False(Cursor.visible);
+            Assert.False(module.allowMouseInput);
+
+            StandInPlayer.SetMousePosition(new Vector3(300f, 100f, 0f));
+            TestGame.Run(2 * TestGame.Frame);
+            Assert.True(Cursor.visible);
+
+            StandInInput.ConnectJoystick("XBox One For Windows");
+            StandInInput.SetButton(5, true);
+            TestGame.Run(2 * TestGame.Frame);
+            Assert.False(Cursor.visible);
+        }
+
+        [Fact]
+        public void HoldingSubmitCompletesAPressAndHoldButtonOnceAndAnEarlyReleaseDoesNot() {
+            TestGame.Boot(3.5f);   // the start menu is up
+            var hold = Host.Add<PressAndHoldButton>("Skip");
+            hold.holdDuration = 1f;
+            int completed = 0;
+            hold.onComplete.AddListener((button, time) => completed++);
+
+            StandInInput.SetButton(4, true);
+            TestGame.Run(0.5f);
+            StandInInput.SetButton(4, false);
+            TestGame.Run(0.2f);
+            Assert.Equal(0, completed);
+
+            StandInInput.SetButton(4, true);
+            TestGame.Run(2f);
+            Assert.Equal(1, completed);   // held on past the duration: once
+
+            hold.interactable = false;   // a held button that is not interactable holds nothing
+            StandInInput.SetButton(4, false);
+            TestGame.Run(0.2f);
+            StandInInput.SetButton(4, true);
+            TestGame.Run(2f);
+            Assert.Equal(1, completed);
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using UnityEngine;
+using Xunit;
+using static Game.Tests.GardenPlay;
+
+namespace Game.Tests {
+    /// <summary>Job 22: garden progress and preferences are saved as they change and are there after a restart.</summary>
+    public class SaveTests {
+        readonly string saves = System.IO.Directory.CreateTempSubdirectory("game-saves").FullName;
+
+        /// <summary>Starts the player on this test's save folder, as a boot does.</summary>
+        void Start() {
+            TestGame.Reset();
+            StandInPlayer.SetPersistentDataPath(saves);
+            Player.GameScenes.Register();
+            StandInPlayer.Start(Player.GameScenes.FirstScene);
+            TestGame.Run(4f);
+        }
+
+        /// <summary>Quits the player (which saves the preferences file) and starts it again.</summary>
+        void Restart() {
+            StandInPlayer.Quit();
+            Start();
+        }
+
+        [Fact]
+        public void AFinishedGardenAndTheVolumeAreStillThereAfterARestart() {
+            Start();
+            GameLoadingScreen.LoadIntoGarden(Garden(0));
+            TestGame.Run(3f);
+            ScrubTo(3f);
+            Press(8);
+            TestGame.Run(3f);
+            ScrubTo(12f);
+            Press(8);   // the beacon
+            TestGame.Run(4f);
+            Progression.activePlayerData.gamePreferences.MusicVolume = 0.25f;
+
+            Restart();
+            var progress = Progression.activePlayerData.gameProgression;
+            Assert.True(Garden(0).IsComplete);
+            Assert.False(Garden(1).IsComplete);
+            Assert.Equal(GardenID.S01G2_MovingIn_FrontDoor, progress.LastLevelPlayed);
+            Assert.True(Garden(1).IsDiscovered);
+            Assert.True(Progression.activePlayerData.HasProgress());
+            Assert.Equal(0.25f, Progression.activePlayerData.gamePreferences.MusicVolume);
+
+            GameLoadingScreen.LoadIntoOverworld(false);
+            TestGame.Run(4f);
+            Assert.True(GameLevelsManager.instance.GetGardenWithData(Garden(1)).selectable.interactable);
+        }
+
+        [Fact]
+        public void ProgressOnlyGrowsAndPlayingALevelDiscoversIt() {
+            Start();
+            var progress = Progression.activePlayerData.gameProgression;
+            Garden(1).IsComplete = true;
+            Assert.True(Garden(0).IsComplete);   // gardens are finished in order
+            Garden(1).IsComplete = false;        // a completed garden cannot be undone
+            Garden(0).IsComplete = true;
+            Assert.Equal(GardenID.S01G2_MovingIn_FrontDoor, progress.HighestLevelCompleted);
+
+            progress.LastLevelPlayed = GardenID.S01GX_MovingIn_Snapshot;
+            progress.LastLevelPlayed = GardenID.S01G1_MovingIn_LanternIsland;
+            Assert.Equal(GardenID.S01G1_MovingIn_LanternIsland, progress.LastLevelPlayed);
+            Assert.Equal(GardenID.S01GX_MovingIn_Snapshot, progress.HighestLevelDiscovered);
+
+            Restart();
+            progress = Progression.activePlayerData.gameProgression;
+            Assert.Equal(GardenID.S01G2_MovingIn_FrontDoor, progress.HighestLevelCompleted);
+            Assert.Equal(GardenID.S01GX_MovingIn_Snapshot, progress.HighestLevelDiscovered);
+            Assert.Equal(GardenID.S01G1_MovingIn_LanternIsland, progress.LastLevelPlayed);
+        }
+    }
+}

@@ -1,0 +1,87 @@
+using Player;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.MenuInput;
+
+namespace Game.Tests {
+    /// <summary>Job 4: the title menu, New Game and the intro cinematic, hold-to-skip, Continue.</summary>
+    public class StartMenuTests {
+        [Fact]
+        public void NewGameFromTheControllerPlaysTheCinematicWhoseEndLoadsTheFirstGarden() {
+            var menu = StartMenu();
+            Assert.Equal(GameStateManager.State.Menu_Start, GameStateManager.state);
+            Assert.Equal(menu.startButton.gameObject, Selected);
+            Assert.Equal("New Game", menu.startButtonText.text.text);
+
+            Press(Submit);
+            Assert.True(menu.titleMenuPanel.IsShowing);
+            Assert.False(menu.canvas.IsShowing);
+            Down();
+            Assert.Equal(menu.newGameButton.gameObject, Selected);
+            Press(Submit);
+
+            Assert.Equal(GameStateManager.State.Cine_Intro, GameStateManager.state);
+            Assert.Equal(1f, menu.mainAnimator.speed);
+            Assert.False(menu.titleMenuPanel.IsShowing);
+            TestGame.Run(GameScenes.IntroCinematicLength - 1f);
+            Assert.False(GameLoadingScreen.IsLoading());
+            TestGame.Run(1f);
+            Assert.True(GameLoadingScreen.IsLoading());
+            Assert.Same(GameScenes.levels.memories[0].gardens[0], GameLoadingScreen.lastGardenRequested);
+        }
+
+        [Fact]
+        public void OnlyAFreshHoldAsLongAsTheSkipButtonAsksSkipsTheCinematic() {
+            var menu = StartMenu();
+            menu.startButton.onClick.Invoke();
+            TestGame.Run(0.3f);
+            Rewired.StandInInput.SetButton(Submit, true);   // New Game, still held when the skip button comes up
+            TestGame.Run(TestGame.Frame);
+            menu.newGameButton.onClick.Invoke();
+            TestGame.Run(menu.skipButton.holdDuration + 0.2f);
+            Rewired.StandInInput.SetButton(Submit, false);
+            TestGame.Run(TestGame.Frame);
+            Assert.Equal(menu.skipButton.gameObject, Selected);
+            Assert.False(GameLoadingScreen.IsLoading());
+
+            Hold(Submit, menu.skipButton.holdDuration / 2f);
+            TestGame.Run(0.5f);
+            Assert.False(GameLoadingScreen.IsLoading());
+
+            Hold(Submit, menu.skipButton.holdDuration + 0.1f);
+            Assert.True(GameLoadingScreen.IsLoading());
+            Assert.Same(GameScenes.levels.memories[0].gardens[0], GameLoadingScreen.lastGardenRequested);
+        }
+
+        [Fact]
+        public void TheMenuTakesNoClickUntilItHasShownAndOffersContinueOnlyWithProgress() {
+            TestGame.Boot(3.5f);
+            var menu = Object.FindObjectOfType<IntroStartMenu>();
+            menu.newGameButton.onClick.Invoke();   // the menu is not up yet
+            Assert.NotEqual(GameStateManager.State.Cine_Intro, GameStateManager.state);
+
+            Progression.activePlayerData.gameProgression.LastLevelPlayed = GardenID.S01G1_MovingIn_LanternIsland;
+            TestGame.Run(2f);
+            Assert.Equal("Continue", menu.startButtonText.text.text);
+            var continueRow = Row<AddContinueGameButton>(menu, "Continue");
+            Press(Submit);
+            Assert.True(continueRow.button.gameObject.activeSelf);
+            Down();
+            Up();
+            Assert.Equal(continueRow.button.gameObject, Selected);
+            Press(Submit);
+            Assert.True(GameLoadingScreen.IsLoadingIntoOverworld());
+            Assert.False(menu.titleMenuPanel.IsShowing);
+        }
+
+        [Fact]
+        public void WithoutProgressTheContinueRowIsHiddenAndNavigationStopsAtIt() {
+            var menu = StartMenu();
+            Press(Submit);
+            Assert.False(Row<AddContinueGameButton>(menu, "Continue").button.gameObject.activeSelf);
+            Down();
+            Up();   // up from New Game leads to the hidden Continue row: the selection stays
+            Assert.Equal(menu.newGameButton.gameObject, Selected);
+        }
+    }
+}
