@@ -128,7 +128,7 @@ namespace Player {
             stage.behaviours.Add(bell);
 
             // 28: removing the blocker (the chime does it) earns an achievement.
-            var unlock = UnityEngine.Object.FindObjectOfType<StageTimeBlocker>().gameObject.AddComponent<UnlockBlockRemovedAchievement>();
+            var unlock = InStage<StageTimeBlocker>(stage).gameObject.AddComponent<UnlockBlockRemovedAchievement>();
             unlock.stageTimeBlocker = unlock.GetComponent<StageTimeBlocker>();
             unlock.achievementToUnlock = Achievement.LearnSaw;
 
@@ -146,7 +146,7 @@ namespace Player {
                     a.soundGroupName = new FsmString(ChimeSting);
                     a.useThisLocation = new FsmBool(false);
                 }),
-                new ShakeCameraAction { camera = Owner(UnityEngine.Object.FindObjectOfType<CameraMain>().gameObject), settings = ShakeCameraSettings.Default },
+                new ShakeCameraAction { camera = Owner(InStage<CameraMain>(stage).gameObject), settings = ShakeCameraSettings.Default },
                 new TransitionToSnapshot { audioSnapshot = StruckSnapshot, transitionTime = new FsmFloat(1f) });
             fsm.AddGlobalTransition(Act.Act2.ToString(), "Struck");
         }
@@ -242,6 +242,11 @@ namespace Player {
             return texture;
         }
 
+        /// <summary>The component the garden's builder made in this scene (another garden may still be open).</summary>
+        static T InStage<T>(Stage stage) where T : Component {
+            return System.Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), c => c.gameObject.scene.Equals(stage.managers.scene));
+        }
+
         /// <summary>An action as the designer adds it (with its defaults) and then sets it.</summary>
         static T Action<T>(System.Action<T> set) where T : FsmStateAction, new() {
             var action = new T();
@@ -255,7 +260,7 @@ namespace Player {
         /// path, one over the blocker, blended as stage time moves between their keyframes.
         /// </summary>
         static void GardenCamera(Stage stage) {
-            var controller = UnityEngine.Object.FindObjectOfType<CameraController>();
+            var controller = InStage<CameraController>(stage);
             // The rig is pivot, offset, camera: the camera hangs under the offset.
             controller.camera.transform.SetParent(controller.cameraOffset, false);
             controller.pitchControl = controller.gameObject.AddComponent<CameraPitchInputController>();
