@@ -9,7 +9,7 @@ namespace Player {
     /// <c>wait S</c>, <c>press ID</c> (Rewired button for one frame), <c>hold ID S</c>,
     /// <c>axis ID VALUE S</c>, <c>key KEYCODE down|up</c>, <c>mouse X Y</c>, <c>joystick NAME</c> (plug one in),
     /// <c>unplug</c> (the one plugged in last), <c>option NAME [VALUE]</c> (the debug panel: press an SROptions
-    /// button or set an option). Blank lines and lines starting with # are skipped.
+    /// button or set an option), <c>status</c> (print the state, scene, stage time and characters). Blank lines and lines starting with # are skipped.
     /// </summary>
     public class InputScript {
         readonly Queue<string[]> lines = new Queue<string[]>();
@@ -80,6 +80,9 @@ namespace Player {
                 case "option":
                     Option(words[1], words.Length > 2 ? words[2] : null);
                     break;
+                case "status":
+                    Status();
+                    break;
                 default:
                     Console.WriteLine("input: unknown line '" + string.Join(" ", words) + "'");
                     break;
@@ -104,6 +107,19 @@ namespace Player {
                 typeof(SROptions).GetMethod(name).Invoke(options, null);
                 Console.WriteLine("option: " + name + "()");
             }
+        }
+
+        /// <summary>Prints what a player would see: the state, the active scene, the stage time and where the characters stand.</summary>
+        static void Status() {
+            var line = string.Format(CultureInfo.InvariantCulture, "status: {0} in {1}, stage time {2:0.00}",
+                GameStateManager.state, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, StageTimeManager.GetTime(TimeType.StageTime));
+            foreach (var character in Character.characters) {
+                if (character != null) {
+                    var p = character.transform.position;
+                    line += string.Format(CultureInfo.InvariantCulture, ", {0} at ({1:0.0}, {2:0.0}, {3:0.0})", character.name, p.x, p.y, p.z);
+                }
+            }
+            Console.WriteLine(line);
         }
 
         static float Number(string s) {
