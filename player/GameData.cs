@@ -53,7 +53,7 @@ namespace Player {
         public static GlobalCameraControllerSettings CameraSettings;
 
         /// <summary>The assets the garden scenes point at and the settings the code loads from Resources.</summary>
-        public static void CreateGardenAssets() {
+        static void CreateGardenAssets() {
             HeroData = Asset<SplineObjectData>("HeroData");
             HeroData.movementSpeedValues = new[] { 0f, 2f, 4f };
             Characters = Asset<CharacterData>("CharacterData");
@@ -98,7 +98,7 @@ namespace Player {
             }).GetComponent<Elemental>();
         }
 
-        static GardenData Garden(string scene, GardenID id) {
+        public static GardenData Garden(string scene, GardenID id) {
             var garden = Asset<GardenData>(scene.Replace("Garden_", "GardenData_"));
             garden.sceneRef = SceneRef(scene);
             garden.gardenName = scene.Replace("Garden_", string.Empty);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using RootMotion.FinalIK;
@@ -34,7 +33,6 @@ namespace Player {
         public const string Footstep = "Footstep_Grass";
         public const string HoldMomentBuildUp = "HoldMoment_Buildup";
         public const string HoldMomentFound = "HoldMoment_Found";
-        public static readonly string[] GardenSoundGroups = { Footstep, HoldMomentBuildUp, HoldMomentFound };
 
         static void RegisterGardens() {
             StandInPlayer.RegisterResource(nameof(ResolutionScale), GameData.Resolution);
@@ -44,7 +42,6 @@ namespace Player {
             StandInPlayer.RegisterScene(GameData.Gardens[0], () => BuildGarden(0));
             StandInPlayer.RegisterScene(GameData.Gardens[1], () => BuildGarden(1));
             StandInPlayer.RegisterScene(GameData.Gardens[2], BuildSnapshot);
-            RegisterMap();
         }
 
         // ---- the constellation scene (open while the memory's gardens are swapped) ----
@@ -104,6 +101,7 @@ namespace Player {
             public GameObject managers;
             public Spline path, bridge;
             public StageTimeObjectController arina, frendt;
+            public CameraController camera;
         }
 
         static Stage BuildStage<TInput>() where TInput : InputManager {
@@ -142,7 +140,7 @@ namespace Player {
             OnSpline<LocomotionDirection>("FrendtWalk", path, FrendtSpawnOffset, behaviours).whiteList = new[] { CharacterIdentifier.Frendt };
             stage.arina = Character("Arina", CharacterIdentifier.Arina, Spawn("ArinaSpawn", CharacterIdentifier.Arina, path, 0f), behaviours);
             stage.frendt = Character("Frendt", CharacterIdentifier.Frendt, Spawn("FrendtSpawn", CharacterIdentifier.Frendt, path, FrendtSpawnOffset), behaviours);
-            BuildCamera();
+            stage.camera = BuildCamera();
             return stage;
         }
 
@@ -307,7 +305,7 @@ namespace Player {
             fsm.AddTransition("Act1", "USED", "Act2");
             fsm.StartState = "Intro";
 
-            GardenServices(stage);   // camera, music, stage-time sounds, rumble (GameScenes.Services.cs)
+            GardenServices(stage, blocker);   // camera, music, stage-time sounds, rumble (GameScenes.Services.cs)
         }
 
         /// <summary>Where Arina may stand still for a while to find the garden's secret.</summary>
@@ -398,18 +396,6 @@ namespace Player {
             locking.watchControllers = new[] { stage.arina, stage.frendt };
         }
 
-        /// <summary>Which footstep sound a surface gives; the entry without a material is for any other ground.</summary>
-        static FootstepPhysicsSoundMapping[] FootstepSounds() {
-            return new[] { new FootstepPhysicsSoundMapping { physicMaterial = null, forwardsFootstep = Footstep } };
-        }
-
-        /// <summary>The garden's sound groups in MasterAudio (in Unity the garden's sound bank adds them).</summary>
-        static void GardenSounds(MasterAudio audio) {
-            foreach (var group in GardenSoundGroups) {
-                SoundGroup(audio, group);
-            }
-        }
-
         /// <summary>
         /// The stage-time interaction an object plays when used (the class has no default
         /// constructor: the serializer fills every field, as here).
@@ -454,16 +440,16 @@ namespace Player {
             return target;
         }
 
-        static void BuildCamera() {
-            var main = Object("MainCamera");
-            main.AddComponent<UnityEngine.Camera>();
-            main.AddComponent<CameraMain>();
+        /// <summary>The main camera under the rig's pivot and offset, which the camera controller moves.</summary>
+        static CameraController BuildCamera() {
             var rig = Object("CameraRig");
             var gameCamera = rig.AddComponent<GameCamera>();
             var offset = Object("Offset", rig.transform).transform;
+            var main = Object("MainCamera", offset);
             gameCamera.Set("pivot", rig.transform);
             gameCamera.Set("offset", offset);
-            gameCamera.Set("cam", main.GetComponent<UnityEngine.Camera>());
+            gameCamera.Set("cam", main.AddComponent<UnityEngine.Camera>());
+            main.AddComponent<CameraMain>();
             var controller = rig.AddComponent<CameraController>();
             controller.gameCamera = gameCamera;
             // One weight per priority layer; the garden's own shots and the base layer count fully.
@@ -471,6 +457,7 @@ namespace Player {
             weights[(int)CameraPriorityLayer.Default] = 1f;
             weights[(int)CameraPriorityLayer.Garden] = 1f;
             controller.priorities.Set("layerWeights", weights);
+            return controller;
         }
     }
 }

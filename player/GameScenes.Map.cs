@@ -15,10 +15,6 @@ namespace Player {
         public const float IslandOffset = 10f;
         public const float FinaleOffset = 30f;
 
-        static void RegisterMap() {
-            StandInPlayer.RegisterScene(Map, BuildMap);
-        }
-
         static void BuildMap() {
             var managers = Object("Managers");
             var behaviours = new List<MonoBehaviour>();

@@ -31,10 +31,7 @@ namespace Player {
         static MenuSlider sliderPrefab;
 
         static void CreateMenuAssets() {
-            FinaleGarden = Asset<GardenData>("GardenData_Finale_G3");
-            FinaleGarden.sceneRef = new AssetBundleSceneReference { sceneName = "Garden_Finale_G3" }.Set("_assetBundleName", string.Empty);
-            FinaleGarden.gardenName = "Finale_G3";
-            FinaleGarden.gardenId = GardenID.S20G3_Finale_G3;
+            FinaleGarden = GameData.Garden("Garden_Finale_G3", GardenID.S20G3_Finale_G3);
 
             buttonPrefab = StandInPlayer.CreatePrefab("MenuButton", root => {
                 var row = root.AddComponent<MenuButton>();
@@ -86,12 +83,6 @@ namespace Player {
             group.interactable = false;
             group.blocksRaycasts = false;
             return panel;
-        }
-
-        static void SoundGroup(MasterAudio audio, string name) {
-            var variation = Add<AudioSource>(name + "_1", Object(name, audio.transform).transform);
-            variation.clip = AudioClip.Create(name, 4410, 1, 44100, false);
-            variation.gameObject.AddComponent<SoundGroupVariation>();
         }
 
         /// <summary>Wraps round: the last row leads down to the first and the first up to the last.</summary>
@@ -175,11 +166,6 @@ namespace Player {
             var navigation = menu.startButton.navigation;
             navigation.selectOnDown = menu.newGameButton;
             menu.startButton.navigation = navigation;
-        }
-
-        /// <summary>The pause panel's rows: the options.</summary>
-        static void PauseMenuContent(CanvasGroupShowHideAnimator pausePanel) {
-            Link(Options(pausePanel.transform.parent, pausePanel).GetSelectable());
         }
 
         /// <summary>

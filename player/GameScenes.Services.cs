@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -9,8 +8,8 @@ using static Player.Host;
 namespace Player {
     /// <summary>
     /// The parts of the scenes that serve jobs 25-35: in Globals the rumble files the RumbleManager
-    /// plays, the garden's songs and sound groups, the AlienFX SDK sample beside the AlienFX manager;
-    /// in a garden its camera shots, music, time-synchronised sounds, rumble and the audio FSM.
+    /// plays; in a garden its camera shots, look, music, time-synchronised sounds, rumble and the
+    /// audio FSM; and the trailer capture scene.
     /// </summary>
     public static partial class GameScenes {
         // The garden's sound groups (in the Globals MasterAudio): the wind follows the scrub
@@ -28,19 +27,10 @@ namespace Player {
         public const string Act2Song = "Garden_Act2";
         public const string GlitchSong = "Glitch";
         // The mixer snapshots the garden's audio FSM blends to.
-        public static readonly AudioMixerSnapshot GardenSnapshot = Named(new AudioMixerSnapshot(), "Garden");
-        public static readonly AudioMixerSnapshot StruckSnapshot = Named(new AudioMixerSnapshot(), "ChimeStruck");
-
-        static AudioMixerSnapshot Named(AudioMixerSnapshot snapshot, string name) {
-            snapshot.name = name;
-            return snapshot;
-        }
+        public static readonly AudioMixerSnapshot GardenSnapshot = new AudioMixerSnapshot { name = "Garden" };
+        public static readonly AudioMixerSnapshot StruckSnapshot = new AudioMixerSnapshot { name = "ChimeStruck" };
 
         public const string Trailer = "Trailer_LanternIsland";
-
-        static void RegisterServices() {
-            StandInPlayer.RegisterScene(Trailer, BuildTrailer);
-        }
 
         /// <summary>
         /// 31: the trailer capture scene (opened beside Globals for recording): the garden's path and
@@ -54,7 +44,7 @@ namespace Player {
         }
 
         /// <summary>The rumble files of the Globals RumbleManager (designer data: short pulses and loops).</summary>
-        static RumbleManager RumbleFiles(RumbleManager rumble) {
+        static void RumbleFiles(RumbleManager rumble) {
             rumble.menuSubmit = Rumble("MenuSubmit", 0.15f, 0.6f);
             rumble.menuCancel = Rumble("MenuCancel", 0.15f, 0.4f);
             rumble.menuSliderUp = Rumble("MenuSliderUp", 0.1f, 0.3f);
@@ -64,7 +54,6 @@ namespace Player {
             rumble.exitInteractionZone = Rumble("ExitInteractionZone", 0.2f, 0.3f);
             rumble.pushbackForwards = Rumble("PushbackForwards", 0.5f, 1f);
             rumble.pushbackBackwards = Rumble("PushbackBackwards", 0.5f, 1f);
-            return rumble;
         }
 
         /// <summary>A file whose amplitude holds at <paramref name="amp"/> for its duration.</summary>
@@ -80,24 +69,8 @@ namespace Player {
             return file;
         }
 
-        /// <summary>The garden's songs and sound groups in the Globals MasterAudio.</summary>
-        static void ServiceSounds(MasterAudio audio) {
-            MasterAudio.Playlist music = audio.musicPlaylists.Find(p => p.playlistName == "GardenMusic");
-            music.songNames.AddRange(new[] { Act2Song, GlitchSong });
-            ClipGroup(audio, WindForwards, 2f);
-            ClipGroup(audio, WindBackwards, 2f);
-            ClipGroup(audio, Bell, 1f);
-            ClipGroup(audio, ChimeSting, 1f);
-        }
-
-        static void ClipGroup(MasterAudio audio, string name, float seconds) {
-            var variation = Add<AudioSource>(name + "_1", Object(name, audio.transform).transform);
-            variation.clip = AudioClip.Create(name, Mathf.RoundToInt(seconds * 44100), 1, 44100, false);
-            variation.gameObject.AddComponent<SoundGroupVariation>();
-        }
-
         /// <summary>What a garden holds for jobs 25-35 (called at the end of the garden's builder).</summary>
-        static void GardenServices(Stage stage) {
+        static void GardenServices(Stage stage, StageTimeBlocker blocker) {
             GardenCamera(stage);
             GardenLook(stage);
 
@@ -128,8 +101,8 @@ namespace Player {
             stage.behaviours.Add(bell);
 
             // 28: removing the blocker (the chime does it) earns an achievement.
-            var unlock = InStage<StageTimeBlocker>(stage).gameObject.AddComponent<UnlockBlockRemovedAchievement>();
-            unlock.stageTimeBlocker = unlock.GetComponent<StageTimeBlocker>();
+            var unlock = blocker.gameObject.AddComponent<UnlockBlockRemovedAchievement>();
+            unlock.stageTimeBlocker = blocker;
             unlock.achievementToUnlock = Achievement.LearnSaw;
 
             // 29: rumble as time pushes back at a blocker, and at the chime's zone.
@@ -146,7 +119,7 @@ namespace Player {
                     a.soundGroupName = new FsmString(ChimeSting);
                     a.useThisLocation = new FsmBool(false);
                 }),
-                new ShakeCameraAction { camera = Owner(InStage<CameraMain>(stage).gameObject), settings = ShakeCameraSettings.Default },
+                new ShakeCameraAction { camera = Owner(stage.camera.camera.gameObject), settings = ShakeCameraSettings.Default },
                 new TransitionToSnapshot { audioSnapshot = StruckSnapshot, transitionTime = new FsmFloat(1f) });
             fsm.AddGlobalTransition(Act.Act2.ToString(), "Struck");
         }
@@ -242,11 +215,6 @@ namespace Player {
             return texture;
         }
 
-        /// <summary>The component the garden's builder made in this scene (another garden may still be open).</summary>
-        static T InStage<T>(Stage stage) where T : Component {
-            return System.Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), c => c.gameObject.scene.Equals(stage.managers.scene));
-        }
-
         /// <summary>An action as the designer adds it (with its defaults) and then sets it.</summary>
         static T Action<T>(System.Action<T> set) where T : FsmStateAction, new() {
             var action = new T();
@@ -260,9 +228,7 @@ namespace Player {
         /// path, one over the blocker, blended as stage time moves between their keyframes.
         /// </summary>
         static void GardenCamera(Stage stage) {
-            var controller = InStage<CameraController>(stage);
-            // The rig is pivot, offset, camera: the camera hangs under the offset.
-            controller.camera.transform.SetParent(controller.cameraOffset, false);
+            var controller = stage.camera;
             controller.pitchControl = controller.gameObject.AddComponent<CameraPitchInputController>();
             var timeline = Add<TimelineCameraSnapshots>("TimelineCameras");
             timeline.shots = new CameraShotGroup {
@@ -277,16 +243,12 @@ namespace Player {
             };
         }
 
-        /// <summary>The point the shot's camera looks from: beyond the focus: the camera sits on the near side, looking along +z.</summary>
-        static Transform Yaw(string name, Transform focus) {
-            var yaw = Object(name + "Yaw", focus).transform;
-            yaw.localPosition = new Vector3(0f, 0f, 10f);
-            return yaw;
-        }
-
         static CameraShot Shot(string name, int id, Vector3 focus, float distance) {
             var target = Add<CameraTargetWeight>(name + "Focus");
             target.transform.position = focus;
+            // The point the camera looks from lies beyond the focus: the camera sits on the near side, looking along +z.
+            var yaw = Object(name + "Yaw", target.transform).transform;
+            yaw.localPosition = new Vector3(0f, 0f, 10f);
             var settings = Asset<CameraControllerSettings>(name + "Camera");
             var values = CameraSettings.Default;
             values.baseCameraDistance = distance;
@@ -297,7 +259,7 @@ namespace Player {
                 name = name,
                 uniqueID = id,
                 cameraSettings = settings,
-                yawTarget = Yaw(name, target.transform),
+                yawTarget = yaw,
                 trackingPositions = new[] { new CameraShot.CameraTarget(target) },
                 lookAtTargets = new CameraShot.CameraTarget[0],
             };

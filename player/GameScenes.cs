@@ -36,8 +36,9 @@ namespace Player {
             StandInPlayer.RegisterScene(Loading, BuildLoading);
             StandInPlayer.RegisterScene(Intro, BuildIntro);
             StandInPlayer.RegisterScene(Outro, BuildOutro);
+            StandInPlayer.RegisterScene(Map, BuildMap);
+            StandInPlayer.RegisterScene(Trailer, BuildTrailer);
             RegisterGardens();
-            RegisterServices();   // GameScenes.Services.cs
         }
 
         static void BuildPreloader() {
@@ -47,24 +48,22 @@ namespace Player {
         }
 
         static void BuildGlobals() {
-            Transform managers = null;   // each manager is a root object: they keep themselves across scenes
-            Add<GameStateManager>("GameStateManager", managers).levelSequenceList = levels;
-            Add<RewiredInput>("RewiredInput", managers);
-            var mixer = new AudioMixer();
-            mixer.name = "MainMixer";
-            var audioManager = Add<AudioManager>("AudioManager", managers);
-            audioManager.mainMixer = mixer;
-            audioManager.footstepPhysicsSoundMappings = FootstepSounds();   // (GameScenes.Gardens.cs)
-            Add<GraphicsQualityManager>("GraphicsQualityManager", managers).defaultQuality = QualityPresets();
-            var achievements = Add<AchievementsManager>("AchievementsManager", managers);
-            achievements.SteamAchievementIDs = System.Enum.GetNames(typeof(Achievement));
-            RumbleFiles(Add<RumbleManager>("RumbleManager", managers));
-            Add<CentralUpdateManager>("CentralUpdateManager", managers);
-            Add<AlienFXManagedWrapper.AlienFXManager>("AlienFXManager", managers).gameObject.AddComponent<AlienFXExamples>();   // the SDK sample: keys r/g/b/1-4/space/z/o/x
+            // Each manager is a root object: they keep themselves across scenes.
+            Add<GameStateManager>("GameStateManager").levelSequenceList = levels;
+            Add<RewiredInput>("RewiredInput");
+            var audioManager = Add<AudioManager>("AudioManager");
+            audioManager.mainMixer = new AudioMixer { name = "MainMixer" };
+            // The footstep for any ground (the entry without a physic material).
+            audioManager.footstepPhysicsSoundMappings = new[] { new FootstepPhysicsSoundMapping { forwardsFootstep = Footstep } };
+            Add<GraphicsQualityManager>("GraphicsQualityManager").defaultQuality = QualityPresets();
+            Add<AchievementsManager>("AchievementsManager").SteamAchievementIDs = System.Enum.GetNames(typeof(Achievement));
+            RumbleFiles(Add<RumbleManager>("RumbleManager"));
+            Add<CentralUpdateManager>("CentralUpdateManager");
+            Add<AlienFXManagedWrapper.AlienFXManager>("AlienFXManager").gameObject.AddComponent<AlienFXExamples>();   // the SDK sample: keys r/g/b/1-4/space/z/o/x
 
             var audio = Add<MasterAudio>("MasterAudio");
             audio.musicPlaylists.Add(Playlist("IntroAmbience", "Intro_Loop"));
-            audio.musicPlaylists.Add(Playlist("GardenMusic", "Garden_Loop"));
+            audio.musicPlaylists.Add(Playlist("GardenMusic", IntroSong, Act2Song, GlitchSong));
             audio.musicPlaylists.Add(Playlist("GardenAmbience", "Ambience_Loop"));
             audio.musicPlaylists.Add(Playlist(OutroMusicAndAmbience.MUSIC_PLAYLIST_NAME, OutroMusicAndAmbience.OUTRO_MUSIC, OutroMusicAndAmbience.CREDITS_MUSIC));
             audio.musicPlaylists.Add(Playlist(OutroMusicAndAmbience.AMBIENCE_PLAYLIST_NAME, "Outro_Ambience"));
@@ -72,11 +71,14 @@ namespace Player {
                 Add<PlaylistController>(controller);
             }
             audio.customEventNames.Add(OutroSoundsLoaded);
-            foreach (var group in new[] { ButtonPress, VolumeUp, VolumeDown }) {
-                SoundGroup(audio, group);
+            // The sound groups (in Unity the menus' and the gardens' sound banks add them), with their clips' lengths.
+            foreach (var group in new[] { ButtonPress, VolumeUp, VolumeDown, Footstep, HoldMomentBuildUp, HoldMomentFound }) {
+                SoundGroup(audio, group, 0.1f);
             }
-            ServiceSounds(audio);   // the garden's songs and sound groups (GameScenes.Services.cs)
-            GardenSounds(audio);    // footsteps and hold moments (GameScenes.Gardens.cs)
+            SoundGroup(audio, WindForwards, 2f);
+            SoundGroup(audio, WindBackwards, 2f);
+            SoundGroup(audio, Bell, 1f);
+            SoundGroup(audio, ChimeSting, 1f);
 
             var events = Add<EventSystem>("EventSystem");
             var module = events.gameObject.AddComponent<RewiredStandaloneInputModule>();
@@ -96,7 +98,7 @@ namespace Player {
             Add<ActiveControllerUI>("ActiveControllerUI", ui);
             var pause = Add<PauseMenu>("PauseMenu", ui);
             pause.pausePanel = Panel("PausePanel", pause.transform);
-            PauseMenuContent(pause.pausePanel);
+            Link(Options(pause.transform, pause.pausePanel).GetSelectable());   // the pause panel's one row
         }
 
         /// <summary>The settings each quality preset starts with, one per GraphicsQuality value.</summary>
@@ -122,6 +124,12 @@ namespace Player {
             playlist.playlistName = name;
             playlist.songNames.AddRange(songs);
             return playlist;
+        }
+
+        static void SoundGroup(MasterAudio audio, string name, float seconds) {
+            var variation = Add<AudioSource>(name + "_1", Object(name, audio.transform).transform);
+            variation.clip = AudioClip.Create(name, Mathf.RoundToInt(seconds * 44100), 1, 44100, false);
+            variation.gameObject.AddComponent<SoundGroupVariation>();
         }
 
         static void BuildLoading() {

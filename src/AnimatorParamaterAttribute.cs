@@ -5,16 +5,9 @@ using UnityEngine;
 /// the Animator on the same object or from the Animator in the named field.
 /// </summary>
 public class AnimatorParamaterAttribute : PropertyAttribute {
-    public readonly string animatorField;
-    public readonly AnimatorControllerParameterType type;
-    public readonly string name;
-
-    public AnimatorParamaterAttribute(AnimatorControllerParameterType type, string name = null) : this(null, type, name) {
+    public AnimatorParamaterAttribute(AnimatorControllerParameterType type, string name = null) {
     }
 
     public AnimatorParamaterAttribute(string animatorField, AnimatorControllerParameterType type, string name) {
-        this.animatorField = animatorField;
-        this.type = type;
-        this.name = name;
     }
 }

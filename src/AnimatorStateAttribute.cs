@@ -5,9 +5,6 @@ using UnityEngine;
 /// named field.
 /// </summary>
 public class AnimatorStateAttribute : PropertyAttribute {
-    public readonly string animatorField;
-
     public AnimatorStateAttribute(string animatorField = "") {
-        this.animatorField = animatorField;
     }
 }

@@ -8,8 +8,7 @@ using UnityEngine;
 /// </summary>
 [RequireComponent(typeof(CanvasGroup))]
 public class CanvasGroupShowHideAnimator : MonoBehaviour {
-    public float showDuration = 0.25f;
-    public float hideDuration = 0.25f;
+    const float FadeDuration = 0.25f;
 
     /// <summary>
     /// Raised at the start of every Show, before the fade, so rows can refresh their values.
@@ -43,11 +42,9 @@ public class CanvasGroupShowHideAnimator : MonoBehaviour {
     }
 
     /// <summary>
-    /// Fades the panel in; onFinished runs once it is fully shown. The context names who asked and
-    /// only goes to the log.
+    /// Fades the panel in; onFinished runs once it is fully shown. The context only names who asked.
     /// </summary>
     public void Show(string context = null, Action onFinished = null) {
-        Debug.LogFormat(this, "Show panel {0} ({1})", name, context);
         OnWillShow.CallSafe();
         SetShowing(true, onFinished);
     }
@@ -82,10 +79,7 @@ public class CanvasGroupShowHideAnimator : MonoBehaviour {
             return;
         }
         float target = _isShowing ? 1f : 0f;
-        float duration = _isShowing ? showDuration : hideDuration;
-        canvasGroup.alpha = duration > 0f
-            ? Mathf.MoveTowards(canvasGroup.alpha, target, Time.unscaledDeltaTime / duration)
-            : target;
+        canvasGroup.alpha = Mathf.MoveTowards(canvasGroup.alpha, target, Time.unscaledDeltaTime / FadeDuration);
 
         if (canvasGroup.alpha == target) {
             fading = false;

@@ -4,11 +4,6 @@ using UnityEngine;
 /// Like CompactInEditor, with the first field a bool drawn as a checkbox that enables the rest.
 /// </summary>
 public class CompactInEditorCheckedAttribute : PropertyAttribute {
-    public readonly string label;
-    public readonly string[] fields;
-
     public CompactInEditorCheckedAttribute(string label, params string[] fields) {
-        this.label = label;
-        this.fields = fields;
     }
 }

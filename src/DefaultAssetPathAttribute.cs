@@ -7,11 +7,6 @@ public class DefaultAssetPathAttribute : DefaultAttribute {
         DISABLED,
     }
 
-    public readonly string assetPath;
-    public readonly Flags assetFlags;
-
-    public DefaultAssetPathAttribute(string assetPath, Flags assetFlags) : base(PropertyFlags.NONE) {
-        this.assetPath = assetPath;
-        this.assetFlags = assetFlags;
+    public DefaultAssetPathAttribute(string assetPath, Flags assetFlags) {
     }
 }

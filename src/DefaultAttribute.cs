@@ -16,10 +16,4 @@ public abstract class DefaultAttribute : PropertyAttribute {
         /// </summary>
         DISABLED,
     }
-
-    public readonly PropertyFlags flags;
-
-    protected DefaultAttribute(PropertyFlags flags) {
-        this.flags = flags;
-    }
 }

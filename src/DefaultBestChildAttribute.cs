@@ -2,6 +2,4 @@
 /// Fills the field with the child component that matches the field best.
 /// </summary>
 public class DefaultBestChildAttribute : DefaultAttribute {
-    public DefaultBestChildAttribute() : base(PropertyFlags.NONE) {
-    }
 }

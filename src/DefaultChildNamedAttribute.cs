@@ -10,16 +10,9 @@ public class DefaultChildNamedAttribute : DefaultAttribute {
         CONTAINS,
     }
 
-    public readonly Type type;
-    public readonly string name;
-    public readonly MatchType matchType;
-
-    public DefaultChildNamedAttribute(Type type, string name, MatchType matchType) : base(PropertyFlags.NONE) {
-        this.type = type;
-        this.name = name;
-        this.matchType = matchType;
+    public DefaultChildNamedAttribute(Type type, string name, MatchType matchType) {
     }
 
-    public DefaultChildNamedAttribute(string name, MatchType matchType) : this(null, name, matchType) {
+    public DefaultChildNamedAttribute(string name, MatchType matchType) {
     }
 }

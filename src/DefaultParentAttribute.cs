@@ -2,6 +2,6 @@
 /// Fills the field with a matching component on a parent.
 /// </summary>
 public class DefaultParentAttribute : DefaultAttribute {
-    public DefaultParentAttribute(PropertyFlags flags = PropertyFlags.NONE) : base(flags) {
+    public DefaultParentAttribute(PropertyFlags flags = PropertyFlags.NONE) {
     }
 }

@@ -2,6 +2,6 @@
 /// Fills the field with a matching component on the same GameObject.
 /// </summary>
 public class DefaultSelfAttribute : DefaultAttribute {
-    public DefaultSelfAttribute(PropertyFlags flags = PropertyFlags.NONE) : base(flags) {
+    public DefaultSelfAttribute(PropertyFlags flags = PropertyFlags.NONE) {
     }
 }

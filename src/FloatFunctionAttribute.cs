@@ -9,9 +9,6 @@ public class FloatFunctionAttribute : PropertyAttribute {
         SQUARE,
     }
 
-    public readonly FloatFunction function;
-
     public FloatFunctionAttribute(FloatFunction function) {
-        this.function = function;
     }
 }

@@ -4,5 +4,4 @@
 public enum GizmoMode {
     ALWAYS,
     SELECTED,
-    NEVER,
 }

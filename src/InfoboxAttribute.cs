@@ -10,11 +10,6 @@ public class InfoboxAttribute : PropertyAttribute {
         Error,
     }
 
-    public readonly string message;
-    public readonly MessageType type;
-
     public InfoboxAttribute(string message, MessageType type = MessageType.Info) {
-        this.message = message;
-        this.type = type;
     }
 }

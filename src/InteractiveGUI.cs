@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System;
 
-
 [ExecuteInEditMode]
 public class InteractiveGUI : MonoBehaviour
 {

@@ -5,9 +5,6 @@ using UnityEngine;
 /// Shows an Object field as a reference to a component implementing the given interface.
 /// </summary>
 public class InterfaceObjectReferenceAttribute : PropertyAttribute {
-    public readonly Type interfaceType;
-
     public InterfaceObjectReferenceAttribute(Type interfaceType) {
-        this.interfaceType = interfaceType;
     }
 }

@@ -258,14 +258,6 @@ public static class ListUtils {
         return new List<T>(items);
     }
 
-    public static string PrintList<T>(this IEnumerable<T> list) {
-        return PrintList(list, null, ", ", "[", "]");
-    }
-
-    public static string PrintList<T>(this IEnumerable<T> list, Func<T, string> toString) {
-        return PrintList(list, toString, ", ", "[", "]");
-    }
-
     public static string PrintList<T>(this IEnumerable<T> list, string separator, string prefix, string suffix) {
         return PrintList(list, null, separator, prefix, suffix);
     }
@@ -274,7 +266,7 @@ public static class ListUtils {
     /// The items as text, e.g. "[a, b, c]"; without a toString function each item's ToString is
     /// used, and null items print as "null".
     /// </summary>
-    public static string PrintList<T>(this IEnumerable<T> list, Func<T, string> toString, string separator, string prefix, string suffix) {
+    public static string PrintList<T>(this IEnumerable<T> list, Func<T, string> toString = null, string separator = ", ", string prefix = "[", string suffix = "]") {
         if (list == null) {
             return "null";
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// The game's string table and current language. Only English strings ship, so every language
@@ -28,8 +27,6 @@ public class Localisation : SingletonScriptableObject<Localisation> {
     public Entry[] englishStrings = {
         new Entry("NEW_GAME", "New Game"),
         new Entry("CONTINUE", "Continue"),
-        new Entry("SIGN_IN", "Sign In"),
-        new Entry("LOADING_SAVE", "Loading Save"),
         new Entry("OPTIONS", "Options"),
         new Entry("CREDITS", "Credits"),
         new Entry("BACK", "Back"),

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Serialization;
 
 
-
 /// <summary>
 /// Plans a locomotion transition as three periods in order: approach to the entry point, the
 /// transition clip itself, then leaving; later indices repeat the leaving period.

@@ -6,37 +6,17 @@ using UnityEngine;
 /// time, whatever stage time does; deactivated, the controller holds where the loop left it.
 /// </summary>
 [RequireComponent(typeof(StageTimeObjectController))]
-public class LoopingRealtimeSTOC : MonoBehaviour, IActivated {
+public class LoopingRealtimeSTOC : SimpleActivatedGameObject {
     [DefaultSelf(PropertyFlags.DISABLED)]
     public StageTimeObjectController controller;
 
     public float loopDuration = 1f;
 
-    [SerializeField]
-    private bool _isActivated;
-
     [NonSerialized]
     private float loopTime;
 
-    public event Action OnActivated;
-    public event Action OnDeactivated;
-
-    public bool isActivated {
-        get { return _isActivated; }
-        set {
-            if (_isActivated != value) {
-                _isActivated = value;
-                if (_isActivated) {
-                    OnActivated.CallSafe();
-                } else {
-                    OnDeactivated.CallSafe();
-                }
-            }
-        }
-    }
-
     private void Update() {
-        if (_isActivated) {
+        if (isActivated) {
             loopTime += TimeType.RealTime.GetDeltaTime();
             // Example: a 4s loop at 4.5s wraps to 0.5s.
             if (loopDuration > 0f) {

@@ -5,11 +5,7 @@ using UnityEngine;
 /// Marks an outro scene; when it starts, the game enters its outro cinematic state.
 /// </summary>
 public class Outro : MonoBehaviour {
-    /// <summary>
-    /// The finale on the overworld map, or the closing outro scene.
-    /// </summary>
     public enum OutroType {
-        MapFinale,
         OutroScene
     }
 

@@ -2,6 +2,6 @@
 /// Fills a number field with a random value, e.g. a seed.
 /// </summary>
 public class RandomValueAttribute : DefaultAttribute {
-    public RandomValueAttribute(PropertyFlags flags) : base(flags) {
+    public RandomValueAttribute(PropertyFlags flags) {
     }
 }

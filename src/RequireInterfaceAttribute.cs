@@ -5,9 +5,6 @@ using UnityEngine;
 /// Accepts only objects that implement the given interface in an Object field.
 /// </summary>
 public class RequireInterfaceAttribute : PropertyAttribute {
-    public readonly Type interfaceType;
-
     public RequireInterfaceAttribute(Type interfaceType) {
-        this.interfaceType = interfaceType;
     }
 }

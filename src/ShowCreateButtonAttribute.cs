@@ -8,11 +8,6 @@ public class ShowCreateButtonAttribute : PropertyAttribute {
         Absolute,
     }
 
-    public readonly string path;
-    public readonly Type type;
-
     public ShowCreateButtonAttribute(string path, Type type) {
-        this.path = path;
-        this.type = type;
     }
 }

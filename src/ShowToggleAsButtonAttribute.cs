@@ -5,13 +5,6 @@ using UnityEngine;
 /// sets that property instead of the field.
 /// </summary>
 public class ShowToggleAsButtonAttribute : PropertyAttribute {
-    public readonly string onLabel;
-    public readonly string offLabel;
-    public readonly string propertyName;
-
     public ShowToggleAsButtonAttribute(string onLabel, string offLabel = null, string propertyName = null) {
-        this.onLabel = onLabel;
-        this.offLabel = offLabel;
-        this.propertyName = propertyName;
     }
 }

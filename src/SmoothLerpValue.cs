@@ -12,12 +12,8 @@ public struct SmoothLerpValue {
     private float duration;
     private float timer;
 
-    public SmoothLerpValue(float value) {
-        this.value = value;
-        from = value;
-        target = value;
-        duration = 0f;
-        timer = 0f;
+    public SmoothLerpValue(float value) : this() {
+        ForceSetValue(value);
     }
 
     public static implicit operator SmoothLerpValue(float value) {
@@ -33,10 +29,8 @@ public struct SmoothLerpValue {
     /// </summary>
     public void ForceSetValue(float newValue) {
         value = newValue;
-        from = newValue;
         target = newValue;
         duration = 0f;
-        timer = 0f;
     }
 
     /// <summary>

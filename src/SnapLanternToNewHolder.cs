@@ -1,36 +1,18 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// While activated the lantern is snapped onto newHolder; deactivating snaps it back to the holder
 /// it was taken from, if it is still on newHolder.
 /// </summary>
-public class SnapLanternToNewHolder : MonoBehaviour, IActivated {
+public class SnapLanternToNewHolder : SimpleActivatedGameObject {
     public LanternHolder newHolder;
 
     [NonSerialized]
     private LanternHolder previousHolder;
 
-    [SerializeField]
-    private bool _isActivated;
-
-    public event Action OnActivated;
-    public event Action OnDeactivated;
-
-    public bool isActivated {
-        get { return _isActivated; }
-        set {
-            if (_isActivated != value) {
-                _isActivated = value;
-                if (_isActivated) {
-                    SnapToNewHolder();
-                    OnActivated.CallSafe();
-                } else {
-                    SnapBack();
-                    OnDeactivated.CallSafe();
-                }
-            }
-        }
+    private void Awake() {
+        OnActivated += SnapToNewHolder;
+        OnDeactivated += SnapBack;
     }
 
     /// <summary>

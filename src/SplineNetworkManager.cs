@@ -161,22 +161,8 @@ public static class SplineNetworkManager {
         connectorsGathered = false;
     }
 
-    /// <summary>
-    /// Also drops whatever the unloaded scene left behind in the lists.
-    /// </summary>
     private static void SceneManager_sceneUnloaded(Scene scene) {
         connectorsGathered = false;
-        RemoveDestroyed<SortedStageTimeDirectionList, StageTimeDirection>(directions);
-        RemoveDestroyed<SortedStageTimeBlockerList, StageTimeBlocker>(blockers);
-        List<ControllerActivatedSplineObject> gone = new List<ControllerActivatedSplineObject>();
-        foreach (ControllerActivatedSplineObject listed in filedUnder.Keys) {
-            if (listed == null) {
-                gone.Add(listed);
-            }
-        }
-        foreach (ControllerActivatedSplineObject listed in gone) {
-            filedUnder.Remove(listed);
-        }
     }
 
     /// <summary>
@@ -294,22 +280,5 @@ public static class SplineNetworkManager {
             lists.Add(spline, list);
         }
         return list;
-    }
-
-    /// <summary>
-    /// Drops destroyed splines and, through UpdateSorting, destroyed objects from the lists.
-    /// </summary>
-    private static void RemoveDestroyed<T, TItem>(Dictionary<Spline, T> lists) where T : SortedSplineObjectList<TItem> where TItem : SplineObject {
-        List<Spline> gone = new List<Spline>();
-        foreach (KeyValuePair<Spline, T> pair in lists) {
-            if (pair.Key == null) {
-                gone.Add(pair.Key);
-            } else {
-                pair.Value.UpdateSorting();
-            }
-        }
-        foreach (Spline spline in gone) {
-            lists.Remove(spline);
-        }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-
 /// <summary>
 /// Freezes stage time for pauseTime real seconds while blending a focus camera override in by its
 /// curve.

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Serialization;
 
 
-
 /// <summary>
 /// Plans a hold: approach and stop, one period per action in actionData, then leave.
 /// </summary>

@@ -21,7 +21,6 @@ namespace AlienFXManagedWrapper {
 
     public enum LFX_DeviceType {
         LFX_DevType_Unknown = 0,
-        LFX_DevType_Keyboard = 1,
     }
 
     // One light's colour; brightness is the alpha byte of the packed colour LFX_Light takes.

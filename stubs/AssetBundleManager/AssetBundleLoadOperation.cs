@@ -53,11 +53,11 @@ namespace AssetBundles {
         }
 
         public override bool IsDone() {
-            return sceneLoad == null || sceneLoad.isDone;
+            return sceneLoad.isDone;
         }
 
         public override float GetProgress() {
-            return sceneLoad == null ? 1f : sceneLoad.progress;
+            return sceneLoad.progress;
         }
 
         public override string ToString() {

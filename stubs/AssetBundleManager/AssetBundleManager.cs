@@ -26,17 +26,15 @@ namespace AssetBundles {
         }
 
         public static AssetBundleLoadOperation LoadAssetBundleAsync(string assetBundleName) {
-            LoadedAssetBundle bundle;
-            if (!loaded.TryGetValue(assetBundleName, out bundle)) {
-                loaded.Add(assetBundleName, new LoadedAssetBundle(assetBundleName));
+            if (!loaded.ContainsKey(assetBundleName)) {
+                loaded.Add(assetBundleName, new LoadedAssetBundle());
             }
             return new AssetBundleLoadDoneOperation();
         }
 
         public static LoadedAssetBundle GetLoadedAssetBundle(string assetBundleName, out string error) {
             error = null;
-            LoadedAssetBundle bundle;
-            return loaded.TryGetValue(assetBundleName, out bundle) ? bundle : null;
+            return loaded.GetValueOrDefault(assetBundleName);
         }
 
         public static void UnloadAssetBundle(string assetBundleName, bool unloadDependencies) {
@@ -85,14 +83,7 @@ namespace AssetBundles {
 
     // A bundle marked loaded.
     public class LoadedAssetBundle {
-        readonly string name;
-
-        internal LoadedAssetBundle(string name) {
-            this.name = name;
-        }
-
-        public override string ToString() {
-            return name;
+        internal LoadedAssetBundle() {
         }
     }
 }

@@ -6,8 +6,7 @@ public class BottleSmash : MonoBehaviour {
 
     // A direction picked at random each time it is asked.
     public Vector3 GetRandomRotation() {
-        Vector3 v = Random.insideUnitSphere;
-        return v.sqrMagnitude > 1e-6f ? v.normalized : Vector3.forward;
+        return Random.insideUnitSphere.normalized;
     }
 }
 

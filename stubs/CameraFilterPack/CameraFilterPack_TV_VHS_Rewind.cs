@@ -2,8 +2,8 @@
 using UnityEngine;
 
 public class CameraFilterPack_TV_VHS_Rewind : MonoBehaviour {
-    public float Cryptage = 1f;
-    public float Parasite = 9f;
-    public float Parasite2 = 12f;
-    public float Blend = 1f;
+    public float Cryptage;
+    public float Parasite;
+    public float Parasite2;
+    public float Blend;
 }

@@ -13,7 +13,6 @@ namespace DG.Tweening {
         readonly Func<Vector3> getter;
         readonly Action<Vector3> setter;
         readonly UnityEngine.Object target;
-        readonly bool hasTarget;
         readonly float duration;
         readonly Vector3 strength;
         readonly int vibrato;
@@ -32,7 +31,6 @@ namespace DG.Tweening {
             this.getter = getter;
             this.setter = setter;
             this.target = target;
-            hasTarget = !ReferenceEquals(target, null);
             this.duration = duration;
             this.strength = strength;
             this.vibrato = vibrato;
@@ -68,7 +66,7 @@ namespace DG.Tweening {
 
         // One frame step; false once the tween is over.
         internal bool Step(float deltaTime) {
-            if (hasTarget && !target) {
+            if (!ReferenceEquals(target, null) && !target) {
                 return false;
             }
             if (!started) {
@@ -97,20 +95,15 @@ namespace DG.Tweening {
         Vector3[] MakeOffsets() {
             int count = Mathf.Max(1, Mathf.RoundToInt(duration * vibrato));
             var result = new Vector3[count];
-            Vector3 direction = RandomDirection();
+            Vector3 direction = UnityEngine.Random.insideUnitSphere.normalized;
             for (int i = 0; i < count; i++) {
                 if (i > 0) {
-                    direction = Quaternion.AngleAxis(UnityEngine.Random.Range(-randomness, randomness), RandomDirection()) * -direction;
+                    direction = Quaternion.AngleAxis(UnityEngine.Random.Range(-randomness, randomness), UnityEngine.Random.insideUnitSphere) * -direction;
                 }
                 float amplitude = fadeOut ? 1f - (float)(i + 1) / count : 1f;
                 result[i] = Vector3.Scale(direction, strength) * amplitude;
             }
             return result;
-        }
-
-        static Vector3 RandomDirection() {
-            Vector3 v = UnityEngine.Random.insideUnitSphere;
-            return v.sqrMagnitude > 1e-6f ? v.normalized : Vector3.up;
         }
     }
 

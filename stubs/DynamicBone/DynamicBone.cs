@@ -1,10 +1,7 @@
-// Stand-in for the DynamicBone asset's component (holds its blend weight, simulates nothing).
+// Stand-in for the DynamicBone asset's component (simulates nothing, so the blend weight has no effect).
 using UnityEngine;
 
 public class DynamicBone : MonoBehaviour {
-    float weight = 1f;
-
     public void SetWeight(float w) {
-        weight = w;
     }
 }

@@ -3,16 +3,16 @@ using System;
 using System.Collections.Generic;
 
 namespace Facepunch.Steamworks {
-    // Instance is null until someone (a test) makes a client; disposing it clears Instance again. The build id
-    // and beta branch hold what the maker of the client sets.
+    // Instance is null until someone (a test) makes a client; disposing it clears Instance again. No build id
+    // or beta branch is known here.
     public class Client : IDisposable {
         public static Client Instance { get; private set; }
 
         public Achievements Achievements { get; } = new Achievements();
 
-        public int BuildId { get; set; }
+        public int BuildId { get; }
 
-        public string BetaName { get; set; } = string.Empty;
+        public string BetaName { get; } = string.Empty;
 
         public Client() {
             Instance = this;

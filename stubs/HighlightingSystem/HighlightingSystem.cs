@@ -2,7 +2,7 @@
 using UnityEngine;
 
 namespace HighlightingSystem {
-    public enum BlurDirections { Diagonal, Straight, All }
+    public enum BlurDirections { All }
 
     public struct HighlightingPreset {
         public int downsampleFactor;
@@ -10,19 +10,12 @@ namespace HighlightingSystem {
     }
 
     public class HighlightingBase : MonoBehaviour {
-        static Shader[] blurCutComposite;
-        static Shader opaque;
-        static Shader transparent;
-
-        // Keeps the shaders the highlighting would draw with.
+        // Takes the shaders the highlighting would draw with; nothing is drawn, so they are not kept.
         public static void Initialize(Shader[] blurCutCompositeShaders, Shader opaqueShader, Shader transparentShader) {
-            blurCutComposite = blurCutCompositeShaders;
-            opaque = opaqueShader;
-            transparent = transparentShader;
         }
 
-        public int downsampleFactor = 4;
-        public BlurDirections blurDirections = BlurDirections.Diagonal;
+        public int downsampleFactor;
+        public BlurDirections blurDirections;
         public float blurSpread;
         public float blurMinSpread;
     }

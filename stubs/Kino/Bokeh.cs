@@ -4,8 +4,8 @@ using UnityEngine;
 namespace Kino {
     public class Bokeh : MonoBehaviour {
         public Transform pointOfFocus;
-        public float focusDistance = 10f;
-        public float fNumber = 1.4f;
-        public float focalLength = 0.05f;
+        public float focusDistance;
+        public float fNumber;
+        public float focalLength;
     }
 }

@@ -9,7 +9,7 @@ namespace DarkTonic.MasterAudio {
     // custom event names are lists the host fills in. Nothing is heard: the stand-in keeps what plays in which
     // group and where, the playlist controllers' state and the custom event receivers.
     // Without a MasterAudio object sounds do not play (null result), playlists are not found, custom events do
-    // not exist; receivers, MixerMuted, LogSoundsEnabled and AppIsShuttingDown work regardless.
+    // not exist; receivers, MixerMuted and AppIsShuttingDown work regardless. LogSoundsEnabled logs nothing.
     public class MasterAudio : MonoBehaviour {
         internal const string NoPlaylistName = "[No Playlist]";
 
@@ -34,14 +34,9 @@ namespace DarkTonic.MasterAudio {
         public List<Playlist> musicPlaylists = new List<Playlist>();
         public List<string> customEventNames = new List<string>();
 
-        class Subscription {
-            public ICustomEventReceiver receiver;
-            public Transform receiverTransform;
-            public List<string> eventNames;
-        }
-
         static MasterAudio instance;
-        static readonly List<Subscription> subscriptions = new List<Subscription>();
+        static readonly List<(ICustomEventReceiver receiver, Transform transform, List<string> eventNames)> receivers =
+            new List<(ICustomEventReceiver, Transform, List<string>)>();
 
         public static bool AppIsShuttingDown { get; private set; }
         public static bool MixerMuted { get; set; }
@@ -66,22 +61,18 @@ namespace DarkTonic.MasterAudio {
 
         // ---- sound groups ----
 
-        static Transform GroupTransform(string groupName) {
-            if (instance == null || string.IsNullOrEmpty(groupName)) return null;
+        public static Transform FindGroupTransform(string sType) {
+            if (instance == null || string.IsNullOrEmpty(sType)) return null;
             Transform root = instance.transform;
             for (int i = 0; i < root.childCount; i++) {
                 Transform child = root.GetChild(i);
-                if (child.name == groupName) return child;
+                if (child.name == sType) return child;
             }
             return null;
         }
 
         public static bool IsValid(string sType) {
-            return GroupTransform(sType) != null;
-        }
-
-        public static Transform FindGroupTransform(string sType) {
-            return GroupTransform(sType);
+            return FindGroupTransform(sType) != null;
         }
 
         public static List<string> RuntimeSoundGroupNames {
@@ -98,7 +89,7 @@ namespace DarkTonic.MasterAudio {
         // is unknown or all its variations are busy.
         static PlaySoundResult Play(string sType, float volumePercentage, float? pitch, float delaySoundTime,
                                     string variationName, Transform at, Vector3? position, bool follow) {
-            Transform group = GroupTransform(sType);
+            Transform group = FindGroupTransform(sType);
             if (group == null) {
                 if (instance != null) Debug.LogWarning("MasterAudio: no sound group '" + sType + "'.");
                 return null;
@@ -110,14 +101,8 @@ namespace DarkTonic.MasterAudio {
                     break;
                 }
             }
-            if (chosen == null) {
-                if (LogSoundsEnabled) Debug.Log("MasterAudio: no free variation in sound group '" + sType + "'.");
-                return null;
-            }
+            if (chosen == null) return null;
             chosen.Begin(volumePercentage, pitch, delaySoundTime, at, position, follow);
-            if (LogSoundsEnabled) {
-                Debug.Log("MasterAudio: playing '" + sType + "' variation '" + chosen.name + "' at " + chosen.transform.position);
-            }
             return new PlaySoundResult(chosen);
         }
 
@@ -165,7 +150,7 @@ namespace DarkTonic.MasterAudio {
         }
 
         public static void FadeOutAllOfSound(string sType, float fadeTime) {
-            Transform group = GroupTransform(sType);
+            Transform group = FindGroupTransform(sType);
             if (group == null) return;
             foreach (SoundGroupVariation variation in group.GetComponentsInChildren<SoundGroupVariation>()) {
                 if (variation.IsPlaying) variation.FadeOut(fadeTime);
@@ -217,35 +202,30 @@ namespace DarkTonic.MasterAudio {
             return instance != null && instance.customEventNames.Contains(customEventName);
         }
 
-        // The receiver hears the custom events named in its GetAllEvents() at the time it registers.
+        // The receiver hears the custom events named in its GetAllEvents() at the time it registers, while it
+        // subscribes to them, until it is removed or its transform is destroyed.
         public static void AddCustomEventReceiver(ICustomEventReceiver receiver, Transform receiverTransform) {
             RemoveCustomEventReceiver(receiver);
             var names = new List<string>();
-            IList<AudioEventGroup> groups = receiver.GetAllEvents();
-            if (groups != null) {
-                foreach (AudioEventGroup group in groups) {
-                    if (group != null && group.isCustomEvent) names.Add(group.customEventName);
-                }
+            foreach (AudioEventGroup group in receiver.GetAllEvents()) {
+                if (group.isCustomEvent) names.Add(group.customEventName);
             }
-            subscriptions.Add(new Subscription { receiver = receiver, receiverTransform = receiverTransform, eventNames = names });
+            receivers.Add((receiver, receiverTransform, names));
         }
 
         public static void RemoveCustomEventReceiver(ICustomEventReceiver receiver) {
-            subscriptions.RemoveAll(s => ReferenceEquals(s.receiver, receiver));
+            receivers.RemoveAll(r => ReferenceEquals(r.receiver, receiver));
         }
 
-        // Delivers a declared custom event to every live registered receiver that listens to it and subscribes to it.
         public static void FireCustomEvent(string customEventName, Vector3 originPoint) {
             if (!CustomEventExists(customEventName)) {
                 Debug.LogWarning("MasterAudio: custom event '" + customEventName + "' does not exist.");
                 return;
             }
-            subscriptions.RemoveAll(s => (s.receiver is UnityEngine.Object o && o == null) ||
-                                         (!ReferenceEquals(s.receiverTransform, null) && s.receiverTransform == null));
-            foreach (Subscription s in subscriptions.ToArray()) {
-                if (!subscriptions.Contains(s)) continue;
-                if (s.eventNames.Contains(customEventName) && s.receiver.SubscribesToEvent(customEventName)) {
-                    s.receiver.ReceiveEvent(customEventName, originPoint);
+            receivers.RemoveAll(r => r.transform == null);
+            foreach (var r in receivers.ToArray()) {
+                if (receivers.Contains(r) && r.eventNames.Contains(customEventName) && r.receiver.SubscribesToEvent(customEventName)) {
+                    r.receiver.ReceiveEvent(customEventName, originPoint);
                 }
             }
         }

@@ -13,10 +13,8 @@ namespace DarkTonic.MasterAudio {
         MasterAudio.Playlist playlist;
         string currentTrack = string.Empty;
         bool fading;
-        float fadeFrom;
         float fadeTo;
-        float fadeDuration;
-        float fadeElapsed;
+        float fadeSpeed;
 
         void Awake() {
             controllers.Add(this);
@@ -27,7 +25,6 @@ namespace DarkTonic.MasterAudio {
         }
 
         public static PlaylistController InstanceByName(string playlistControllerName, bool errorIfNotFound = true) {
-            controllers.RemoveAll(c => c == null);
             foreach (PlaylistController controller in controllers) {
                 if (controller.name == playlistControllerName) return controller;
             }
@@ -71,26 +68,19 @@ namespace DarkTonic.MasterAudio {
         }
 
         internal void FadeToVolume(float targetVolume, float fadeTime) {
-            if (fadeTime <= 0f) {
-                fading = false;
+            fading = fadeTime > 0f;
+            if (fading) {
+                fadeTo = targetVolume;
+                fadeSpeed = Mathf.Abs(targetVolume - _playlistVolume) / fadeTime;
+            } else {
                 _playlistVolume = targetVolume;
-                return;
             }
-            fading = true;
-            fadeFrom = _playlistVolume;
-            fadeTo = targetVolume;
-            fadeDuration = fadeTime;
-            fadeElapsed = 0f;
         }
 
         void Update() {
             if (!fading) return;
-            fadeElapsed += Time.unscaledDeltaTime;
-            _playlistVolume = Mathf.Lerp(fadeFrom, fadeTo, fadeElapsed / fadeDuration);
-            if (fadeElapsed >= fadeDuration) {
-                _playlistVolume = fadeTo;
-                fading = false;
-            }
+            _playlistVolume = Mathf.MoveTowards(_playlistVolume, fadeTo, fadeSpeed * Time.unscaledDeltaTime);
+            fading = _playlistVolume != fadeTo;
         }
     }
 }

@@ -40,7 +40,7 @@ namespace DarkTonic.MasterAudio {
         }
 
         void KnowOriginals() {
-            if (originalsKnown || VarAudio == null) return;
+            if (originalsKnown) return;
             originalPitch = VarAudio.pitch;
             originalVolume = VarAudio.volume;
             originalsKnown = true;
@@ -52,11 +52,9 @@ namespace DarkTonic.MasterAudio {
 
         internal void Begin(float volumePercentage, float? pitch, float delay, Transform at, Vector3? position, bool follow) {
             KnowOriginals();
-            if (VarAudio != null) {
-                VarAudio.Stop();
-                VarAudio.pitch = pitch ?? originalPitch;
-                VarAudio.volume = originalVolume * volumePercentage;
-            }
+            VarAudio.Stop();
+            VarAudio.pitch = pitch ?? originalPitch;
+            VarAudio.volume = originalVolume * volumePercentage;
             fading = false;
             playing = true;
             playedFor = 0f;
@@ -64,13 +62,13 @@ namespace DarkTonic.MasterAudio {
             followed = follow ? at : null;
             if (at != null) transform.position = at.position;
             else if (position.HasValue) transform.position = position.Value;
-            if (delayLeft <= 0f && VarAudio != null) VarAudio.Play();
+            if (delayLeft <= 0f) VarAudio.Play();
         }
 
         public void AdjustVolume(float volumePercentage) {
             fading = false;
             KnowOriginals();
-            if (VarAudio != null) VarAudio.volume = originalVolume * volumePercentage;
+            VarAudio.volume = originalVolume * volumePercentage;
         }
 
         internal void FadeOut(float fadeTime) {
@@ -79,17 +77,17 @@ namespace DarkTonic.MasterAudio {
                 return;
             }
             fading = true;
-            fadeFrom = VarAudio != null ? VarAudio.volume : 0f;
+            fadeFrom = VarAudio.volume;
             fadeDuration = fadeTime;
             fadeElapsed = 0f;
         }
 
         public void Stop(bool stopEndDetection = false, bool skipLinked = false) {
-            if (this == null || !playing) return;
+            if (!playing) return;
             playing = false;
             fading = false;
             followed = null;
-            if (VarAudio != null) VarAudio.Stop();
+            VarAudio.Stop();
         }
 
         void Update() {
@@ -99,23 +97,20 @@ namespace DarkTonic.MasterAudio {
             if (delayLeft > 0f) {
                 delayLeft -= dt;
                 if (delayLeft > 0f) return;
-                if (VarAudio != null) VarAudio.Play();
+                VarAudio.Play();
                 dt = -delayLeft;
             }
-            AudioSource src = VarAudio;
             if (fading) {
                 fadeElapsed += dt;
-                if (src != null) src.volume = Mathf.Lerp(fadeFrom, 0f, fadeElapsed / fadeDuration);
+                VarAudio.volume = Mathf.Lerp(fadeFrom, 0f, fadeElapsed / fadeDuration);
                 if (fadeElapsed >= fadeDuration) {
                     Stop();
                     return;
                 }
             }
-            if (src == null || !src.loop) {
-                float length = src != null && src.clip != null ? src.clip.length : 0f;
-                float speed = src != null ? Mathf.Abs(src.pitch) : 1f;
-                playedFor += dt * speed;
-                if (playedFor >= length) Stop();
+            if (!VarAudio.loop) {
+                playedFor += dt * Mathf.Abs(VarAudio.pitch);
+                if (playedFor >= VarAudio.clip.length) Stop();
             }
         }
     }

@@ -13,76 +13,63 @@ namespace HutongGames.PlayMaker {
     public class Fsm {
         const string FinishedEvent = "FINISHED";
 
-        // A chain of transitions that runs away (e.g. FINISHED looping back to the same state) is stopped with an
-        // error, as PlayMaker does.
-        const int MaxLoopCount = 100;
-
         readonly List<FsmState> states = new List<FsmState>();
         readonly Dictionary<string, string> globalTransitions = new Dictionary<string, string>();
         bool running;
         bool exiting;
         int entries;   // counts state entries, so a loop over actions can tell that an event moved the FSM on
-        int transitionDepth;
+        FsmState activeState;
 
-        // The GameObject that owns this state machine (PlayMakerFSM sets its own).
-        public GameObject GameObject { get; set; }
+        // The GameObject that owns this state machine.
+        public GameObject GameObject { get; internal set; }
 
         public string StartState { get; set; }
 
-        public FsmState ActiveState { get; private set; }
-
-        public string ActiveStateName { get { return ActiveState?.Name; } }
+        public string ActiveStateName { get { return activeState?.Name; } }
 
         public FsmState PreviousActiveState { get; private set; }
 
         // ---- building the graph (host side) ----
-        public FsmState AddState(string name, params FsmStateAction[] actions) {
-            if (GetState(name) != null) throw new ArgumentException("State already exists: " + name);
-            var state = new FsmState(name, actions ?? new FsmStateAction[0]);
-            foreach (var a in state.Actions) a.Fsm = this;
-            states.Add(state);
+        public void AddState(string name, params FsmStateAction[] actions) {
+            foreach (var a in actions) a.Fsm = this;
+            states.Add(new FsmState(name, actions));
             if (StartState == null) StartState = name;
-            return state;
         }
 
         public void AddTransition(string fromState, string eventName, string toState) {
-            var from = GetState(fromState) ?? throw new ArgumentException("No state " + fromState);
-            if (GetState(toState) == null) throw new ArgumentException("No state " + toState);
-            from.transitions[eventName] = toState;
+            GetState(fromState).transitions[eventName] = toState;
         }
 
         public void AddGlobalTransition(string eventName, string toState) {
-            if (GetState(toState) == null) throw new ArgumentException("No state " + toState);
             globalTransitions[eventName] = toState;
         }
 
         FsmState GetState(string name) {
-            foreach (var s in states) if (s.Name == name) return s;
-            return null;
+            return states.Find(s => s.Name == name);
         }
 
         // ---- running ----
         // Enters the start state (from scratch if it was running).
-        public void Start() {
+        internal void Start() {
             Stop();
             running = true;
             PreviousActiveState = null;
             var start = GetState(StartState);
-            if (start != null) RunTransition(start);
+            if (start != null) EnterState(start);
         }
 
         // Leaves the active state (OnExit) and stops; events are ignored until the next Start.
-        public void Stop() {
+        internal void Stop() {
             if (!running) return;
-            if (ActiveState != null) ExitActiveState();
-            ActiveState = null;
+            if (activeState != null) ExitActiveState();
+            activeState = null;
             running = false;
         }
 
-        public void Update() {
-            if (!running || ActiveState == null) return;
+        internal void Update() {
+            if (!running || activeState == null) return;
             int entry = entries;
-            foreach (var a in ActiveState.Actions) {
+            foreach (var a in activeState.Actions) {
                 if (a.Finished) continue;
                 Call(a.OnUpdate);
                 if (entry != entries || !running) return;
@@ -97,41 +84,28 @@ namespace HutongGames.PlayMaker {
 
         // Ignored when not running, while the active state is being left, or with no transition for it.
         public void Event(string eventName) {
-            if (!running || exiting || ActiveState == null || string.IsNullOrEmpty(eventName)) return;
-            if (!ActiveState.transitions.TryGetValue(eventName, out var to) && !globalTransitions.TryGetValue(eventName, out to)) return;
-            RunTransition(GetState(to));
+            if (!running || exiting || activeState == null || string.IsNullOrEmpty(eventName)) return;
+            if (!activeState.transitions.TryGetValue(eventName, out var to) && !globalTransitions.TryGetValue(eventName, out to)) return;
+            EnterState(GetState(to));
         }
 
         public void GotoPreviousState() {
             if (!running || exiting || PreviousActiveState == null) return;
-            RunTransition(PreviousActiveState);
+            EnterState(PreviousActiveState);
         }
 
         // The owner for UseOwner, else the GameObject the variable holds.
         public GameObject GetOwnerDefaultTarget(FsmOwnerDefault ownerDefault) {
             if (ownerDefault == null) return null;
-            return ownerDefault.OwnerOption == OwnerDefaultOption.UseOwner ? GameObject : ownerDefault.GameObject?.Value;
-        }
-
-        void RunTransition(FsmState to) {
-            if (transitionDepth >= MaxLoopCount) {
-                Debug.LogError("Fsm on " + GameObject + ": loop count exceeded entering state " + to.Name);
-                return;
-            }
-            transitionDepth++;
-            try {
-                EnterState(to);
-            } finally {
-                transitionDepth--;
-            }
+            return ownerDefault.OwnerOption == OwnerDefaultOption.UseOwner ? GameObject : ownerDefault.GameObject.Value;
         }
 
         void EnterState(FsmState to) {
-            if (ActiveState != null) {
+            if (activeState != null) {
                 ExitActiveState();
-                PreviousActiveState = ActiveState;
+                PreviousActiveState = activeState;
             }
-            ActiveState = to;
+            activeState = to;
             int entry = ++entries;
             foreach (var a in to.Actions) a.Finished = false;
             foreach (var a in to.Actions) {
@@ -144,19 +118,16 @@ namespace HutongGames.PlayMaker {
 
         void ExitActiveState() {
             exiting = true;
-            try {
-                foreach (var a in ActiveState.Actions) {
-                    if (!a.Entered) continue;
-                    a.Entered = false;
-                    Call(a.OnExit);
-                }
-            } finally {
-                exiting = false;
+            foreach (var a in activeState.Actions) {
+                if (!a.Entered) continue;
+                a.Entered = false;
+                Call(a.OnExit);
             }
+            exiting = false;
         }
 
         void CheckFinished() {
-            foreach (var a in ActiveState.Actions) if (!a.Finished) return;
+            foreach (var a in activeState.Actions) if (!a.Finished) return;
             Event(FinishedEvent);
         }
 

@@ -7,7 +7,7 @@ namespace HutongGames.PlayMaker {
 
         FsmEvent(string name) { Name = name; }
 
-        public string Name { get; }
+        internal string Name { get; }
 
         public static FsmEvent GetFsmEvent(string eventName) {
             if (!byName.TryGetValue(eventName, out var e)) byName[eventName] = e = new FsmEvent(eventName);

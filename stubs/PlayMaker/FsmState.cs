@@ -11,8 +11,8 @@ namespace HutongGames.PlayMaker {
             Actions = actions;
         }
 
-        public string Name { get; }
+        internal string Name { get; }
 
-        public FsmStateAction[] Actions { get; }
+        internal FsmStateAction[] Actions { get; }
     }
 }

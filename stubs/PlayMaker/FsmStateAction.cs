@@ -10,7 +10,7 @@ namespace HutongGames.PlayMaker {
         public GameObject Owner { get { return Fsm?.GameObject; } }
 
         // Set by Finish(); cleared each time the state is entered. A finished action gets no more OnUpdate.
-        public bool Finished { get; internal set; }
+        internal bool Finished { get; set; }
 
         public void Finish() { Finished = true; }
 

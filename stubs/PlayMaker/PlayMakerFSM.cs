@@ -8,9 +8,7 @@ public class PlayMakerFSM : MonoBehaviour {
     // Enabled FSM components in the order they were enabled.
     static readonly List<PlayMakerFSM> enabledFsms = new List<PlayMakerFSM>();
 
-    // The graph is built by the host on each instance; Instantiate does not copy it.
-    [System.NonSerialized] Fsm fsm;
-    [System.NonSerialized] bool started;
+    Fsm fsm;
 
     public Fsm Fsm {
         get {
@@ -21,19 +19,18 @@ public class PlayMakerFSM : MonoBehaviour {
 
     public void SendEvent(string eventName) { Fsm.Event(eventName); }
 
-    // Sends the event to every enabled FSM component.
+    // Sends the event to every enabled FSM component (one disabled meanwhile is stopped and ignores it).
     public static void BroadcastEvent(string eventName) {
-        foreach (var f in enabledFsms.ToArray())
-            if (f != null && f.isActiveAndEnabled) f.Fsm.Event(eventName);
+        foreach (var f in enabledFsms.ToArray()) f.Fsm.Event(eventName);
     }
 
+    // `started` is the engine's flag: Start has run, so this is a re-enable.
     void OnEnable() {
         enabledFsms.Add(this);
         if (started) Fsm.Start();
     }
 
     void Start() {
-        started = true;
         Fsm.Start();
     }
 

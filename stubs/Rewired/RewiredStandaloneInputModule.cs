@@ -3,12 +3,11 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 namespace Rewired.Integration.UnityUI {
-    // Sends the player's move axes, then the submit and cancel buttons, to the selected UI object, as the
+    // Sends player 0's move axes, then the submit and cancel buttons, to the selected UI object, as the
     // module does with the actions it is set up with; holds whether the UI takes mouse input. An axis moves
     // one step each time it is pushed past half way (positive is right and up).
     public class RewiredStandaloneInputModule : MonoBehaviour {
         public bool allowMouseInput { get; set; } = true;
-        public int rewiredPlayerId;
         public int horizontalActionId = -1;
         public int verticalActionId = -1;
         public int submitActionId = -1;
@@ -19,7 +18,7 @@ namespace Rewired.Integration.UnityUI {
 
         void Update() {
             var system = EventSystem.current;
-            var player = ReInput.players.GetPlayer(rewiredPlayerId);
+            var player = ReInput.players.GetPlayer(0);
             int horizontal = Push(player, horizontalActionId);
             int vertical = Push(player, verticalActionId);
             bool moveHorizontal = horizontal != 0 && horizontal != lastHorizontal;

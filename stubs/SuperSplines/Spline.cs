@@ -1,5 +1,6 @@
 // Stand-in for the SuperSplines asset's Spline component (global namespace); the curve math is done for real.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 // A curve through the world positions of its nodes, in the order of splineNodesArray (filled from the child
@@ -8,24 +9,16 @@ using UnityEngine;
 // Each node learns its own parameter through SplineNode.Parameters[spline].PosInSpline.
 // The arc-length table is rebuilt whenever a node moves or a setting changes, so queries always match the nodes.
 public class Spline : MonoBehaviour {
-    // Hermite: a smooth curve through every node, with tangents scaled by the tension.
-    // Linear: straight lines from node to node.
+    // Hermite: a smooth curve through every node, its tangent at a node being the line from the previous to
+    // the next node scaled by the tension. Linear: straight lines from node to node.
     public enum InterpolationMode { Hermite, Linear }
 
-    // Tangent: faces along the curve, with the up vector chosen by the normal mode.
-    // Nodes: blends the rotations of the two nodes around the point.
-    public enum RotationMode { Tangent, Nodes }
-
-    // UseTangents: a node's tangent follows the line from its previous to its next node.
-    // UseNodeForwardVector: a node's tangent points along the node's forward axis, as long as that line.
-    public enum TangentMode { UseTangents, UseNodeForwardVector }
-
-    // UseGlobalSplineNormal: up is `normal`, turned with the spline's transform.
-    // UseNodeNormal: up blends the up axes of the two nodes around the point.
-    public enum NormalMode { UseGlobalSplineNormal, UseNodeNormal }
-
-    // Kept as scene data; the stand-in refreshes whenever the nodes change, whatever the mode.
-    public enum UpdateMode { EveryFrame, DontUpdate }
+    // The modes below have only the member the game uses: the curve faces along itself, with `normal` (turned
+    // with the spline's transform) as up, and is refreshed whenever its nodes change.
+    public enum RotationMode { Tangent }
+    public enum TangentMode { UseTangents }
+    public enum NormalMode { UseGlobalSplineNormal }
+    public enum UpdateMode { EveryFrame }
 
     public List<SplineNode> splineNodesArray = new List<SplineNode>();
 
@@ -46,28 +39,16 @@ public class Spline : MonoBehaviour {
     // Every spline that exists, so that a node's Parameters can be brought up to date on their own.
     static readonly List<Spline> allSplines = new List<Spline>();
 
-    [System.NonSerialized] SplineNode[] nodes = new SplineNode[0];
-    [System.NonSerialized] Vector3[] points = new Vector3[0];
-    [System.NonSerialized] Vector3[] tangents = new Vector3[0];
-    [System.NonSerialized] float[] cumulative = new float[] { 0f };
-    [System.NonSerialized] int stepsPerSegment = 1;
-    [System.NonSerialized] float length;
-
-    // What the table was built from; a difference triggers a rebuild. None of this is scene data, so a copy
-    // made by Instantiate builds its own.
-    [System.NonSerialized] Vector3[] builtPositions = new Vector3[0];
-    [System.NonSerialized] Vector3[] builtForwards = new Vector3[0];
-    [System.NonSerialized] float[] builtTensions = new float[0];
-    [System.NonSerialized] InterpolationMode builtInterpolation;
-    [System.NonSerialized] TangentMode builtTangentMode;
-    [System.NonSerialized] bool builtClosed;
-    [System.NonSerialized] bool builtPerNodeTension;
-    [System.NonSerialized] float builtTension;
-    [System.NonSerialized] int builtAccuracy;
-    [System.NonSerialized] bool built;
+    SplineNode[] nodes = new SplineNode[0];
+    Vector3[] points = new Vector3[0];
+    Vector3[] tangents = new Vector3[0];
+    float[] cumulative = new float[] { 0f };
+    int stepsPerSegment = 1;
+    float length;
+    // The settings and each node's position and tension the table was built from.
+    float[] builtFrom;
 
     void Awake() {
-        Register(this);
         Refresh();
     }
 
@@ -113,15 +94,7 @@ public class Spline : MonoBehaviour {
         int segment;
         float t;
         Locate(param, out segment, out t);
-        SplineNode from = nodes[segment];
-        SplineNode to = nodes[(segment + 1) % nodes.Length];
-        if (rotationMode == RotationMode.Nodes) {
-            return Quaternion.Slerp(from.transform.rotation, to.transform.rotation, t);
-        }
-        Vector3 up = normalMode == NormalMode.UseNodeNormal
-            ? Vector3.Lerp(from.transform.up, to.transform.up, t)
-            : transform.TransformDirection(normal);
-        return Quaternion.LookRotation(Direction(segment, t), up);
+        return Quaternion.LookRotation(Direction(segment, t), transform.TransformDirection(normal));
     }
 
     // Searches [start, end] in steps of `step` for the parameter whose point is nearest to `point`, then
@@ -144,19 +117,11 @@ public class Spline : MonoBehaviour {
     }
 
     static float Search(System.Func<float, float> distance, int iterations, float start, float end, float step) {
-        if (end < start) {
-            float swap = start;
-            start = end;
-            end = swap;
-        }
-        if (step <= 0f) {
-            step = 0.01f;
-        }
         float best = start;
         float bestDistance = distance(start);
         float from = start;
         float to = end;
-        for (int pass = 0; pass < Mathf.Max(1, iterations); pass++) {
+        for (int pass = 0; pass < iterations; pass++) {
             int count = Mathf.CeilToInt((to - from) / step);
             for (int i = 0; i <= count; i++) {
                 float p = Mathf.Min(from + i * step, to);
@@ -173,100 +138,54 @@ public class Spline : MonoBehaviour {
         return best;
     }
 
-    static void Register(Spline spline) {
-        if (!allSplines.Contains(spline)) {
-            allSplines.Add(spline);
-        }
-    }
-
     // Brings up to date every living spline that holds the node (or takes its nodes from its children), so that
     // the node's Parameters hold their current values.
     internal static void RefreshSplinesOf(SplineNode node) {
-        allSplines.RemoveAll(s => ReferenceEquals(s, null) || s.IsDestroyedStandIn());
+        allSplines.RemoveAll(s => !s);
         foreach (Spline spline in allSplines.ToArray()) {
-            if (spline.splineNodesArray == null || spline.splineNodesArray.Count == 0 || spline.splineNodesArray.Contains(node)) {
+            if (spline.splineNodesArray.Count == 0 || spline.splineNodesArray.Contains(node)) {
                 spline.Refresh();
             }
         }
-    }
-
-    bool IsDestroyedStandIn() {
-        return !this;
     }
 
     bool IsClosed() {
         return autoClose && nodes.Length > 2;
     }
 
-    float NodeTension(int index) {
-        return perNodeTension ? nodes[index].tension : tension;
-    }
-
     void Refresh() {
-        if (ReferenceEquals(gameObject, null) || IsDestroyedStandIn()) {
+        if (!this) {
             return;
         }
-        Register(this);
-        if (splineNodesArray == null) {
-            splineNodesArray = new List<SplineNode>();
+        if (!allSplines.Contains(this)) {
+            allSplines.Add(this);
         }
         if (splineNodesArray.Count == 0) {
             splineNodesArray.AddRange(GetComponentsInChildren<SplineNode>());
         }
-        var live = new List<SplineNode>();
-        foreach (SplineNode node in splineNodesArray) {
-            if (node) {
-                live.Add(node);
-            }
+        SplineNode[] live = splineNodesArray.Where(node => node).ToArray();
+        var from = new List<float> { (float)interpolationMode, autoClose ? 1f : 0f, perNodeTension ? 1f : 0f, tension, interpolationAccuracy };
+        foreach (SplineNode node in live) {
+            Vector3 p = node.transform.position;
+            from.AddRange(new[] { p.x, p.y, p.z, node.tension });
         }
-        int n = live.Count;
-        bool changed = !built || n != nodes.Length || builtInterpolation != interpolationMode
-            || builtTangentMode != tangentMode || builtClosed != (autoClose && n > 2)
-            || builtPerNodeTension != perNodeTension || builtTension != tension
-            || builtAccuracy != interpolationAccuracy;
-        var positions = new Vector3[n];
-        var forwards = new Vector3[n];
-        var tensions = new float[n];
-        for (int i = 0; i < n; i++) {
-            positions[i] = live[i].transform.position;
-            forwards[i] = tangentMode == TangentMode.UseNodeForwardVector ? live[i].transform.forward : Vector3.zero;
-            tensions[i] = live[i].tension;
-            if (!changed && (!ReferenceEquals(live[i], nodes[i]) || !positions[i].Equals(builtPositions[i])
-                || !forwards[i].Equals(builtForwards[i]) || tensions[i] != builtTensions[i])) {
-                changed = true;
-            }
-        }
-        if (!changed) {
+        if (builtFrom != null && live.SequenceEqual(nodes) && from.SequenceEqual(builtFrom)) {
             return;
         }
-
-        nodes = live.ToArray();
-        builtPositions = positions;
-        builtForwards = forwards;
-        builtTensions = tensions;
-        builtInterpolation = interpolationMode;
-        builtTangentMode = tangentMode;
-        builtClosed = IsClosed();
-        builtPerNodeTension = perNodeTension;
-        builtTension = tension;
-        builtAccuracy = interpolationAccuracy;
-        built = true;
+        nodes = live;
+        builtFrom = from.ToArray();
         Build();
     }
 
     void Build() {
         int n = nodes.Length;
-        points = (Vector3[])builtPositions.Clone();
+        points = nodes.Select(node => node.transform.position).ToArray();
         tangents = new Vector3[n];
         bool closed = IsClosed();
         for (int i = 0; i < n; i++) {
             int previous = i > 0 ? i - 1 : (closed ? n - 1 : i);
             int next = i < n - 1 ? i + 1 : (closed ? 0 : i);
-            Vector3 span = points[next] - points[previous];
-            if (tangentMode == TangentMode.UseNodeForwardVector) {
-                span = builtForwards[i] * span.magnitude;
-            }
-            tangents[i] = span * NodeTension(i);
+            tangents[i] = (points[next] - points[previous]) * (perNodeTension ? nodes[i].tension : tension);
         }
 
         int segments = SegmentCount();
@@ -349,25 +268,17 @@ public class Spline : MonoBehaviour {
             + tangents[b] * (t3 - t2);
     }
 
-    // The direction the curve runs at a point, falling back to the chord and then to the spline's forward axis.
+    // The direction the curve runs at a point (the derivative of Evaluate).
     Vector3 Direction(int segment, float t) {
         int a = segment;
         int b = (segment + 1) % nodes.Length;
-        Vector3 chord = points[b] - points[a];
-        Vector3 direction = chord;
-        if (interpolationMode == InterpolationMode.Hermite) {
-            float t2 = t * t;
-            direction = points[a] * (6f * t2 - 6f * t)
-                + tangents[a] * (3f * t2 - 4f * t + 1f)
-                + points[b] * (-6f * t2 + 6f * t)
-                + tangents[b] * (3f * t2 - 2f * t);
+        if (interpolationMode == InterpolationMode.Linear) {
+            return points[b] - points[a];
         }
-        if (direction.sqrMagnitude < 1e-12f) {
-            direction = chord;
-        }
-        if (direction.sqrMagnitude < 1e-12f) {
-            direction = transform.forward;
-        }
-        return direction;
+        float t2 = t * t;
+        return points[a] * (6f * t2 - 6f * t)
+            + tangents[a] * (3f * t2 - 4f * t + 1f)
+            + points[b] * (-6f * t2 + 6f * t)
+            + tangents[b] * (3f * t2 - 2f * t);
     }
 }

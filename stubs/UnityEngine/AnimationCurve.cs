@@ -3,12 +3,9 @@ using System;
 
 namespace UnityEngine {
     public enum WrapMode {
-        Once = 1,
         Loop = 2,
         PingPong = 4,
-        Default = 0,
-        ClampForever = 8,
-        Clamp = 1
+        ClampForever = 8
     }
 
     [Serializable]
@@ -39,13 +36,7 @@ namespace UnityEngine {
         public AnimationCurve() : this(new Keyframe[0]) {
         }
 
-        public Keyframe[] keys {
-            get { return (Keyframe[])m_Keys.Clone(); }
-            set {
-                m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-                Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
-            }
-        }
+        public Keyframe[] keys => (Keyframe[])m_Keys.Clone();
 
         public int length => m_Keys.Length;
 

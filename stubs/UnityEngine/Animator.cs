@@ -12,9 +12,7 @@ namespace UnityEngine {
     }
 
     public enum AnimatorUpdateMode {
-        Normal = 0,
-        AnimatePhysics = 1,
-        UnscaledTime = 2
+        Normal = 0
     }
 
     public sealed class AnimationClip : Object {

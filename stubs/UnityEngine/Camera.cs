@@ -5,10 +5,7 @@ using System.Linq;
 namespace UnityEngine {
     [Flags]
     public enum DepthTextureMode {
-        None = 0,
-        Depth = 1,
-        DepthNormals = 2,
-        MotionVectors = 4
+        Depth = 1
     }
 
     public class Camera : Behaviour {

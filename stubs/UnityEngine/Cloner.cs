@@ -99,7 +99,7 @@ namespace UnityEngine {
             }
         }
 
-        static object New(Type t) {
+        internal static object New(Type t) {
             try { return Activator.CreateInstance(t, true); } catch (MissingMethodException) { return RuntimeHelpers.GetUninitializedObject(t); }
         }
 

@@ -12,8 +12,6 @@ namespace UnityEngine {
         internal int lastPhase = -1;      // phase serial of the last step
         internal Coroutine waitingParent; // a coroutine that waits for this one
 
-        internal bool Holds(IEnumerator r) { return ReferenceEquals(routine, r); }
-
         internal void Stop() {
             if (done) return;
             done = true;

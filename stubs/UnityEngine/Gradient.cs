@@ -32,15 +32,8 @@ namespace UnityEngine {
 
         public GradientMode mode { get { return m_Mode; } set { m_Mode = value; } }
 
-        public GradientColorKey[] colorKeys {
-            get { return (GradientColorKey[])m_ColorKeys.Clone(); }
-            set { SetKeys(value, m_AlphaKeys); }
-        }
-
-        public GradientAlphaKey[] alphaKeys {
-            get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
-            set { SetKeys(m_ColorKeys, value); }
-        }
+        public GradientColorKey[] colorKeys => (GradientColorKey[])m_ColorKeys.Clone();
+        public GradientAlphaKey[] alphaKeys => (GradientAlphaKey[])m_AlphaKeys.Clone();
 
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) {
             m_ColorKeys = colorKeys == null ? new GradientColorKey[0] : (GradientColorKey[])colorKeys.Clone();

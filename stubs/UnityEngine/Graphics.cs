@@ -15,9 +15,7 @@ namespace UnityEngine {
     }
 
     public enum ScaleMode {
-        StretchToFill = 0,
-        ScaleAndCrop = 1,
-        ScaleToFit = 2
+        StretchToFill = 0
     }
 
     public static class GUI {

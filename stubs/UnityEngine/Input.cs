@@ -18,19 +18,11 @@ namespace UnityEngine {
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 
-        static readonly Dictionary<string, KeyCode> named = new Dictionary<string, KeyCode> {
-            { "space", KeyCode.Space }, { "escape", KeyCode.Escape }, { "return", KeyCode.Return }, { "enter", KeyCode.KeypadEnter },
-            { "tab", KeyCode.Tab }, { "backspace", KeyCode.Backspace }, { "delete", KeyCode.Delete },
-            { "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow }, { "left", KeyCode.LeftArrow }, { "right", KeyCode.RightArrow },
-            { "left shift", KeyCode.LeftShift }, { "right shift", KeyCode.RightShift }, { "left ctrl", KeyCode.LeftControl },
-            { "right ctrl", KeyCode.RightControl }, { "left alt", KeyCode.LeftAlt }, { "right alt", KeyCode.RightAlt },
-        };
-
-        // Unity's key names: "a".."z", "0".."9", "space", "left ctrl", ...
+        // Unity's key names, as far as the game uses them: "a".."z", "0".."9" and "space".
         static KeyCode KeyFromName(string name) {
             if (name.Length == 1 && name[0] >= 'a' && name[0] <= 'z') return KeyCode.A + (name[0] - 'a');
             if (name.Length == 1 && name[0] >= '0' && name[0] <= '9') return KeyCode.Alpha0 + (name[0] - '0');
-            if (named.TryGetValue(name, out var k)) return k;
+            if (name == "space") return KeyCode.Space;
             throw new ArgumentException("Input Key named: " + name + " is unknown");
         }
 

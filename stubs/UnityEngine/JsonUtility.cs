@@ -63,11 +63,7 @@ namespace UnityEngine {
                 w.WriteEndArray();
                 return;
             }
-            WriteObject(w, v ?? New(t));
-        }
-
-        static object New(Type t) {
-            try { return Activator.CreateInstance(t, true); } catch (MissingMethodException) { return RuntimeHelpers.GetUninitializedObject(t); }
+            WriteObject(w, v ?? Cloner.New(t));
         }
 
         static void ReadInto(JsonElement el, object target) {
@@ -96,7 +92,7 @@ namespace UnityEngine {
                 foreach (var item in items) list.Add(item);
                 return list;
             }
-            var obj = current ?? New(t);
+            var obj = current ?? Cloner.New(t);
             if (t.IsValueType) obj = RuntimeHelpers.GetObjectValue(obj);
             ReadInto(el, obj);
             return obj;

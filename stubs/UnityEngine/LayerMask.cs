@@ -9,7 +9,7 @@ namespace UnityEngine {
         // Unity's built-in layer names; the project's own layers are set in the editor and not known here.
         static readonly string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
 
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
+        public int value => m_Mask;
 
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(layerNames, layerName);
 

@@ -4,10 +4,8 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine {
     public enum LightType {
-        Spot = 0,
         Directional = 1,
-        Point = 2,
-        Area = 3
+        Point = 2
     }
 
     public class Light : Behaviour {
@@ -24,7 +22,6 @@ namespace UnityEngine {
     }
 
     public enum LightmapsMode {
-        NonDirectional = 0,
         CombinedDirectional = 1
     }
 
@@ -35,8 +32,6 @@ namespace UnityEngine {
     }
 
     public enum FogMode {
-        Linear = 1,
-        Exponential = 2,
         ExponentialSquared = 3
     }
 

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine {
     [Serializable]
-    public struct Matrix4x4 : IEquatable<Matrix4x4> {
+    public struct Matrix4x4 {
         // mRC: row R, column C (column vectors, as in Unity).
         public float m00, m10, m20, m30;
         public float m01, m11, m21, m31;
@@ -127,23 +127,6 @@ namespace UnityEngine {
                 m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
                 m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
                 m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-        }
-
-        public bool Equals(Matrix4x4 other) {
-            for (int i = 0; i < 16; i++) if (!this[i].Equals(other[i])) return false;
-            return true;
-        }
-        public override bool Equals(object other) => other is Matrix4x4 m && Equals(m);
-        public override int GetHashCode() {
-            int h = 0;
-            for (int i = 0; i < 16; i++) h = h * 31 + this[i].GetHashCode();
-            return h;
-        }
-
-        public override string ToString() {
-            var c = System.Globalization.CultureInfo.InvariantCulture;
-            return string.Format(c, "{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n{4:F5}\t{5:F5}\t{6:F5}\t{7:F5}\n{8:F5}\t{9:F5}\t{10:F5}\t{11:F5}\n{12:F5}\t{13:F5}\t{14:F5}\t{15:F5}\n",
-                m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33);
         }
     }
 }

@@ -6,9 +6,6 @@ namespace UnityEngine {
     public sealed class Mesh : Object {
         Vector3[] verts = new Vector3[0];
         Vector3[] norms = new Vector3[0];
-        Vector4[] tans = new Vector4[0];
-        Vector2[] uv0 = new Vector2[0], uv1 = new Vector2[0], uv2Data = new Vector2[0], uv3Data = new Vector2[0];
-        Color[] cols = new Color[0];
         List<int[]> subMeshes = new List<int[]> { new int[0] };
         Bounds meshBounds;
 
@@ -17,12 +14,14 @@ namespace UnityEngine {
             set { verts = Copy(value); RecalculateBounds(); }
         }
         public Vector3[] normals { get { return (Vector3[])norms.Clone(); } set { norms = Copy(value); } }
-        public Vector4[] tangents { get { return (Vector4[])tans.Clone(); } set { tans = Copy(value); } }
-        public Vector2[] uv { get { return (Vector2[])uv0.Clone(); } set { uv0 = Copy(value); } }
-        public Vector2[] uv2 { get { return (Vector2[])uv1.Clone(); } set { uv1 = Copy(value); } }
-        public Vector2[] uv3 { get { return (Vector2[])uv2Data.Clone(); } set { uv2Data = Copy(value); } }
-        public Vector2[] uv4 { get { return (Vector2[])uv3Data.Clone(); } set { uv3Data = Copy(value); } }
-        public Color[] colors { get { return (Color[])cols.Clone(); } set { cols = Copy(value); } }
+
+        // Held as given: no caller reads them back, so CombineMeshes and a mesh copy leave them out.
+        public Vector4[] tangents { get; set; }
+        public Vector2[] uv { get; set; }
+        public Vector2[] uv2 { get; set; }
+        public Vector2[] uv3 { get; set; }
+        public Vector2[] uv4 { get; set; }
+        public Color[] colors { get; set; }
 
         // All submeshes' triangles in one list; setting it leaves a single submesh.
         public int[] triangles {
@@ -71,9 +70,7 @@ namespace UnityEngine {
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices) {
             var v = new List<Vector3>();
             var nrm = new List<Vector3>();
-            var tex = new List<Vector2>();
-            var col = new List<Color>();
-            bool allNormals = true, allUv = true, allColors = true;
+            bool allNormals = true;
             var subs = new List<int[]>();
             var merged = new List<int>();
             foreach (CombineInstance ci in combine) {
@@ -83,11 +80,7 @@ namespace UnityEngine {
                 Matrix4x4 mat = useMatrices ? ci.transform : Matrix4x4.identity;
                 foreach (Vector3 p in m.verts) v.Add(mat.MultiplyPoint3x4(p));
                 allNormals &= m.norms.Length == m.verts.Length;
-                allUv &= m.uv0.Length == m.verts.Length;
-                allColors &= m.cols.Length == m.verts.Length;
                 if (allNormals) foreach (Vector3 p in m.norms) nrm.Add(mat.MultiplyVector(p).normalized);
-                if (allUv) tex.AddRange(m.uv0);
-                if (allColors) col.AddRange(m.cols);
                 int[] source = ci.subMeshIndex >= 0 && ci.subMeshIndex < m.subMeshes.Count ? m.subMeshes[ci.subMeshIndex] : new int[0];
                 var shifted = new int[source.Length];
                 for (int i = 0; i < source.Length; i++) shifted[i] = source[i] + start;
@@ -96,12 +89,6 @@ namespace UnityEngine {
             }
             verts = v.ToArray();
             norms = allNormals ? nrm.ToArray() : new Vector3[0];
-            uv0 = allUv ? tex.ToArray() : new Vector2[0];
-            cols = allColors ? col.ToArray() : new Color[0];
-            tans = new Vector4[0];
-            uv1 = new Vector2[0];
-            uv2Data = new Vector2[0];
-            uv3Data = new Vector2[0];
             subMeshes = mergeSubMeshes ? new List<int[]> { merged.ToArray() } : subs;
             if (subMeshes.Count == 0) subMeshes.Add(new int[0]);
             RecalculateBounds();
@@ -111,12 +98,6 @@ namespace UnityEngine {
             if (other == null) return;
             verts = Copy(other.verts);
             norms = Copy(other.norms);
-            tans = Copy(other.tans);
-            uv0 = Copy(other.uv0);
-            uv1 = Copy(other.uv1);
-            uv2Data = Copy(other.uv2Data);
-            uv3Data = Copy(other.uv3Data);
-            cols = Copy(other.cols);
             subMeshes = other.subMeshes.ConvertAll(Copy);
             meshBounds = other.meshBounds;
         }

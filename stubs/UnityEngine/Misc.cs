@@ -4,8 +4,7 @@ using System;
 namespace UnityEngine {
     [Flags]
     public enum HideFlags {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
+        None = 0, NotEditable = 8, DontSave = 52
     }
 
     public class UnityException : Exception {

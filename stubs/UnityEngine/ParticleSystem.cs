@@ -1,36 +1,25 @@
 // Stand-in for Unity's UnityEngine.ParticleSystem (with its modules, Particle, MinMaxCurve, MinMaxGradient),
-// ParticleSystemCustomData and ParticleSystemRenderer (engine API: settings and particles are held; nothing is emitted or simulated).
+// ParticleSystemCustomData and ParticleSystemRenderer (engine API: particles are held; nothing is emitted or simulated).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
     public sealed class ParticleSystem : Component {
-        // Module settings live here; the module structs are handles onto them, as in Unity.
-        int maxParticlesValue = 1000;
-        MinMaxCurve startLifetimeValue = 5f;
-        MinMaxGradient startColorValue = new MinMaxGradient(Color.white);
-        bool emissionEnabled = true;
-        MinMaxCurve rateOverTimeValue = 10f;
-        bool trailSizeAffectsWidth = true;
-        float trailWidthMultiplier = 1f;
-
+        const int MaxParticles = 1000;   // Unity's default; no caller sets another
         Particle[] particles = new Particle[0];
-        readonly List<Vector4>[] customStreams = { new List<Vector4>(), new List<Vector4>() };
-        bool playing = true;
 
-        public MainModule main => new MainModule(this);
-        public EmissionModule emission => new EmissionModule(this);
-        public TrailModule trails => new TrailModule(this);
+        public MainModule main => new MainModule();
+        public EmissionModule emission => new EmissionModule();
+        public TrailModule trails => new TrailModule();
 
-        public bool isPlaying => playing;
-
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
+        // Nothing is emitted or simulated, so playing changes nothing here.
+        public void Play() { }
+        public void Stop() { }
+        public void Pause() { }
         public void Clear() { particles = new Particle[0]; }
         public void Clear(bool withChildren) { Clear(); }
 
-        // Nothing is simulated; a restart drops the live particles.
+        // A restart drops the live particles.
         public void Simulate(float t, bool withChildren, bool restart, bool fixedTimeStep) {
             if (restart) Clear();
         }
@@ -42,41 +31,29 @@ namespace UnityEngine {
         }
 
         public void SetParticles(Particle[] particles, int size) {
-            int n = Math.Max(0, Math.Min(Math.Min(size, particles.Length), maxParticlesValue));
+            int n = Math.Max(0, Math.Min(Math.Min(size, particles.Length), MaxParticles));
             this.particles = new Particle[n];
             Array.Copy(particles, this.particles, n);
         }
 
-        public void SetCustomParticleData(List<Vector4> customData, ParticleSystemCustomData streamIndex) {
-            customStreams[(int)streamIndex] = new List<Vector4>(customData);
-        }
+        // Nothing reads custom data back here.
+        public void SetCustomParticleData(List<Vector4> customData, ParticleSystemCustomData streamIndex) { }
 
+        // The module handles: what the game reads is Unity's default; what it sets is not kept, since nothing reads it back.
         public struct MainModule {
-            readonly ParticleSystem system;
-
-            internal MainModule(ParticleSystem system) { this.system = system; }
-
-            public int maxParticles { get { return system.maxParticlesValue; } set { system.maxParticlesValue = value; } }
-            public MinMaxCurve startLifetime { get { return system.startLifetimeValue; } set { system.startLifetimeValue = value; } }
-            public MinMaxGradient startColor { get { return system.startColorValue; } set { system.startColorValue = value; } }
+            public int maxParticles => MaxParticles;
+            public MinMaxCurve startLifetime => 5f;
+            public MinMaxGradient startColor { set { } }
         }
 
         public struct EmissionModule {
-            readonly ParticleSystem system;
-
-            internal EmissionModule(ParticleSystem system) { this.system = system; }
-
-            public bool enabled { get { return system.emissionEnabled; } set { system.emissionEnabled = value; } }
-            public MinMaxCurve rateOverTime { get { return system.rateOverTimeValue; } set { system.rateOverTimeValue = value; } }
+            public bool enabled { set { } }
+            public MinMaxCurve rateOverTime { set { } }
         }
 
         public struct TrailModule {
-            readonly ParticleSystem system;
-
-            internal TrailModule(ParticleSystem system) { this.system = system; }
-
-            public bool sizeAffectsWidth { get { return system.trailSizeAffectsWidth; } set { system.trailSizeAffectsWidth = value; } }
-            public float widthOverTrailMultiplier { get { return system.trailWidthMultiplier; } set { system.trailWidthMultiplier = value; } }
+            public bool sizeAffectsWidth { set { } }
+            public float widthOverTrailMultiplier { set { } }
         }
 
         [Serializable]
@@ -86,19 +63,14 @@ namespace UnityEngine {
 
             public MinMaxCurve(float constant) { m_ConstantMax = constant; m_CurveMax = null; }
 
-            public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-            public AnimationCurve curveMax { get { return m_CurveMax; } set { m_CurveMax = value; } }
+            public float constantMax => m_ConstantMax;
+            public AnimationCurve curveMax => m_CurveMax;
 
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
 
-        [Serializable]
         public struct MinMaxGradient {
-            [SerializeField] Color m_Color;
-
-            public MinMaxGradient(Color color) { m_Color = color; }
-
-            public Color color { get { return m_Color; } set { m_Color = value; } }
+            public MinMaxGradient(Color color) { }
         }
 
         public struct Particle {

@@ -2,23 +2,15 @@
 // RigidbodyInterpolation and Collision (engine API: holds what is set, simulates nothing, hits nothing).
 namespace UnityEngine {
     public enum ForceMode {
-        Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
-        VelocityChange = 2
+        Impulse = 1
     }
 
     public enum CollisionDetectionMode {
-        Discrete = 0,
-        Continuous = 1,
-        ContinuousDynamic = 2,
-        ContinuousSpeculative = 3
+        Discrete = 0
     }
 
     public enum RigidbodyInterpolation {
-        None = 0,
-        Interpolate = 1,
-        Extrapolate = 2
+        None = 0
     }
 
     public struct RaycastHit {

@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine {
     [Serializable]
     public struct Quaternion : IEquatable<Quaternion> {
-        public const float kEpsilon = 1e-6f;
+        const float kEpsilon = 1e-6f;
         public float x;
         public float y;
         public float z;
@@ -40,7 +40,6 @@ namespace UnityEngine {
                 }
                 return new Vector3(Wrap360(ex), Wrap360(ey), Wrap360(ez));
             }
-            set { this = Euler(value); }
         }
 
         static float Wrap360(double radians) {
@@ -179,9 +178,6 @@ namespace UnityEngine {
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - kEpsilon;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 
         public bool Equals(Quaternion other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
         public override bool Equals(object other) => other is Quaternion q && Equals(q);

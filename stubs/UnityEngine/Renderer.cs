@@ -7,7 +7,6 @@ namespace UnityEngine {
     public class Renderer : Component {
         Material[] shared = new Material[0];
         bool instanced;
-        MaterialPropertyBlock block;
 
         public bool enabled { get; set; } = true;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
@@ -31,7 +30,6 @@ namespace UnityEngine {
 
         public Material[] materials {
             get { Instance(); return (Material[])shared.Clone(); }
-            set { sharedMaterials = value; instanced = true; }
         }
 
         void Instance() {
@@ -45,12 +43,8 @@ namespace UnityEngine {
             instanced = true;
         }
 
+        // Nothing is drawn, so a property block changes nothing.
         public void SetPropertyBlock(MaterialPropertyBlock properties) {
-            block = properties == null ? null : properties.Copy();
-        }
-
-        public void GetPropertyBlock(MaterialPropertyBlock dest) {
-            dest.CopyFrom(block);
         }
 
         // World-space box around the mesh of the MeshFilter beside it, else an empty box at the position.
@@ -101,8 +95,8 @@ namespace UnityEngine {
         }
 
         public Gradient colorGradient {
-            get { return Gradients.Copy(gradient); }
-            set { gradient = Gradients.Copy(value); }
+            get { return Copy(gradient); }
+            set { gradient = Copy(value); }
         }
 
         public int positionCount {
@@ -110,8 +104,16 @@ namespace UnityEngine {
             set { Array.Resize(ref positions, Math.Max(0, value)); }
         }
 
+        static Gradient Copy(Gradient g) {
+            var copy = new Gradient();
+            if (g != null) {
+                copy.SetKeys(g.colorKeys, g.alphaKeys);
+                copy.mode = g.mode;
+            }
+            return copy;
+        }
+
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) { return positions[index]; }
 
         public void SetPositions(Vector3[] newPositions) {
             Array.Copy(newPositions, positions, Math.Min(newPositions.Length, positions.Length));
@@ -123,17 +125,6 @@ namespace UnityEngine {
 
         // No trail points are recorded, so there is nothing to drop.
         public void Clear() {
-        }
-    }
-
-    static class Gradients {
-        internal static Gradient Copy(Gradient g) {
-            var copy = new Gradient();
-            if (g != null) {
-                copy.SetKeys(g.colorKeys, g.alphaKeys);
-                copy.mode = g.mode;
-            }
-            return copy;
         }
     }
 }

@@ -3,9 +3,6 @@ namespace UnityEngine {
     public struct Resolution {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
-
-        public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
     }
 
     public static class Screen {
@@ -15,11 +12,11 @@ namespace UnityEngine {
 
         // A fixed list of display modes, smallest first as Unity lists them.
         public static Resolution[] resolutions => new[] {
-            new Resolution { width = 1280, height = 720, refreshRate = 60 },
-            new Resolution { width = 1600, height = 900, refreshRate = 60 },
-            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
-            new Resolution { width = 2560, height = 1440, refreshRate = 60 },
-            new Resolution { width = 3840, height = 2160, refreshRate = 60 }
+            new Resolution { width = 1280, height = 720 },
+            new Resolution { width = 1600, height = 900 },
+            new Resolution { width = 1920, height = 1080 },
+            new Resolution { width = 2560, height = 1440 },
+            new Resolution { width = 3840, height = 2160 }
         };
 
         public static void SetResolution(int width, int height, bool fullscreen) {

@@ -79,7 +79,6 @@ namespace UnityEngine {
         }
 
         public static void SetKey(KeyCode key, bool down) { Input.Set(key, down); }
-        public static void SetMouseButton(int button, bool down) { Input.Set(KeyCode.Mouse0 + button, down); }
         public static void SetMousePosition(Vector3 position) { Input.SetMouse(position); }
 
         // Unloads everything and clears the stand-in's own state: for tests.

@@ -4,24 +4,21 @@ using System;
 
 namespace UnityEngine {
     public enum RenderTextureFormat {
-        ARGB32 = 0,
         Depth = 1,
-        ARGBHalf = 2,
-        Default = 7,
-        DefaultHDR = 9
+        Default = 7
     }
 
     public class Texture : Object {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public int width { get; set; }
+        public int height { get; set; }
     }
 
     public class Texture2D : Texture {
         Color32[] pixels;
 
         public Texture2D(int width, int height) {
-            base.width = width;
-            base.height = height;
+            this.width = width;
+            this.height = height;
             pixels = new Color32[width * height];
         }
 
@@ -68,14 +65,9 @@ namespace UnityEngine {
 
     public class RenderTexture : Texture {
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) {
-            base.width = width;
-            base.height = height;
-            this.depth = depth;
-            this.format = format;
+            this.width = width;
+            this.height = height;
         }
-
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
 
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) {
             return new RenderTexture(width, height, depthBuffer, format);

@@ -4,15 +4,13 @@ using System;
 namespace UnityEngine {
     [Serializable]
     public struct Vector4 : IEquatable<Vector4> {
-        public const float kEpsilon = 1e-5f;
+        const float kEpsilon = 1e-5f;
         public float x;
         public float y;
         public float z;
         public float w;
 
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-        public static Vector4 zero => new Vector4(0f, 0f, 0f, 0f);
 
         public float sqrMagnitude => x * x + y * y + z * z + w * w;
 

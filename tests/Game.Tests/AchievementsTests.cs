@@ -39,7 +39,7 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void FinishingAGardenOtherThanTheFinaleLeavesTheGameAchievementPending() {
+        public void FinishingAGardenOtherThanTheFinaleLeavesTheFinishGameAchievementNotPending() {
             TestGame.Boot(3.5f);   // the start menu is up
             var finish = new GameObject("Credits").AddComponent<UnlockFinishGameAchievement>();
             using (var steam = new Client()) {

@@ -5,15 +5,9 @@ using static Game.Tests.MenuInput;
 namespace Game.Tests {
     /// <summary>Job 9: the cheats panel opens after the finale; Big Head mode and the speed runner's time boost.</summary>
     public class CheatsTests {
-        static CanvasGroup OpenCheats(IntroStartMenu menu) {
-            Press(Submit);
-            Down();
-            Down();
-            Press(Submit);   // Options
-            for (int i = 0; i < 4; i++) {
-                Down();
-            }
-            Press(Submit);   // Cheats
+        /// <summary>Opens the Cheats panel from the start menu; its cheat rows sit in the CheatPanel's canvas.</summary>
+        static CanvasGroup OpenCheats() {
+            OpenOptions(4);
             return Object.FindObjectOfType<IntroStartMenu>().GetComponentInChildren<CheatPanel>().canvas;
         }
 
@@ -25,7 +19,7 @@ namespace Game.Tests {
             var head = new GameObject("Head").AddComponent<BigHairCheat>();
             head.target = head.transform;
             head.addScale = Vector3.one;
-            var cheats = OpenCheats(Object.FindObjectOfType<IntroStartMenu>());
+            var cheats = OpenCheats();
             Assert.True(cheats.gameObject.activeSelf);
 
             Down();
@@ -41,7 +35,7 @@ namespace Game.Tests {
         [Fact]
         public void TheCheatsShowOnceTheFinaleIsDoneAndTheSpeedRunnerBoostsTimeOnlyWhileShiftIsHeld() {
             var menu = StartMenu();
-            var cheats = OpenCheats(menu);
+            var cheats = OpenCheats();
             Assert.False(cheats.gameObject.activeSelf);
             LevelSequenceList.instance.HackCompleteAllLevels();
             Press(Submit);   // Back

@@ -1,28 +1,16 @@
 using Rewired;
-using UnityEngine;
 using Xunit;
 using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
     /// <summary>Job 8: the vibration and controller-sound rows of the Controls panel.</summary>
     public class ControllerOptionsTests {
-        static CanvasGroupShowHideAnimator OpenControls(IntroStartMenu menu) {
-            Press(Submit);
-            Down();
-            Down();
-            Press(Submit);   // Options
-            Down();
-            Down();
-            Down();
-            Press(Submit);   // Controls
-            return Row<AddOptionsShowHideButton>(menu, "Controls").panelsToShow[0];
-        }
-
         [Fact]
         public void ThePadsVibrationIsSwitchedOffAndOnFromTheMenuAndTheChoiceIsSaved() {
             var menu = StartMenu();
             var pad = StandInInput.ConnectJoystick("Pad");
-            Assert.True(OpenControls(menu).IsShowing);
+            OpenOptions(3);   // Controls
+            Assert.True(Row<AddOptionsShowHideButton>(menu, "Controls").panelsToShow[0].IsShowing);
             var vibration = Row<AddOptionsVibrationToggle>(menu, "Vibration").toggle;
             Assert.True(vibration.gameObject.activeSelf);
             Down();
@@ -48,7 +36,7 @@ namespace Game.Tests {
             sounds.button.onClick.Invoke();
             Assert.False(Progression.activePlayerData.gamePreferences.ControllerSoundsEnabled);
 
-            OpenControls(menu);
+            OpenOptions(3);
             var vibration = Row<AddOptionsVibrationToggle>(menu, "Vibration").toggle;
             Assert.False(vibration.gameObject.activeSelf);
             Assert.False(sounds.gameObject.activeSelf);   // no controller speaker on this platform

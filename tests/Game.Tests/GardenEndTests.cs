@@ -1,4 +1,3 @@
-using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Player;
@@ -7,14 +6,6 @@ using static Game.Tests.GardenPlay;
 namespace Game.Tests {
     /// <summary>Job 20: the lantern's light lights the end beacon, the constellation plays and the memory's next garden is swapped in.</summary>
     public class GardenEndTests {
-        /// <summary>Strikes the chime and walks Arina to the end of the bridge, where the beacon is.</summary>
-        static void WalkToTheBeacon() {
-            ScrubTo(3f);
-            Press(8);
-            TestGame.Run(3f);
-            ScrubTo(12f);
-        }
-
         [Fact]
         public void LightingTheBeaconCompletesTheGardenAndTheConstellationSwapsInTheNextOne() {
             Load(0);

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace Game.Tests {
     /// <summary>
     /// Plays a garden as the player does: boots, loads a garden of the memory through the loading
@@ -35,6 +33,22 @@ namespace Game.Tests {
             }
             Rewired.StandInInput.SetAxis(7, 0f);
             TestGame.Run(0.5f);
+        }
+
+        /// <summary>
+        /// Walks Arina to the garden's key object (the chime, or the flower in the second garden) and
+        /// uses it: Act2 opens the blocker.
+        /// </summary>
+        public static void UseTheKeyObject() {
+            ScrubTo(3f);
+            Press(8);
+            TestGame.Run(3f);
+        }
+
+        /// <summary>Uses the key object and walks Arina on to the end of the bridge, where the beacon is.</summary>
+        public static void WalkToTheBeacon() {
+            UseTheKeyObject();
+            ScrubTo(12f);
         }
 
         public static void Press(int button) {

@@ -8,9 +8,7 @@ namespace Game.Tests {
         /// <summary>Lights the lantern at the flower (Act2 opens the way) and walks Arina to the glitch panel.</summary>
         static void WalkToThePanel() {
             Load(1);
-            ScrubTo(3f);
-            Press(8);
-            TestGame.Run(1.5f);
+            UseTheKeyObject();
             ScrubTo(7f);
         }
 

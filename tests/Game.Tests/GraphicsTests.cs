@@ -1,5 +1,4 @@
 using System.IO;
-using Player;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.MenuInput;
@@ -7,29 +6,15 @@ using static Game.Tests.MenuInput;
 namespace Game.Tests {
     /// <summary>Job 7: graphics rows apply the quality preset and its overrides, saved and re-applied at start.</summary>
     public class GraphicsTests {
-        static CanvasGroupShowHideAnimator OpenGraphics(IntroStartMenu menu) {
-            Press(Submit);
-            Down();
-            Down();
-            Press(Submit);   // Options
-            Down();
-            Down();
-            Press(Submit);   // Graphics
-            var graphics = Row<AddOptionsShowHideButton>(menu, "Graphics").panelsToShow[0];
-            Assert.True(graphics.IsShowing);
-            return graphics;
-        }
-
         static string QualityName() {
             return QualitySettings.names[QualitySettings.GetQualityLevel()];
         }
 
         [Fact]
         public void APresetAndAnOverrideChosenInTheMenuAreSavedAndAppliedAgainAtTheNextStart() {
-            string saves = NewSaves();
-            Boot(saves, 5.5f);
-            var menu = Object.FindObjectOfType<IntroStartMenu>();
-            OpenGraphics(menu);
+            var menu = StartMenu();
+            OpenOptions(2);   // Graphics
+            Assert.True(Row<AddOptionsShowHideButton>(menu, "Graphics").panelsToShow[0].IsShowing);
             var quality = Row<AddOptionsQualityDropdown>(menu, "Quality").dropdown.dropdown;
             var shadows = Row<AddOptionsShadowQualityDropdown>(menu, "Shadows").dropdown.dropdown;
             Assert.Equal((int)GraphicsQuality.Medium, quality.value);
@@ -46,15 +31,15 @@ namespace Game.Tests {
             shadows.value = (int)ShadowLevel.VeryHigh;
             Row<AddOptionsFrameLimitDropdown>(menu, "FrameLimit").dropdown.dropdown.value = (int)FrameLimitingOption.FPS30;
             Assert.Equal(30, Application.targetFrameRate);
-            Assert.Contains("\"shadowLevel\":4", File.ReadAllText(Path.Combine(saves, "playerprefs.json")).Replace("\\u0022", "\""));
+            Assert.Contains("\"shadowLevel\":4", File.ReadAllText(Path.Combine(TestGame.Saves, "playerprefs.json")).Replace("\\u0022", "\""));
 
-            Restart(saves, 5.5f);
+            TestGame.Restart(5.5f);
             Assert.Equal("Low", QualityName());
             Assert.Equal(ShadowResolution.VeryHigh, QualitySettings.shadowResolution);
             Assert.Equal(100f, QualitySettings.shadowDistance);
             Assert.Equal(30, Application.targetFrameRate);
             menu = Object.FindObjectOfType<IntroStartMenu>();
-            OpenGraphics(menu);
+            OpenOptions(2);
             Assert.Equal((int)ShadowLevel.VeryHigh, Row<AddOptionsShadowQualityDropdown>(menu, "Shadows").dropdown.dropdown.value);
         }
 
@@ -78,7 +63,7 @@ namespace Game.Tests {
         [Fact]
         public void ResolutionAndFullscreenRowsChangeTheScreenAndAnUnknownPresetKeepsTheLevel() {
             var menu = StartMenu();
-            OpenGraphics(menu);
+            OpenOptions(2);
             try {
                 var resolution = Row<AddResolutionDropDown>(menu, "Resolution").dropdown.dropdown;
                 Assert.Equal("1920 x 1080", resolution.options[resolution.value].text);

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Player;
 using Rewired;
 using Rewired.Integration.UnityUI;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests {
@@ -76,32 +74,6 @@ namespace Game.Tests {
             StandInInput.SetButton(5, true);
             TestGame.Run(2 * TestGame.Frame);
             Assert.False(Cursor.visible);
-        }
-
-        [Fact]
-        public void HoldingSubmitCompletesAPressAndHoldButtonOnceAndAnEarlyReleaseDoesNot() {
-            TestGame.Boot(3.5f);   // the start menu is up
-            var hold = Host.Add<PressAndHoldButton>("Skip");
-            hold.holdDuration = 1f;
-            int completed = 0;
-            hold.onComplete.AddListener((button, time) => completed++);
-
-            StandInInput.SetButton(4, true);
-            TestGame.Run(0.5f);
-            StandInInput.SetButton(4, false);
-            TestGame.Run(0.2f);
-            Assert.Equal(0, completed);
-
-            StandInInput.SetButton(4, true);
-            TestGame.Run(2f);
-            Assert.Equal(1, completed);   // held on past the duration: once
-
-            hold.interactable = false;   // a held button that is not interactable holds nothing
-            StandInInput.SetButton(4, false);
-            TestGame.Run(0.2f);
-            StandInInput.SetButton(4, true);
-            TestGame.Run(2f);
-            Assert.Equal(1, completed);
         }
     }
 }

@@ -16,9 +16,7 @@ namespace Game.Tests {
             System.Action<Lantern> onReceived = l => received++;
             Lantern.OnReceivedLightGlobal += onReceived;
             try {
-                ScrubTo(3f);   // at the flower
-                Press(8);
-                TestGame.Run(1.5f);
+                UseTheKeyObject();   // the flower
             } finally {
                 Lantern.OnReceivedLightGlobal -= onReceived;
             }
@@ -40,9 +38,7 @@ namespace Game.Tests {
         [Fact]
         public void WithoutLightTheVinesHoldTheWayAndTheyStayPutWhileSomeoneStandsInThem() {
             Load(1);
-            ScrubTo(3f);
-            Press(8);
-            TestGame.Run(1.5f);
+            UseTheKeyObject();
             GameStateManager.UnlightLantern();
             var vines = Object.FindObjectOfType<LightPhobicControlArea>();
 

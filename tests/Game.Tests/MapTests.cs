@@ -1,4 +1,3 @@
-using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -9,11 +8,6 @@ namespace Game.Tests {
     public class MapTests {
         static GardenReferenceObject Marker(int index) {
             return GameLevelsManager.instance.GetGardenWithData(Garden(index));
-        }
-
-        static void LoadMap() {
-            GameLoadingScreen.LoadIntoOverworld(false);
-            TestGame.Run(4f);
         }
 
         [Fact]
@@ -53,7 +47,8 @@ namespace Game.Tests {
         [Fact]
         public void AGardenWhoseForerunnerIsNotCompleteIsLockedAndTheClockEasesToASelection() {
             TestGame.Boot(4f);
-            LoadMap();
+            GameLoadingScreen.LoadIntoOverworld(false);
+            TestGame.Run(4f);
             Assert.True(Marker(0).selectable.interactable);
             Assert.False(Marker(1).selectable.interactable);
             Assert.False(Marker(2).selectable.interactable);

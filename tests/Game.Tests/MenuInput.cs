@@ -1,4 +1,3 @@
-using System.IO;
 using Player;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -6,31 +5,12 @@ using UnityEngine.EventSystems;
 namespace Game.Tests {
     /// <summary>The controller as the menus see it, and a boot to the start menu ready for input.</summary>
     public static class MenuInput {
-        public const int Submit = 4, Cancel = 5, Menu = 6;
+        public const int Submit = 4, Menu = 6;
 
         /// <summary>Boots until the start menu has faded in and selected its start button.</summary>
         public static IntroStartMenu StartMenu() {
             TestGame.Boot(5.5f);
             return Object.FindObjectOfType<IntroStartMenu>();
-        }
-
-        /// <summary>Boots keeping the saved preferences in the given folder, as a player on one machine.</summary>
-        public static void Boot(string saves, float seconds) {
-            TestGame.Reset();
-            StandInPlayer.SetPersistentDataPath(saves);
-            GameScenes.Register();
-            StandInPlayer.Start(GameScenes.FirstScene);
-            TestGame.Run(seconds);
-        }
-
-        /// <summary>Quits (which saves the preferences) and starts again on them.</summary>
-        public static void Restart(string saves, float seconds) {
-            StandInPlayer.Quit();
-            Boot(saves, seconds);
-        }
-
-        public static string NewSaves() {
-            return Directory.CreateTempSubdirectory("game-tests").FullName;
         }
 
         /// <summary>One press, then time for a panel to fade.</summary>
@@ -48,10 +28,24 @@ namespace Game.Tests {
             TestGame.Run(TestGame.Frame);
         }
 
+        /// <summary>
+        /// From the start menu: opens the title menu, its Options row, and the options panel's row
+        /// that many steps down from Back (1 Audio, 2 Graphics, 3 Controls, 4 Cheats).
+        /// </summary>
+        public static void OpenOptions(int row) {
+            Press(Submit);
+            Down();
+            Down();
+            Press(Submit);
+            for (int i = 0; i < row; i++) {
+                Down();
+            }
+            Press(Submit);
+        }
+
         public static void Down() { Push(GameScenes.UIVertical, -1f); }
         public static void Up() { Push(GameScenes.UIVertical, 1f); }
         public static void Left() { Push(GameScenes.UIHorizontal, -1f); }
-        public static void Right() { Push(GameScenes.UIHorizontal, 1f); }
 
         static void Push(int axis, float value) {
             Rewired.StandInInput.SetAxis(axis, value);

@@ -30,9 +30,7 @@ namespace Game.Tests {
         [Fact]
         public void AtThePathsEndTheFilterSendsThemOntoTheBridgeAndBackOffIt() {
             Load(0);
-            ScrubTo(3f);   // Arina at the chime
-            Press(8);   // the chime (its interaction plays out over 2.2 s): Act2 opens the blocker
-            TestGame.Run(3f);
+            UseTheKeyObject();   // the chime (its interaction plays out over 2.2 s)
             var bridge = GameObject.Find("Bridge").GetComponent<Spline>();
             var path = GameObject.Find("Path").GetComponent<Spline>();
             int changed = 0;

@@ -56,10 +56,7 @@ namespace Game.Tests {
         [Fact]
         public void TheEndBeaconFadesTheMusicAndAmbienceOutAndThenActsChangeNothing() {
             Load(0);
-            ScrubTo(3f);
-            Press(8);
-            TestGame.Run(3f);
-            ScrubTo(12f);
+            WalkToTheBeacon();
             Press(8);   // the lantern lights the beacon: the outro act keeps the song
 
             TestGame.Run(0.75f);   // a quarter of the 3 s fade

@@ -1,7 +1,6 @@
 using DarkTonic.MasterAudio;
 using Player;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.MenuInput;
 

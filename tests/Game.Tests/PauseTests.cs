@@ -1,19 +1,18 @@
+using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
+using Player;
 using UnityEngine;
+using UnityEngine.Audio;
 using Xunit;
 using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 10: the menu button pauses and resumes a garden.</summary>
+    /// <summary>Job 10: the menu button pauses and resumes a garden; a machine waits out the pause.</summary>
     public class PauseTests {
-        static void InFirstGarden() {
-            TestGame.Boot(8f);
-            GameLoadingScreen.LoadIntoFirstGarden();
-            TestGame.Run(5f);
-            Assert.Equal(GameStateManager.State.Garden, GameStateManager.state);
-        }
-
-        static TimePauseDistortEffect DistortEffect() {
+        [Fact]
+        public void TheMenuButtonPausesTheGardenAndPressedAgainResumesIt() {
+            GardenPlay.Load(0);
+            var fsm = Listener("GAME_PAUSED", "GAME_RESUMED");
             var camera = new GameObject("EffectCamera");
             camera.AddComponent<Camera>();
             camera.SetActive(false);
@@ -23,14 +22,6 @@ namespace Game.Tests {
             effect.pauseData.material = new Material((Shader)null);
             effect.gamePauseMenuTime = 0.25f;
             camera.SetActive(true);
-            return effect;
-        }
-
-        [Fact]
-        public void TheMenuButtonPausesTheGardenAndPressedAgainResumesIt() {
-            InFirstGarden();
-            var fsm = Listener("GAME_PAUSED", "GAME_RESUMED");
-            var effect = DistortEffect();
             var pausePanel = Object.FindObjectOfType<PauseMenu>().pausePanel;
 
             Press(Menu);
@@ -50,17 +41,22 @@ namespace Game.Tests {
 
         [Fact]
         public void AMachineWaitingOutThePauseGoesBackAndTheStartMenuCannotBePaused() {
-            InFirstGarden();
-            var fsm = new GameObject("Machine").AddComponent<PlayMakerFSM>();
-            fsm.Fsm.AddState("Walking");
-            fsm.Fsm.AddState("Paused", new GotoPreviousStateWhenUnpaused());
-            fsm.Fsm.AddGlobalTransition("GAME_PAUSED", "Paused");
-            fsm.Fsm.StartState = "Walking";
+            GardenPlay.Load(0);
+            var paused = new AudioMixerSnapshot { name = "Paused" };
+            var fsm = new GameObject("Machine").AddComponent<PlayMakerFSM>().Fsm;
+            fsm.AddState("Walking");
+            // The unpause action goes first: it keeps the mix from before the pause.
+            fsm.AddState("Paused", new GotoPreviousStateWhenUnpaused(),
+                new TransitionToSnapshot { audioSnapshot = paused, transitionTime = new FsmFloat(0f) });
+            fsm.AddGlobalTransition("GAME_PAUSED", "Paused");
+            fsm.StartState = "Walking";
             TestGame.Run(TestGame.Frame);
             Press(Menu);
-            Assert.Equal("Paused", fsm.Fsm.ActiveStateName);
+            Assert.Equal("Paused", fsm.ActiveStateName);
+            Assert.Same(paused, AudioManager.instance.targetSnapshot);
             Press(Menu);
-            Assert.Equal("Walking", fsm.Fsm.ActiveStateName);
+            Assert.Equal("Walking", fsm.ActiveStateName);
+            Assert.Same(GameScenes.GardenSnapshot, AudioManager.instance.targetSnapshot);
 
             var menu = StartMenu();
             Press(Menu);

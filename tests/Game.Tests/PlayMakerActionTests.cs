@@ -103,26 +103,6 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void PausingSendsAnFsmToItsPausedStateAndUnpausingTakesItBackWithItsMix() {
-            Load(0);
-            var paused = new UnityEngine.Audio.AudioMixerSnapshot { name = "Paused" };
-            var fsm = Machine(f => {
-                f.AddState("Playing");
-                // The unpause action goes first: it keeps the mix from before the pause.
-                f.AddState("Paused", new GotoPreviousStateWhenUnpaused(),
-                    new TransitionToSnapshot { audioSnapshot = paused, transitionTime = new FsmFloat(0f) });
-                f.AddGlobalTransition("GAME_PAUSED", "Paused");
-            });
-            Press(6);
-            Assert.Equal("Paused", fsm.ActiveStateName);
-            Assert.Same(paused, AudioManager.instance.targetSnapshot);
-
-            Press(6);
-            Assert.Equal("Playing", fsm.ActiveStateName);
-            Assert.Same(GameScenes.GardenSnapshot, AudioManager.instance.targetSnapshot);
-        }
-
-        [Fact]
         public void OutsideAGardenInputBlockingAndAnUnnamedPlaylistChangeOnlyWarnAndFinish() {
             TestGame.Boot(4f);   // the start menu: no input manager
             var before = PlaylistController.InstanceByName("PlaylistControllerGardenMusic").PlaylistName;

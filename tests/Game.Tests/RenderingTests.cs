@@ -25,9 +25,7 @@ namespace Game.Tests {
             Near(Color.Lerp(StartAmbient, BlockerAmbient, ratio), RenderSettings.ambientLight);
             Near(Color.Lerp(new Color(1f, 0.8f, 0.2f), new Color(0.2f, 0.4f, 1f), ratio), GameObject.Find("InteractIcon").GetComponent<Image>().color);
 
-            ScrubTo(3f);
-            Press(8);   // the chime lets time on past the blocker
-            TestGame.Run(3f);
+            UseTheKeyObject();   // the chime lets time on past the blocker
             ScrubTo(6.5f);
             Assert.True(Arina.splineObject.splinePosition.offset > Player.GameScenes.BlockerOffset);
             Near(BlockerAmbient, RenderSettings.ambientLight);

@@ -79,6 +79,7 @@ namespace Game.Tests {
 
         [Fact]
         public void AFileSampleAddsModifierAndNoiseAndVolumeScalesOnlyAmplitudes() {
+            TestGame.Reset();
             var modifier = ScriptableObject.CreateInstance<RumbleModifier>();
             modifier.curve = AnimationCurve.Linear(0f, 0.1f, 1f, 0.1f);
             var file = ScriptableObject.CreateInstance<RumbleFile>();

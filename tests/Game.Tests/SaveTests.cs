@@ -1,41 +1,18 @@
-using UnityEngine;
 using Xunit;
 using static Game.Tests.GardenPlay;
 
 namespace Game.Tests {
     /// <summary>Job 22: garden progress and preferences are saved as they change and are there after a restart.</summary>
     public class SaveTests {
-        readonly string saves = System.IO.Directory.CreateTempSubdirectory("game-saves").FullName;
-
-        /// <summary>Starts the player on this test's save folder, as a boot does.</summary>
-        void Start() {
-            TestGame.Reset();
-            StandInPlayer.SetPersistentDataPath(saves);
-            Player.GameScenes.Register();
-            StandInPlayer.Start(Player.GameScenes.FirstScene);
-            TestGame.Run(4f);
-        }
-
-        /// <summary>Quits the player (which saves the preferences file) and starts it again.</summary>
-        void Restart() {
-            StandInPlayer.Quit();
-            Start();
-        }
-
         [Fact]
         public void AFinishedGardenAndTheVolumeAreStillThereAfterARestart() {
-            Start();
-            GameLoadingScreen.LoadIntoGarden(Garden(0));
-            TestGame.Run(3f);
-            ScrubTo(3f);
-            Press(8);
-            TestGame.Run(3f);
-            ScrubTo(12f);
+            Load(0);
+            WalkToTheBeacon();
             Press(8);   // the beacon
             TestGame.Run(4f);
             Progression.activePlayerData.gamePreferences.MusicVolume = 0.25f;
 
-            Restart();
+            TestGame.Restart(4f);
             var progress = Progression.activePlayerData.gameProgression;
             Assert.True(Garden(0).IsComplete);
             Assert.False(Garden(1).IsComplete);
@@ -51,7 +28,7 @@ namespace Game.Tests {
 
         [Fact]
         public void ProgressOnlyGrowsAndPlayingALevelDiscoversIt() {
-            Start();
+            TestGame.Boot(4f);
             var progress = Progression.activePlayerData.gameProgression;
             Garden(1).IsComplete = true;
             Assert.True(Garden(0).IsComplete);   // gardens are finished in order
@@ -64,7 +41,7 @@ namespace Game.Tests {
             Assert.Equal(GardenID.S01G1_MovingIn_LanternIsland, progress.LastLevelPlayed);
             Assert.Equal(GardenID.S01GX_MovingIn_Snapshot, progress.HighestLevelDiscovered);
 
-            Restart();
+            TestGame.Restart(4f);
             progress = Progression.activePlayerData.gameProgression;
             Assert.Equal(GardenID.S01G2_MovingIn_FrontDoor, progress.HighestLevelCompleted);
             Assert.Equal(GardenID.S01GX_MovingIn_Snapshot, progress.HighestLevelDiscovered);

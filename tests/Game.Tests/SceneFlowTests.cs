@@ -8,19 +8,25 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests {
-    /// <summary>Jobs 1 and 2: the boot's ambience and China wait, and the loading screen's scene swaps.</summary>
+    /// <summary>Jobs 1 and 2: the boot to the start menu with its ambience and the China wait, and the loading screen's scene swaps.</summary>
     public class SceneFlowTests {
         [Fact]
-        public void BootAudioPlaysTheIntroAmbienceUntilTheFirstLoadHasFinished() {
+        public void BootReachesTheStartMenuThroughGlobalsAndTheLoadingScreenWithTheIntroAmbienceMeanwhile() {
             TestGame.Boot(0.5f);
-            Assert.NotNull(GameObject.Find("BootAudio"));
+            Assert.NotNull(LevelSequenceList.instance);
             Assert.True(SceneManager.GetSceneByName(GameScenes.Globals).isLoaded);
+            Assert.NotNull(GameObject.Find("BootAudio"));
             var ambience = PlaylistController.InstanceByName("PlaylistControllerAmbience");
             Assert.Equal("IntroAmbience", ambience.PlaylistName);
             Assert.Equal("Intro_Loop", ambience.GetCurrentTrackName());
 
-            TestGame.Run(5f);
-            Assert.Null(GameObject.Find("BootAudio"));
+            TestGame.Run(7.5f);
+            Assert.True(SceneManager.GetSceneByName(GameScenes.Intro).isLoaded);
+            Assert.False(SceneManager.GetSceneByName(GameScenes.Loading).isLoaded);
+            Assert.False(GameLoadingScreen.IsLoading());
+            Assert.Equal(GameStateManager.State.Menu_Start, GameStateManager.state);
+            Assert.True(UnityEngine.Object.FindObjectOfType<IntroStartMenu>().canvas.IsShowing);
+            Assert.Null(GameObject.Find("BootAudio"));   // gone once the first load has finished
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static Game.Tests.GardenPlay;

@@ -73,15 +73,5 @@ namespace Game.Tests {
             Assert.True(GameLoadingScreen.IsLoadingIntoOverworld());
             Assert.False(menu.titleMenuPanel.IsShowing);
         }
-
-        [Fact]
-        public void WithoutProgressTheContinueRowIsHiddenAndNavigationStopsAtIt() {
-            var menu = StartMenu();
-            Press(Submit);
-            Assert.False(Row<AddContinueGameButton>(menu, "Continue").button.gameObject.activeSelf);
-            Down();
-            Up();   // up from New Game leads to the hidden Continue row: the selection stays
-            Assert.Equal(menu.newGameButton.gameObject, Selected);
-        }
     }
 }

@@ -14,10 +14,18 @@ namespace Game.Tests {
     public static class TestGame {
         public const float Frame = 1f / 60f;
 
+        /// <summary>The save folder of the running game (a new one at each Reset, kept by Restart).</summary>
+        public static string Saves { get; private set; }
+
         public static void Reset() {
+            Reset(Directory.CreateTempSubdirectory("game-tests").FullName);
+        }
+
+        static void Reset(string saves) {
             StandInPlayer.Reset();
             Rewired.StandInInput.Reset();
-            StandInPlayer.SetPersistentDataPath(Directory.CreateTempSubdirectory("game-tests").FullName);
+            Saves = saves;
+            StandInPlayer.SetPersistentDataPath(saves);
             SetStatic(typeof(GameStateManager), "_state", GameStateManager.State.Initial_Load);
             SetStatic(typeof(GameLoadingScreen), "scenesToLoad", null);
             SetStatic(typeof(LevelSequenceList), "hasLoadedGlobals", false);
@@ -35,6 +43,17 @@ namespace Game.Tests {
         /// <summary>Boots from the first scene and runs the given seconds of frames.</summary>
         public static void Boot(float seconds) {
             Reset();
+            Start(seconds);
+        }
+
+        /// <summary>Quits (which saves the preferences) and boots again on the same saves, as a player on one machine.</summary>
+        public static void Restart(float seconds) {
+            StandInPlayer.Quit();
+            Reset(Saves);
+            Start(seconds);
+        }
+
+        static void Start(float seconds) {
             GameScenes.Register();
             StandInPlayer.Start(GameScenes.FirstScene);
             Run(seconds);

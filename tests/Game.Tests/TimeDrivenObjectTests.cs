@@ -6,7 +6,7 @@ namespace Game.Tests {
     /// <summary>Job 23: scenery whose state is a function of stage time, so it rewinds with the scrub.</summary>
     public class TimeDrivenObjectTests {
         [Fact]
-        public void TheWindmillTheTreeAndTheClockFollowTheScrubBothWays() {
+        public void TheWindmillAndTheTreeFollowTheScrubBothWays() {
             Load(0);
             var windmill = GameObject.Find("Windmill").transform;
             var tree = Object.FindObjectOfType<SimpleStageTimeAnimator>();

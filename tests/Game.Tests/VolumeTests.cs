@@ -11,21 +11,10 @@ namespace Game.Tests {
             return AudioManager.instance.mainMixer.GetVolume(parameter);
         }
 
-        static void OpenAudio() {
-            Press(Submit);
-            Down();
-            Down();
-            Press(Submit);   // Options
-            Down();
-            Press(Submit);   // Audio
-        }
-
         [Fact]
         public void TheSlidersBalanceTheMixerAroundTheLouderChannelAndTheLevelsComeBackAtTheNextStart() {
-            string saves = NewSaves();
-            Boot(saves, 5.5f);
-            var menu = Object.FindObjectOfType<IntroStartMenu>();
-            OpenAudio();
+            var menu = StartMenu();
+            OpenOptions(1);   // Audio
             Down();
             var sound = Row<AddOptionsVolumeSlider>(menu, "SoundVolume");
             Assert.Equal(sound.slider.slider.gameObject, Selected);
@@ -43,18 +32,18 @@ namespace Game.Tests {
             Assert.Equal(0.8f, Progression.activePlayerData.gamePreferences.SoundVolume, 3);
             Assert.Equal(0.4f, Progression.activePlayerData.gamePreferences.MusicVolume, 3);
 
-            Restart(saves, 5.5f);
+            TestGame.Restart(5.5f);
             Assert.Equal(0.8f, Mixer("MasterVolume"), 3);
             Assert.Equal(0.5f, Mixer("MusicVolume"), 3);
             menu = Object.FindObjectOfType<IntroStartMenu>();
-            OpenAudio();
+            OpenOptions(1);
             Assert.Equal(0.4f, Row<AddOptionsVolumeSlider>(menu, "MusicVolume").slider.slider.normalizedValue, 3);
         }
 
         [Fact]
         public void SoundAtZeroMutesTheMixerAndEachStepPlaysTheSoundForItsDirectionUnlessSetQuietly() {
             var menu = StartMenu();
-            OpenAudio();
+            OpenOptions(1);
             var slider = Row<AddOptionsVolumeSlider>(menu, "SoundVolume").slider.slider;
             var up = MasterAudio.FindGroupTransform(GameScenes.VolumeUp).GetComponentInChildren<SoundGroupVariation>();
             var down = MasterAudio.FindGroupTransform(GameScenes.VolumeDown).GetComponentInChildren<SoundGroupVariation>();

@@ -1,11 +1,10 @@
 // Stand-in for Unity's UnityEngine.Audio.AudioMixer, AudioMixerGroup and AudioMixerSnapshot (engine API: exposed values
-// and snapshot weights are held; nothing is mixed).
+// are held; nothing is mixed).
 using System.Collections.Generic;
 
 namespace UnityEngine.Audio {
     public class AudioMixer : Object {
         readonly Dictionary<string, float> exposed = new Dictionary<string, float>();
-        internal readonly Dictionary<AudioMixerSnapshot, float> snapshotWeights = new Dictionary<AudioMixerSnapshot, float>();
 
         public bool SetFloat(string name, float value) {
             exposed[name] = value;
@@ -21,19 +20,13 @@ namespace UnityEngine.Audio {
             return exposed.Remove(name);
         }
 
-        // Records the blend; the transition time is not simulated.
+        // Nothing is mixed, so a snapshot blend changes nothing here.
         public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach) {
-            snapshotWeights.Clear();
-            for (int i = 0; i < snapshots.Length; i++) {
-                if (snapshots[i] != null) snapshotWeights[snapshots[i]] = i < weights.Length ? weights[i] : 0f;
-            }
         }
     }
 
     public class AudioMixerGroup : Object {
-        internal AudioMixer mixer;
-
-        public AudioMixer audioMixer => mixer;
+        public AudioMixer audioMixer { get; }
     }
 
     public class AudioMixerSnapshot : Object {

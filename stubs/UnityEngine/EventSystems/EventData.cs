@@ -1,12 +1,10 @@
 // Stand-in for Unity's UnityEngine.EventSystems.BaseEventData, PointerEventData, AxisEventData and MoveDirection.
 namespace UnityEngine.EventSystems {
     public class BaseEventData {
-        bool used;
-
         public BaseEventData(EventSystem eventSystem) { }
 
-        // Marks the event as handled.
-        public void Use() { used = true; }
+        // Marks the event as handled; nothing here asks whether it was.
+        public void Use() { }
     }
 
     public class PointerEventData : BaseEventData {

@@ -7,6 +7,6 @@ namespace UnityEngine.EventSystems {
 
         protected virtual void OnDisable() { }
 
-        public virtual bool IsActive() { return isActiveAndEnabled; }
+        public bool IsActive() { return isActiveAndEnabled; }
     }
 }

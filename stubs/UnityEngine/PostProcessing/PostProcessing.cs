@@ -29,12 +29,12 @@ namespace UnityEngine.PostProcessing {
 }
 
 namespace UnityEngine.PostProcessing.Utilities {
-    // Drives the depth-of-field settings of a PostProcessingBehaviour on the same camera.
+    // Holds the depth-of-field settings it would drive the camera's profile with.
     public class PostProcessingController : MonoBehaviour {
         public DepthOfFieldModel.Settings depthOfField;
     }
 
-    // Keeps the camera focused on a target.
+    // Holds the target it would keep the camera focused on.
     public class FocusPuller : MonoBehaviour {
         public Transform target;
         public float offset;

@@ -3,19 +3,15 @@ namespace UnityEngine.Rendering {
     public enum AmbientMode {
         Skybox = 0,
         Trilight = 1,
-        Flat = 3,
-        Custom = 4
+        Flat = 3
     }
 
     public enum DefaultReflectionMode {
-        Skybox = 0,
-        Custom = 1
+        Skybox = 0
     }
 
     public enum ShadowCastingMode {
         Off = 0,
-        On = 1,
-        TwoSided = 2,
-        ShadowsOnly = 3
+        On = 1
     }
 }

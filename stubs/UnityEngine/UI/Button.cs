@@ -12,12 +12,9 @@ namespace UnityEngine.UI {
 
         protected Button() { }
 
-        public ButtonClickedEvent onClick {
-            get { return m_OnClick; }
-            set { m_OnClick = value; }
-        }
+        public ButtonClickedEvent onClick => m_OnClick;
 
-        public virtual void OnSubmit(BaseEventData eventData) {
+        public void OnSubmit(BaseEventData eventData) {
             if (!IsActive() || !IsInteractable()) return;
             m_OnClick.Invoke();
         }

@@ -12,7 +12,7 @@ namespace UnityEngine.UI {
 
             public OptionData(string text) { m_Text = text; }
 
-            public string text { get { return m_Text; } set { m_Text = value; } }
+            public string text => m_Text;
         }
 
         [Serializable]
@@ -30,15 +30,8 @@ namespace UnityEngine.UI {
             set { m_CaptionText = value; RefreshShownValue(); }
         }
 
-        public List<OptionData> options {
-            get { return m_Options; }
-            set { m_Options = value; RefreshShownValue(); }
-        }
-
-        public DropdownEvent onValueChanged {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
+        public List<OptionData> options => m_Options;
+        public DropdownEvent onValueChanged => m_OnValueChanged;
 
         // Kept within the option indices; a new value updates the caption and fires onValueChanged.
         // With no options, or the same value, nothing happens.

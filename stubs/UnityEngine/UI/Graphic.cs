@@ -5,22 +5,17 @@ namespace UnityEngine.UI {
     [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour {
         [SerializeField] Color m_Color = Color.white;
-        [System.NonSerialized] float m_CrossFadeAlpha = 1f;
 
-        public virtual Color color {
+        public Color color {
             get { return m_Color; }
             set { m_Color = value; }
         }
 
         public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 
-        // Unity fades the renderer's alpha over the duration; with nothing drawn the target alpha is kept.
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) {
-            m_CrossFadeAlpha = alpha;
-        }
-
-        // No layout is computed here.
-        public virtual void SetLayoutDirty() { }
+        // Nothing is drawn or laid out here, so there is nothing to fade or to mark.
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
+        public void SetLayoutDirty() { }
     }
 
     public class Image : Graphic {
@@ -35,7 +30,7 @@ namespace UnityEngine.UI {
         [SerializeField] string m_Text = string.Empty;
 
         // Never null, as in Unity: setting null stores an empty string.
-        public virtual string text {
+        public string text {
             get { return m_Text; }
             set { m_Text = value ?? string.Empty; }
         }

@@ -3,25 +3,15 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI {
     public class CanvasScaler : UIBehaviour {
-        [SerializeField] float m_MatchWidthOrHeight;
-
         protected CanvasScaler() { }
 
-        public float matchWidthOrHeight {
-            get { return m_MatchWidthOrHeight; }
-            set { m_MatchWidthOrHeight = value; }
-        }
+        public float matchWidthOrHeight { get; set; }
     }
 
     public class LayoutElement : UIBehaviour {
-        [SerializeField] float m_PreferredHeight = -1f;
-
         protected LayoutElement() { }
 
-        public virtual float preferredHeight {
-            get { return m_PreferredHeight; }
-            set { m_PreferredHeight = value; }
-        }
+        public float preferredHeight { get; set; } = -1f;
     }
 
     public static class LayoutRebuilder {

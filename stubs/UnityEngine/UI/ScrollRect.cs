@@ -15,10 +15,7 @@ namespace UnityEngine.UI {
 
         protected ScrollRect() { }
 
-        public ScrollRectEvent onValueChanged {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
+        public ScrollRectEvent onValueChanged => m_OnValueChanged;
 
         public Vector2 velocity {
             get { return m_Velocity; }

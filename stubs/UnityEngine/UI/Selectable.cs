@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.UI.Selectable (with Navigation and ColorBlock): interactable state,
-// selection through the EventSystem, pointer and select handlers that drive the selection state, and
-// explicit up/down navigation on a move event.
+// selection through the EventSystem (a press selects), the pointer and select handlers for subclasses to
+// override, and explicit up/down navigation on a move event. Nothing is drawn, so no state is shown.
 using System;
 using UnityEngine.EventSystems;
 
@@ -16,31 +16,21 @@ namespace UnityEngine.UI {
 
     [Serializable]
     public struct ColorBlock {
-        [SerializeField] Color m_NormalColor;
-        [SerializeField] Color m_HighlightedColor;
-        [SerializeField] Color m_PressedColor;
-        [SerializeField] Color m_DisabledColor;
-
-        public Color normalColor { get { return m_NormalColor; } set { m_NormalColor = value; } }
-        public Color highlightedColor { get { return m_HighlightedColor; } set { m_HighlightedColor = value; } }
-        public Color pressedColor { get { return m_PressedColor; } set { m_PressedColor = value; } }
-        public Color disabledColor { get { return m_DisabledColor; } set { m_DisabledColor = value; } }
+        public Color normalColor { get; set; }
+        public Color highlightedColor { get; set; }
+        public Color pressedColor { get; set; }
+        public Color disabledColor { get; set; }
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler, IMoveHandler {
         protected enum SelectionState {
             Normal,
-            Highlighted,
-            Pressed,
-            Disabled
+            Pressed
         }
 
         [SerializeField] Navigation m_Navigation;
         [SerializeField] ColorBlock m_Colors;
         [SerializeField] bool m_Interactable = true;
-
-        [NonSerialized] bool isPointerDown;
-        [NonSerialized] bool hasSelection;
 
         protected Selectable() { }
 
@@ -63,7 +53,6 @@ namespace UnityEngine.UI {
                 var es = EventSystem.current;
                 if (!m_Interactable && es != null && es.currentSelectedGameObject == gameObject)
                     es.SetSelectedGameObject(null);
-                EvaluateAndTransition();
             }
         }
 
@@ -76,60 +65,23 @@ namespace UnityEngine.UI {
             return true;
         }
 
-        public virtual void Select() {
+        public void Select() {
             var es = EventSystem.current;
             if (es == null || es.alreadySelecting) return;
             es.SetSelectedGameObject(gameObject);
         }
 
-        SelectionState currentSelectionState {
-            get {
-                if (!IsInteractable()) return SelectionState.Disabled;
-                if (isPointerDown) return SelectionState.Pressed;
-                if (hasSelection) return SelectionState.Highlighted;
-                return SelectionState.Normal;
-            }
-        }
+        // Unity tints, swaps sprites or triggers animations here; nothing is drawn.
+        protected void DoStateTransition(SelectionState state, bool instant) { }
 
-        void EvaluateAndTransition() {
-            if (!IsActive()) return;
-            DoStateTransition(currentSelectionState, false);
-        }
-
-        // Unity tints, swaps sprites or triggers animations here; nothing is drawn, so the base does nothing.
-        protected virtual void DoStateTransition(SelectionState state, bool instant) { }
-
-        protected override void OnEnable() {
-            base.OnEnable();
-            var es = EventSystem.current;
-            if (es != null && es.currentSelectedGameObject == gameObject) hasSelection = true;
-            isPointerDown = false;
-            DoStateTransition(currentSelectionState, true);
-        }
-
-        protected override void OnDisable() {
-            isPointerDown = false;
-            hasSelection = false;
-            DoStateTransition(SelectionState.Normal, true);
-            base.OnDisable();
-        }
-
-        // A press selects the object (when interactable) and shows the pressed state.
+        // A press selects the object when it is interactable.
         public virtual void OnPointerDown(PointerEventData eventData) {
             var es = EventSystem.current;
             if (IsInteractable() && es != null) es.SetSelectedGameObject(gameObject, eventData);
-            isPointerDown = true;
-            EvaluateAndTransition();
         }
 
-        public virtual void OnPointerUp(PointerEventData eventData) {
-            isPointerDown = false;
-            EvaluateAndTransition();
-        }
-
-        public virtual void OnPointerExit(PointerEventData eventData) {
-            EvaluateAndTransition();
-        }
+        public virtual void OnPointerUp(PointerEventData eventData) { }
+        public virtual void OnPointerExit(PointerEventData eventData) { }
 
         // Up and down select the explicit neighbour when there is one and it is active; left and right have no
         // neighbours here.
@@ -140,14 +92,7 @@ namespace UnityEngine.UI {
             if (next != null && next.IsActive()) next.Select();
         }
 
-        public virtual void OnSelect(BaseEventData eventData) {
-            hasSelection = true;
-            EvaluateAndTransition();
-        }
-
-        public virtual void OnDeselect(BaseEventData eventData) {
-            hasSelection = false;
-            EvaluateAndTransition();
-        }
+        public virtual void OnSelect(BaseEventData eventData) { }
+        public virtual void OnDeselect(BaseEventData eventData) { }
     }
 }
