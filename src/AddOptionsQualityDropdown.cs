@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// Dropdown row for the overall graphics quality; it resyncs to the manager's value whenever its

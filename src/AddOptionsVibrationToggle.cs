@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 using Rewired;
 
 // Manages the UI toggle component for controlling vibration/rumble

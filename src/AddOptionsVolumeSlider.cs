@@ -1,5 +1,7 @@
 using UnityEngine;
 using DarkTonic.MasterAudio;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// Slider row for one volume channel; moving it plays a sound and a rumble pulse for the direction

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using UnityEngine.UI;
 
 /// <summary>
 /// Width and height pair. Implementing IEquatable makes List.Contains compare by size, so 1920 x

@@ -1,3 +1,4 @@
+using RootMotion.FinalIK;
 using UnityEngine;
 
 public class CharacterGroundingIKSplineBlend : MonoBehaviour, IEditModeBehaviour

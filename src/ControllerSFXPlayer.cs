@@ -1,3 +1,4 @@
+using DarkTonic.MasterAudio;
 // The controller SFX has been disabled
 public static class ControllerSFXPlayer
 {

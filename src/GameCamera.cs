@@ -1,5 +1,8 @@
 using System;
 using UnityEngine;
+using DG.Tweening;
+using DarkTonic.MasterAudio;
+using Rewired;
 
 /// <summary>
 /// Builds the camera as a three-level rig (pivot, then offset, then camera). Each shot update sets

@@ -1,6 +1,8 @@
 using System;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 [RequireComponent(typeof(GameLevelsManager))]
 public class GameLevelsInputController : MonoBehaviour, IStageTimeController {

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using System;
+using DG.Tweening;
 
 [ExecuteInEditMode]
 public class InteractiveGUI : MonoBehaviour

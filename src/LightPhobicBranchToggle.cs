@@ -1,3 +1,4 @@
+using Rewired;
 using UnityEngine;
 
 public class LightPhobicBranchToggle : MonoBehaviour

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Rewired;
 using UnityEngine.Rendering;
 
 /// <summary>

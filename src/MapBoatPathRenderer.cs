@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 
 /// <summary>
 /// Runs in edit mode too, so the path and gradient update in the scene view without entering play

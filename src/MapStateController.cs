@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using HutongGames.PlayMaker;
 using UnityEngine;
 
 public class MapStateController : MonoBehaviour

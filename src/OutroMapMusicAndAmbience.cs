@@ -1,7 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
+using Rewired;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Starts the outro map's music and ambience playlists once the sound group named by

@@ -1,7 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
+using Rewired;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Runs the outro music, then switches to the credits track when credits start and fades music out

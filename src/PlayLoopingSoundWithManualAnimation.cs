@@ -1,5 +1,6 @@
 using DarkTonic.MasterAudio;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Plays a looping sound while the animation's normalised time is above 0, shaping pitch and

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Plays the next shuffled clip on a free source, rate-limited by stage time, with a rule for when

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Plays once when the chosen clock passes a fixed time or a sync marker time plus timeOffset.

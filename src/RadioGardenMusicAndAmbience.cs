@@ -1,4 +1,7 @@
+using DarkTonic.MasterAudio;
+using Rewired;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Picks a garden music set from three jumpers, falling back to static music when none is active.

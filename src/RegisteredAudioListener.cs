@@ -1,4 +1,7 @@
+using DarkTonic.MasterAudio;
+using Rewired;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Keeps the newest listener active and restores the one before it when destroyed.

@@ -1,3 +1,4 @@
+using HighlightingSystem;
 using UnityEngine;
 
 /// <summary>

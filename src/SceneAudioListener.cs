@@ -1,4 +1,6 @@
+using Rewired;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Disables the previous scene listener whenever a new one wakes, so the latest stays active.

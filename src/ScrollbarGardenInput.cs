@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using DG.Tweening;
 public class ScrollbarGardenInput : MonoBehaviour
 {
 	[DefaultSelf]

@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
 
 public class SnapshotInputManager : InputManager, IStageTimeController
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DarkTonic.MasterAudio;
+using UnityEngine.Events;
 
 /// <summary>
 /// Plays separate sound groups for forward and backward stage playback, seeking each to a time

@@ -1,4 +1,5 @@
 using System;
+using Rewired;
 using UnityEngine;
 
 /// <summary>

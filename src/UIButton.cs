@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Keeps pressed and interactive flags and mirrors each into its animator bool when set.

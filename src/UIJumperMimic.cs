@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using FormerlySerializedAsAttribute = UnityEngine.Serialization.FormerlySerializedAsAttribute;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using HutongGames.PlayMaker;
 using UnityEngine;
+using UnityEngine.Audio;
 
 // this makes it appear in that category's folder in the actions menu
 namespace HutongGames.PlayMaker.Actions

@@ -1,4 +1,5 @@
 using HutongGames.PlayMaker;
+using UnityEngine.Audio;
 
 // this makes it appear in that category's folder in the actions menu
 namespace HutongGames.PlayMaker.Actions

@@ -2,6 +2,7 @@ using DarkTonic.MasterAudio;
 using System.Collections.Generic;
 using UnityEngine;
 using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
 
 namespace HutongGames.PlayMaker.Actions
 {
