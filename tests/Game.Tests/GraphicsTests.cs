@@ -19,7 +19,10 @@ namespace Game.Tests {
             var shadows = Row<AddOptionsShadowQualityDropdown>(menu, "Shadows").dropdown.dropdown;
             Assert.Equal((int)GraphicsQuality.Medium, quality.value);
 
-            quality.value = (int)GraphicsQuality.Low;
+            Down();   // Back -> Quality
+            Press(Submit);
+            Up();   // Medium -> Low
+            Press(Submit);
             Assert.Equal("Low", QualityName());
             Assert.Equal(ShadowQuality.HardOnly, QualitySettings.shadows);
             Assert.Equal(ShadowResolution.Low, QualitySettings.shadowResolution);
@@ -28,8 +31,18 @@ namespace Game.Tests {
             Assert.Equal(TCP2_PlanarReflection.ReflectionQuality.SKYBOX_ONLY, TCP2_PlanarReflection.reflectionsEnabled);
             Assert.Equal((int)ShadowLevel.Low, shadows.value);   // the row follows the new preset
 
-            shadows.value = (int)ShadowLevel.VeryHigh;
-            Row<AddOptionsFrameLimitDropdown>(menu, "FrameLimit").dropdown.dropdown.value = (int)FrameLimitingOption.FPS30;
+            Down();
+            Press(Submit);
+            Down();
+            Press(Cancel);   // closes the list unchanged: the next submit opens it again
+            Assert.Equal((int)ShadowLevel.Low, shadows.value);
+            Press(Submit);
+            for (int i = 0; i < 4; i++) Down();   // Low -> VeryHigh, past the end
+            Press(Submit);
+            for (int i = 0; i < 4; i++) Down();   // Shadows -> FrameLimit
+            Press(Submit);
+            Down();   // Off -> FPS30
+            Press(Submit);
             Assert.Equal(30, Application.targetFrameRate);
             Assert.Contains("\"shadowLevel\":4", File.ReadAllText(Path.Combine(TestGame.Saves, "playerprefs.json")).Replace("\\u0022", "\""));
 
@@ -67,7 +80,12 @@ namespace Game.Tests {
             try {
                 var resolution = Row<AddResolutionDropDown>(menu, "Resolution").dropdown.dropdown;
                 Assert.Equal("1920 x 1080", resolution.options[resolution.value].text);
-                resolution.value = 0;
+                Up();
+                Up();   // Back -> Resolution
+                Press(Submit);
+                Up();
+                Up();   // 1920 x 1080 -> 1280 x 720
+                Press(Submit);
                 Assert.Equal(720, Screen.height);
                 Assert.True(Screen.fullScreen);
 

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 namespace Game.Tests {
     /// <summary>The controller as the menus see it, and a boot to the start menu ready for input.</summary>
     public static class MenuInput {
-        public const int Submit = 4, Menu = 6;
+        public const int Submit = 4, Cancel = 5, Menu = 6;
 
         /// <summary>Boots until the start menu has faded in and selected its start button.</summary>
         public static IntroStartMenu StartMenu() {

@@ -1,11 +1,14 @@
 // Stand-in for Unity's UnityEngine.UI.Dropdown: a list of text options and the chosen index, which fires
-// onValueChanged when it changes; the caption Text shows the chosen option.
+// onValueChanged when it changes; the caption Text shows the chosen option. Submit opens the list, a move
+// steps the highlighted option while it is open, submit chooses it and cancel closes the list unchanged.
+// No list is drawn: the open list is a flag and the highlighted index.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI {
-    public class Dropdown : Selectable {
+    public class Dropdown : Selectable, ISubmitHandler, ICancelHandler {
         [Serializable]
         public class OptionData {
             [SerializeField] string m_Text;
@@ -22,6 +25,8 @@ namespace UnityEngine.UI {
         [SerializeField] int m_Value;
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
+        [NonSerialized] bool open;
+        [NonSerialized] int highlighted;
 
         protected Dropdown() { }
 
@@ -43,6 +48,34 @@ namespace UnityEngine.UI {
                 RefreshShownValue();
                 m_OnValueChanged.Invoke(m_Value);
             }
+        }
+
+        // Closed: opens the list with the chosen option highlighted, when interactable. Open: chooses the
+        // highlighted option and closes.
+        public virtual void OnSubmit(BaseEventData eventData) {
+            if (open) {
+                open = false;
+                value = highlighted;
+            } else if (IsActive() && IsInteractable()) {
+                open = true;
+                highlighted = m_Value;
+            }
+        }
+
+        public virtual void OnCancel(BaseEventData eventData) { open = false; }
+
+        // Selecting something else closes the list, as a click outside it does in Unity.
+        public override void OnDeselect(BaseEventData eventData) { open = false; }
+
+        // While open, up and left step to the previous option, down and right to the next, kept within the
+        // options, and the selection stays here (Unity's list items are linked so); closed, it navigates.
+        public override void OnMove(AxisEventData eventData) {
+            if (!open) {
+                base.OnMove(eventData);
+                return;
+            }
+            bool back = eventData.moveDir == MoveDirection.Up || eventData.moveDir == MoveDirection.Left;
+            highlighted = Mathf.Clamp(highlighted + (back ? -1 : 1), 0, Mathf.Max(0, m_Options.Count - 1));
         }
 
         public void RefreshShownValue() {
