@@ -5,13 +5,18 @@ using static Player.Host;
 namespace Player {
     /// <summary>
     /// The data assets the scenes point at (in Unity they are .asset files): the level sequence with
-    /// its demo settings, one memory of two gardens and a snapshot, the intro, map and outro, and
+    /// its demo settings, one memory of two gardens and a snapshot, the finale, the intro, map and outro, and
     /// the gardens' character data and the settings loaded from Resources.
     /// </summary>
     public static class GameData {
         public const string Memory = "Memory_MovingIn";
         public static readonly string[] Gardens = { "Garden_LanternIsland_G0", "Garden_MovingIn_G1_FrontDoor", "Garden_MovingIn_S1_Snapshot" };
         static readonly GardenID[] GardenIds = { GardenID.S01G1_MovingIn_LanternIsland, GardenID.S01G2_MovingIn_FrontDoor, GardenID.S01GX_MovingIn_Snapshot };
+        // The last memory: the finale garden, then the cutscene of the storm clearing over the map,
+        // which goes on to the outro (a cutscene's id is negative: it is never the last level played).
+        public const string FinaleMemory = "Memory_Finale";
+        public static readonly string[] FinaleScenes = { "Garden_Finale_G3", "Cutscene_Finale_OverworldStormDissipate" };
+        static readonly GardenID[] FinaleIds = { GardenID.S20G3_Finale_G3, (GardenID)(-1) };
 
         public static LevelSequenceList Create() {
             CreateGardenAssets();
@@ -28,19 +33,25 @@ namespace Player {
             levels.IntroScene = Garden(GameScenes.Intro, GardenID.NONE);
             levels.OverworldMapScene = Garden(GameScenes.Map, GardenID.NONE);
             levels.OutroScene = Garden(GameScenes.Outro, GardenID.NONE);
-            levels.OutroMapFinale = levels.OverworldMapScene;
 
-            var memory = Asset<MemorySequenceData>(Memory);
-            memory.constellationSceneRef = SceneRef(Memory);
-            memory.gardens = new GardenData[Gardens.Length];
-            for (int i = 0; i < Gardens.Length; i++) {
-                memory.gardens[i] = Garden(Gardens[i], GardenIds[i]);
+            var memory = CreateMemory(Memory, Gardens, GardenIds);
+            memory.snapshot = memory.gardens[Gardens.Length - 1];
+            var finale = CreateMemory(FinaleMemory, FinaleScenes, FinaleIds);
+            levels.OutroMapFinale = finale.gardens[1];
+            levels.memories = new[] { memory, finale };
+            levels.Set("_gardens", new List<GardenData>(levels.PlayableGardens()).ToArray());
+            return levels;
+        }
+
+        static MemorySequenceData CreateMemory(string name, string[] scenes, GardenID[] ids) {
+            var memory = Asset<MemorySequenceData>(name);
+            memory.constellationSceneRef = SceneRef(name);
+            memory.gardens = new GardenData[scenes.Length];
+            for (int i = 0; i < scenes.Length; i++) {
+                memory.gardens[i] = Garden(scenes[i], ids[i]);
                 memory.gardens[i].memory = memory;
             }
-            memory.snapshot = memory.gardens[Gardens.Length - 1];
-            levels.memories = new[] { memory };
-            levels.Set("_gardens", memory.gardens);
-            return levels;
+            return memory;
         }
 
         /// <summary>The characters' movement data: speeds (units a second) by movement speed index.</summary>
@@ -51,6 +62,7 @@ namespace Player {
         public static ResolutionScale Resolution;
         public static ElementalManager Elementals;
         public static GlobalCameraControllerSettings CameraSettings;
+        public static GameObject SafeArea;
 
         /// <summary>The assets the garden scenes point at and the settings the code loads from Resources.</summary>
         static void CreateGardenAssets() {
@@ -84,6 +96,9 @@ namespace Player {
             CameraSettings.glitchSettings = new AltTimeManager.GlitchTimeBlendingSettings {
                 cameraIn = AnimationCurveUtils.EaseIn, cameraOut = AnimationCurveUtils.EaseOutDown, blendInTime = 0.5f, blendOutTime = 0.5f,
             };
+
+            // The debug panel's safe-area overlay: a frame whose anchors mark the safe area.
+            SafeArea = StandInPlayer.CreatePrefab(nameof(DebugSafeArea), root => root.AddComponent<DebugSafeArea>().modifyTransform = Add<RectTransform>("Frame", root.transform));
 
             Elementals = Asset<ElementalManager>("ElementalManager");
             Elementals.elementalPrefab = StandInPlayer.CreatePrefab("Elemental", root => {

@@ -38,15 +38,20 @@ namespace Player {
             StandInPlayer.RegisterResource(nameof(ResolutionScale), GameData.Resolution);
             StandInPlayer.RegisterResource(nameof(ElementalManager), GameData.Elementals);
             StandInPlayer.RegisterResource(nameof(GlobalCameraControllerSettings), GameData.CameraSettings);
-            StandInPlayer.RegisterScene(GameData.Memory, BuildConstellation);
+            StandInPlayer.RegisterResource(nameof(DebugSafeArea), GameData.SafeArea);
+            StandInPlayer.RegisterScene(GameData.Memory, () => BuildConstellation(GameData.Gardens.Length));
             StandInPlayer.RegisterScene(GameData.Gardens[0], () => BuildGarden(0));
             StandInPlayer.RegisterScene(GameData.Gardens[1], () => BuildGarden(1));
             StandInPlayer.RegisterScene(GameData.Gardens[2], BuildSnapshot);
+            // The finale is played as the first garden is; its cutscene goes on to the outro.
+            StandInPlayer.RegisterScene(GameData.FinaleMemory, () => BuildConstellation(GameData.FinaleScenes.Length));
+            StandInPlayer.RegisterScene(GameData.FinaleScenes[0], () => BuildGarden(0));
+            StandInPlayer.RegisterScene(GameData.FinaleScenes[1], () => Add<LoadToScene>("LoadToOutro").scene = levels.OutroScene.sceneRef);
         }
 
         // ---- the constellation scene (open while the memory's gardens are swapped) ----
 
-        static void BuildConstellation() {
+        static void BuildConstellation(int gardens) {
             var go = Object("GardenConstellation");
             go.SetActive(false);
             var animator = go.AddComponent<Animator>();
@@ -75,7 +80,7 @@ namespace Player {
 
             var cluster = Add<GardenStarClusterGroup>("Stars", go.transform);
             constellation.starClusterController = cluster;
-            cluster.stars = new GardenStarOrbitingPair[GameData.Gardens.Length];
+            cluster.stars = new GardenStarOrbitingPair[gardens];
             for (int i = 0; i < cluster.stars.Length; i++) {
                 var star = Add<GardenStarOrbitingPair>("Star" + i, cluster.transform);
                 star.animator = star.gameObject.AddComponent<Animator>();

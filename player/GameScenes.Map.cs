@@ -9,7 +9,7 @@ namespace Player {
     /// <summary>
     /// The overworld map: a boat route along which the memories' islands lie, the boat that sails it
     /// with the map clock, and a selectable marker for each garden of an island. The memory of
-    /// GameData is the first island; the finale lies further on, with no gardens yet.
+    /// GameData is the first island; the finale garden lies further on.
     /// </summary>
     public static partial class GameScenes {
         public const float IslandOffset = 10f;
@@ -46,13 +46,14 @@ namespace Player {
             input.manager = levels;
             levels.inputController = input;
             levels.boat = boat;
+            var sequence = MapSequence(levelsObject);   // its machine is running before the controller starts
             var state = levelsObject.AddComponent<MapStateController>();
             state.inputController = input;
             state.snapshotFocusCamera = Shot("SnapshotFocus", levelsObject.transform);
             state.finaleFocusCamera = Shot("FinaleFocus", levelsObject.transform);
             state.enterGardenCamera = Shot("EnterGarden", levelsObject.transform);
             state.enterSnapshotCamera = Shot("EnterSnapshot", levelsObject.transform);
-            state.transitionStateMachine = MapSequence(levelsObject);
+            state.transitionStateMachine = sequence;
 
             float speed = GameData.HeroData.movementSpeedValues[1];
             var island = Island(GameData.Memory, route, IslandOffset, IslandOffset / speed, null);
@@ -67,6 +68,7 @@ namespace Player {
                 island.gardens[i].selectable.navigation = navigation;
             }
             var finale = Island("Finale", route, FinaleOffset, FinaleOffset / speed, island);
+            GardenMarker(FinaleGarden, finale);
             levels.memoryGroups = new List<MemoryCluster> { island, finale };
             BuildCamera();
         }

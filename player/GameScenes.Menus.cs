@@ -31,7 +31,7 @@ namespace Player {
         static MenuSlider sliderPrefab;
 
         static void CreateMenuAssets() {
-            FinaleGarden = GameData.Garden("Garden_Finale_G3", GardenID.S20G3_Finale_G3);
+            FinaleGarden = levels.memories[1].gardens[0];
 
             buttonPrefab = StandInPlayer.CreatePrefab("MenuButton", root => {
                 var row = root.AddComponent<MenuButton>();
@@ -105,10 +105,15 @@ namespace Player {
         }
 
         static T ToggleRow<T>(string name, Transform panel, string title, params string[] options) where T : AddOptionsToggle {
+            return ToggleRow<T>(name, panel, title, null, options);
+        }
+
+        static T ToggleRow<T>(string name, Transform panel, string title, System.Action<T> setup, params string[] options) where T : AddOptionsToggle {
             var row = Add<T>(name, panel);
             row.togglePrefab = togglePrefab;
             row.title = new LocalisedString(title);
             row.options = System.Array.ConvertAll(options, key => new LocalisedString(key));
+            setup?.Invoke(row);
             row.AddToMenu(row.transform);
             return row;
         }
@@ -221,12 +226,13 @@ namespace Player {
             var bigHead = ToggleRow<AddOptionsCheatsToggle>("BigHeadMode", cheatPanel.canvas.transform, "BIG_HEAD_MODE", "ON", "OFF");
             bigHead.cheat = AddOptionsCheatsToggle.Cheat.BigHeadMode;
             bigHead.canvasParent = cheats;
-            var speedRunner = ToggleRow<AddOptionsCheatsToggle>("SpeedRunner", cheatPanel.canvas.transform, "SPEED_RUNNER", "ON", "OFF");
+            var speedRunner = ToggleRow<AddOptionsCheatsToggle>("SpeedRunner", cheatPanel.canvas.transform, "SPEED_RUNNER", row => {
+                row.subTitle = new LocalisedString("SPEED_RUNNER_HINT");
+                row.buttonParam = "Shift";
+                row.consoleSpace = "   ";
+            }, "ON", "OFF");
             speedRunner.cheat = AddOptionsCheatsToggle.Cheat.SpeedRunner;
             speedRunner.canvasParent = cheats;
-            speedRunner.subTitle = new LocalisedString("SPEED_RUNNER_HINT");
-            speedRunner.buttonParam = "Shift";
-            speedRunner.consoleSpace = "   ";
             Link(bigHead.GetSelectable(), speedRunner.GetSelectable(), cheatsRow.backButton);
 
             Link(audioRow.GetSelectable(), graphicsRow.GetSelectable(), controlsRow.GetSelectable(), cheatsRow.GetSelectable(), row.backButton);

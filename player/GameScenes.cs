@@ -21,6 +21,7 @@ namespace Player {
         public const string Intro = "3_Intro";
         public const string Map = "2_OverworldLevelSelect";
         public const string Outro = "4_Outro";
+        public const float ThankYouLength = 5f;
 
         public static LevelSequenceList levels;
 
@@ -38,6 +39,7 @@ namespace Player {
             StandInPlayer.RegisterScene(Outro, BuildOutro);
             StandInPlayer.RegisterScene(Map, BuildMap);
             StandInPlayer.RegisterScene(Trailer, BuildTrailer);
+            StandInPlayer.RegisterScene(levels.demoBuildData.thankyouScene.sceneName, BuildThankYou);
             RegisterGardens();
         }
 
@@ -59,6 +61,7 @@ namespace Player {
             Add<AchievementsManager>("AchievementsManager").SteamAchievementIDs = System.Enum.GetNames(typeof(Achievement));
             RumbleFiles(Add<RumbleManager>("RumbleManager"));
             Add<CentralUpdateManager>("CentralUpdateManager");
+            SRDebugger.Settings.Instance.IsEnabled = true;   // a development build: the debug panel and its key combos are on
             Add<AlienFXManagedWrapper.AlienFXManager>("AlienFXManager").gameObject.AddComponent<AlienFXExamples>();   // the SDK sample: keys r/g/b/1-4/space/z/o/x
 
             var audio = Add<MasterAudio>("MasterAudio");
@@ -144,6 +147,13 @@ namespace Player {
             loading.fadeOutCurve = Linear();
             loading.minimumLoadTime = 1f;
             screen.SetActive(true);
+        }
+
+        /// <summary>The thank-you card (the title menu's hidden V+O+X hold): it goes back to the start menu.</summary>
+        static void BuildThankYou() {
+            var back = Add<LoadToScene>("LoadToStartScreen");
+            back.scene = levels.IntroScene.sceneRef;
+            back.delay = ThankYouLength;
         }
 
         static void BuildIntro() {

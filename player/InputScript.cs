@@ -7,7 +7,7 @@ namespace Player {
     /// <summary>
     /// Plays the input lines one after another, as a controller would be used:
     /// <c>wait S</c>, <c>press ID</c> (Rewired button for one frame), <c>hold ID S</c>,
-    /// <c>axis ID VALUE S</c>, <c>key KEYCODE down|up</c>, <c>mouse X Y</c>, <c>joystick NAME</c> (plug one in),
+    /// <c>axis ID VALUE S</c>, <c>button ID down|up</c>, <c>key KEYCODE down|up</c>, <c>mouse X Y</c>, <c>joystick NAME</c> (plug one in),
     /// <c>unplug</c> (the one plugged in last), <c>option NAME [VALUE]</c> (the debug panel: press an SROptions
     /// button or set an option), <c>status</c> (print the state, scene, stage time and characters). Blank lines and lines starting with # are skipped.
     /// </summary>
@@ -25,8 +25,6 @@ namespace Player {
                 }
             }
         }
-
-        public bool Done { get { return lines.Count == 0 && release == null; } }
 
         /// <summary>Called once before each frame.</summary>
         public void Tick(float dt) {
@@ -63,8 +61,15 @@ namespace Player {
                     release = () => Rewired.StandInInput.SetAxis(axis, 0f);
                     break;
                 case "key":
-                    var key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
-                    StandInPlayer.SetKey(key, words.Length < 3 || words[2] == "down");
+                    KeyCode key;
+                    if (Enum.TryParse(words[1], true, out key)) {
+                        StandInPlayer.SetKey(key, words.Length < 3 || words[2] == "down");
+                    } else {
+                        Console.WriteLine("input: unknown key '" + words[1] + "'");
+                    }
+                    break;
+                case "button":
+                    Rewired.StandInInput.SetButton(int.Parse(words[1]), words.Length < 3 || words[2] == "down");
                     break;
                 case "mouse":
                     StandInPlayer.SetMousePosition(new Vector3(Number(words[1]), Number(words[2]), 0f));
@@ -78,7 +83,11 @@ namespace Player {
                     }
                     break;
                 case "option":
-                    Option(words[1], words.Length > 2 ? words[2] : null);
+                    try {
+                        Option(words[1], words.Length > 2 ? words[2] : null);
+                    } catch (System.Reflection.TargetInvocationException e) {
+                        Debug.LogException(e.InnerException);   // as Unity logs an exception and goes on
+                    }
                     break;
                 case "status":
                     Status();
@@ -103,9 +112,11 @@ namespace Player {
                 var type = property.PropertyType;
                 property.SetValue(options, type.IsEnum ? Enum.Parse(type, value, true) : Convert.ChangeType(value, type, CultureInfo.InvariantCulture));
                 Console.WriteLine("option: " + name + " = " + property.GetValue(options));
-            } else {
+            } else if (typeof(SROptions).GetMethod(name) != null) {
                 typeof(SROptions).GetMethod(name).Invoke(options, null);
                 Console.WriteLine("option: " + name + "()");
+            } else {
+                Console.WriteLine("input: unknown option '" + name + "'");
             }
         }
 

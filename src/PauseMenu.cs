@@ -1,10 +1,11 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Pauses a garden or the overworld map when the menu button reaches the InputManager, and resumes
 /// on the next menu press. While paused the game's input is blocked (BlockReason.MENU) and the
-/// pause panel shows; listeners hear OnGamePaused and OnGameUnpaused.
+/// pause panel shows with its first row selected; listeners hear OnGamePaused and OnGameUnpaused.
 /// </summary>
 public class PauseMenu : MonoBehaviour {
     public static event Action OnGamePaused;
@@ -52,6 +53,10 @@ public class PauseMenu : MonoBehaviour {
         }
         if (pausePanel != null) {
             pausePanel.Show("Pause");
+            Selectable firstRow = pausePanel.GetComponentInChildren<Selectable>();
+            if (firstRow != null) {
+                firstRow.Select();
+            }
         }
         OnGamePaused.CallSafe();
     }

@@ -41,11 +41,13 @@ namespace Game.Tests {
             Press(Submit);   // Back
             Press(Submit);   // Cheats again: checked as the panel shows
             Assert.True(cheats.gameObject.activeSelf);
+            var speedRunner = Row<AddOptionsCheatsToggle>(menu, "SpeedRunner");
+            Assert.Equal("Shift Hold to speed up time", speedRunner.toggle.subtitle.text.text);
 
             Rewired.StandInInput.SetButton(14, true);
             TestGame.Run(TestGame.Frame * 2);
             Assert.Equal(1f, InputManager.EditorHackTimeSpeed);
-            Row<AddOptionsCheatsToggle>(menu, "SpeedRunner").toggle.button.onClick.Invoke();
+            speedRunner.toggle.button.onClick.Invoke();
             Assert.True(InputManager.EnableSpeedHacks);
             Assert.Equal(GlobalGameSettings.instance.HACK_TIME_SPEED, InputManager.EditorHackTimeSpeed);
             Rewired.StandInInput.SetButton(14, false);

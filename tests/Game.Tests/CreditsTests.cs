@@ -10,7 +10,7 @@ namespace Game.Tests {
     /// <summary>Job 11: the start menu's Credits row and the outro with its credits roll.</summary>
     public class CreditsTests {
         [Fact]
-        public void TheCreditsRowReplaysTheFinaleOnceItIsCompleteAndIsSkippedBefore() {
+        public void TheCreditsRowIsSkippedUntilTheFinaleIsCompleteThenReplaysItOnToTheOutroAndTheAchievement() {
             var menu = StartMenu();
             Press(Submit);
             Down();
@@ -33,6 +33,17 @@ namespace Game.Tests {
             Press(Submit);
             Assert.True(GameLoadingScreen.IsLoading());
             Assert.Same(GameScenes.FinaleGarden, GameLoadingScreen.lastGardenRequested);
+
+            // The finale's beacon goes on through its cutscene to the outro, whose credits hand out the achievement.
+            TestGame.Run(3f);
+            GardenPlay.WalkToTheBeacon();
+            using (var steam = new Client()) {
+                GardenPlay.Press(8);
+                TestGame.Run(10f);
+                Assert.Equal(GameStateManager.State.Cine_Outro, GameStateManager.state);
+                TestGame.Run(GameScenes.CreditsStart + GameScenes.CreditsDuration + 3f);
+                Assert.Equal(new[] { "FinishGame" }, steam.Achievements.Triggered);
+            }
         }
 
         [Fact]

@@ -21,13 +21,18 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void ALevelButtonLoadsItsGardenThroughTheLoadingScreenAndAnUnknownNameLoadsThatScene() {
+        public void ALevelButtonLoadsItsGardenEndingTheMemorysLastGardenGoesToTheMapAndAnUnknownNameLoadsThatScene() {
             TestGame.Boot(3.5f);
-            SROptions.Current.Garden_MovingIn_G_FrontDoor_2();
+            SROptions.Current.Garden_MovingIn_S_Snapshot_3();
             Assert.True(GameLoadingScreen.IsLoading());
             TestGame.Run(5f);
-            Assert.True(SceneManager.GetSceneByName(GameData.Gardens[1]).isLoaded);
+            Assert.True(SceneManager.GetSceneByName(GameData.Gardens[2]).isLoaded);
             Assert.False(SceneManager.GetSceneByName(GameScenes.Intro).isLoaded);
+
+            SROptions.Current.EndCurrentLevel();   // no next garden: finished, and on to the map
+            TestGame.Run(4f);
+            Assert.True(GardenPlay.Garden(2).IsComplete);
+            Assert.Equal(GameStateManager.State.Map, GameStateManager.state);
 
             SROptions.Current.Test_PrefabVilliage_0();   // in no garden list: the scene itself, alone
             TestGame.Run(TestGame.Frame);
@@ -57,11 +62,16 @@ namespace Game.Tests {
                 Assert.Equal(0f, AudioManager.instance.musicVolume, 3);
                 Assert.Equal(new[] { "MusicVolume" }, changed);
 
-                // Without the trailer's time display or the safe-area overlay the panel reads defaults
-                // and a set is dropped.
+                // Without the trailer's time display the panel reads its default and a set is dropped.
                 options.ShowTimeDisplay = true;
                 Assert.False(options.ShowTimeDisplay);
-                Assert.Equal(0.9f, options.SafeArea);
+
+                options.ShowSafeArea();
+                options.SafeArea = 0.8f;
+                TestGame.Run(TestGame.Frame);
+                var frame = DebugSafeArea.instance.modifyTransform;
+                Assert.Equal(0.1f, frame.anchorMin.x, 3);
+                Assert.Equal(0.9f, frame.anchorMax.y, 3);
             } finally {
                 options.PropertyChanged -= onChanged;
             }

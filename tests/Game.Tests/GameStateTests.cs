@@ -76,15 +76,12 @@ namespace Game.Tests {
             StandInPlayer.SetKey(KeyCode.LeftAlt, true);
             StandInPlayer.SetKey(KeyCode.B, true);
             TestGame.Run(TestGame.Frame * 2);
-            Assert.True(blocker.isActivated);
+            Assert.False(blocker.isActivated);   // the player's Globals have the debugger on, as a development build
 
-            SRDebugger.Settings.Instance.IsEnabled = true;
-            try {
-                TestGame.Run(TestGame.Frame * 2);
-                Assert.False(blocker.isActivated);
-            } finally {
-                SRDebugger.Settings.Instance.IsEnabled = false;
-            }
+            SRDebugger.Settings.Instance.IsEnabled = false;   // the next boot turns it on again
+            blocker.isActivated = true;
+            TestGame.Run(TestGame.Frame * 2);
+            Assert.True(blocker.isActivated);
         }
     }
 }

@@ -45,10 +45,13 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void AGardenWhoseForerunnerIsNotCompleteIsLockedAndTheClockEasesToASelection() {
+        public void AFirstVisitSailsToTheFirstGardenWhoseSuccessorIsLockedAndTheClockEasesToASelection() {
             TestGame.Boot(4f);
             GameLoadingScreen.LoadIntoOverworld(false);
             TestGame.Run(4f);
+            // A first visit: the map's machine sails to the first garden, which is then discovered.
+            Assert.Equal("FirstVisit", GameLevelsManager.instance.GetComponent<PlayMakerFSM>().Fsm.ActiveStateName);
+            Assert.True(Garden(0).IsDiscovered);
             Assert.True(Marker(0).selectable.interactable);
             Assert.False(Marker(1).selectable.interactable);
             Assert.False(Marker(2).selectable.interactable);

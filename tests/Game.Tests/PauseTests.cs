@@ -30,6 +30,8 @@ namespace Game.Tests {
             Assert.True(pausePanel.IsShowing);
             Assert.True(InputManager.IsInputBlocked());
             Assert.Equal(1f, effect.pauseAmountEep);
+            var options = Row<AddOptionsShowHideButton>(pausePanel, "Options");
+            Assert.Equal(options.button.gameObject, Selected);   // the panel's first row
 
             Press(Menu);
             Assert.False(GameStateManager.IsPaused);

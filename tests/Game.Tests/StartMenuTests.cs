@@ -1,5 +1,6 @@
 using Player;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static Game.Tests.MenuInput;
 
@@ -51,6 +52,25 @@ namespace Game.Tests {
             Hold(Submit, menu.skipButton.holdDuration + 0.1f);
             Assert.True(GameLoadingScreen.IsLoading());
             Assert.Same(GameScenes.levels.memories[0].gardens[0], GameLoadingScreen.lastGardenRequested);
+        }
+
+        [Fact]
+        public void HoldingVOAndXForFiveSecondsShowsTheThankYouCardWhichGoesBackToTheStart() {
+            StartMenu();
+            var combo = new[] { KeyCode.V, KeyCode.O, KeyCode.X };
+            foreach (var key in combo) {
+                StandInPlayer.SetKey(key, true);
+            }
+            TestGame.Run(4.9f);
+            Assert.False(GameLoadingScreen.IsLoading());
+            TestGame.Run(0.2f);
+            foreach (var key in combo) {
+                StandInPlayer.SetKey(key, false);
+            }
+            TestGame.Run(3f);
+            Assert.Equal(GameScenes.levels.demoBuildData.thankyouScene.sceneName, SceneManager.GetActiveScene().name);
+            TestGame.Run(GameScenes.ThankYouLength + 3f);
+            Assert.Equal(GameScenes.Intro, SceneManager.GetActiveScene().name);
         }
 
         [Fact]
