@@ -63,6 +63,7 @@ namespace Player {
         public static ElementalManager Elementals;
         public static GlobalCameraControllerSettings CameraSettings;
         public static GameObject SafeArea;
+        public static Localisation Strings;
 
         /// <summary>The assets the garden scenes point at and the settings the code loads from Resources.</summary>
         static void CreateGardenAssets() {
@@ -99,6 +100,50 @@ namespace Player {
 
             // The debug panel's safe-area overlay: a frame whose anchors mark the safe area.
             SafeArea = StandInPlayer.CreatePrefab(nameof(DebugSafeArea), root => root.AddComponent<DebugSafeArea>().modifyTransform = Add<RectTransform>("Frame", root.transform));
+
+            // The string table: the menus' strings (start menu, options rows and their values, panels, cheats).
+            Strings = Asset<Localisation>("Localisation");
+            Strings.englishStrings = new[] {
+                new Localisation.Entry("NEW_GAME", "New Game"),
+                new Localisation.Entry("CONTINUE", "Continue"),
+                new Localisation.Entry("OPTIONS", "Options"),
+                new Localisation.Entry("CREDITS", "Credits"),
+                new Localisation.Entry("BACK", "Back"),
+                new Localisation.Entry("AUDIO", "Audio"),
+                new Localisation.Entry("GRAPHICS", "Graphics"),
+                new Localisation.Entry("CONTROLS", "Controls"),
+                new Localisation.Entry("CHEATS", "Cheats"),
+                new Localisation.Entry("MUSIC_VOLUME", "Music Volume"),
+                new Localisation.Entry("SFX_VOLUME", "Sound Volume"),
+                new Localisation.Entry("VIBRATION", "Vibration"),
+                new Localisation.Entry("CONTROLLER_SOUNDS", "Controller Sounds"),
+                new Localisation.Entry("FULLSCREEN", "Fullscreen"),
+                new Localisation.Entry("RESOLUTION", "Resolution"),
+                new Localisation.Entry("QUALITY", "Quality"),
+                new Localisation.Entry("SHADOWS", "Shadows"),
+                new Localisation.Entry("ANTI_ALIASING", "Anti-Aliasing"),
+                new Localisation.Entry("ANISOTROPIC_FILTERING", "Anisotropic Filtering"),
+                new Localisation.Entry("VSYNC", "V-Sync"),
+                new Localisation.Entry("FRAME_LIMIT", "Frame Limit"),
+                new Localisation.Entry("REFLECTIONS", "Reflections"),
+                new Localisation.Entry("BIG_HEAD_MODE", "Big Head Mode"),
+                new Localisation.Entry("SPEED_RUNNER", "Speed Runner"),
+                new Localisation.Entry("SPEED_RUNNER_HINT", "{0} Hold to speed up time"),
+                new Localisation.Entry("ON", "On"),
+                new Localisation.Entry("OFF", "Off"),
+                new Localisation.Entry("LOW", "Low"),
+                new Localisation.Entry("MEDIUM", "Medium"),
+                new Localisation.Entry("HIGH", "High"),
+                new Localisation.Entry("VERY_HIGH", "Very High"),
+                new Localisation.Entry("X2", "2x"),
+                new Localisation.Entry("X4", "4x"),
+                new Localisation.Entry("X8", "8x"),
+                new Localisation.Entry("FORCED", "Forced"),
+                new Localisation.Entry("EVERY_VBLANK", "Every V-Blank"),
+                new Localisation.Entry("EVERY_SECOND_VBLANK", "Every Second V-Blank"),
+                new Localisation.Entry("FPS30", "30 FPS"),
+                new Localisation.Entry("FPS60", "60 FPS"),
+            };
 
             Elementals = Asset<ElementalManager>("ElementalManager");
             Elementals.elementalPrefab = StandInPlayer.CreatePrefab("Elemental", root => {

@@ -251,11 +251,10 @@ namespace Player {
             var credits = Object("Credits");
             credits.SetActive(false);
             var roll = credits.AddComponent<Credits>();
-            roll.scrollContent = Object("Content", credits.transform).transform;
             roll.duration = CreditsDuration;
             roll.fadeOutDuration = 3f;
-            var layout = roll.scrollContent.gameObject.AddComponent<CreditsLayout>();
-            var section = Add<CreditsSection>("Section", roll.scrollContent);
+            var layout = Add<CreditsLayout>("Content", credits.transform);
+            var section = Add<CreditsSection>("Section", layout.transform);
             layout.sections = new[] { new CreditsLayout.SectionData { section = section, tableHeading = "Credits" } };
             CreditsLine(section.transform, "{0}", "CREDITS");
             CreditsLine(section.transform, "{1}", "Role", "Name");

@@ -34,13 +34,11 @@ namespace Player {
 
         /// <summary>
         /// 31: the trailer capture scene (opened beside Globals for recording): the garden's path and
-        /// characters under the trailer's scrub control, with its stage-time display.
+        /// characters under the trailer's scrub control, with the switch of its stage-time display.
         /// </summary>
         static void BuildTrailer() {
             BuildStage<TrailerInputManager>();
-            var time = Add<TrailerTimeManager>("TrailerTime");
-            time.timeDisplay = Add<Text>("TimeDisplay", time.transform).gameObject;
-            time.timeDisplay.SetActive(false);
+            Add<TrailerTimeManager>("TrailerTime");
         }
 
         /// <summary>The rumble files of the Globals RumbleManager (designer data: short pulses and loops).</summary>

@@ -41,6 +41,7 @@ namespace Player {
             StandInPlayer.RegisterScene(Trailer, BuildTrailer);
             StandInPlayer.RegisterScene(levels.demoBuildData.thankyouScene.sceneName, BuildThankYou);
             RegisterGardens();
+            StandInPlayer.RegisterResource(nameof(Localisation), GameData.Strings);
         }
 
         static void BuildPreloader() {

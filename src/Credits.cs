@@ -2,17 +2,14 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The credits roll: from the moment it is enabled it scrolls its content up for its duration,
-/// then tells listeners the credits are stopping and how long they take to fade.
+/// The credits roll: from the moment it is enabled it runs for its duration, then tells listeners
+/// the credits are stopping and how long they take to fade.
 /// </summary>
 public class Credits : MonoBehaviour {
     public static event Action OnCreditsStarted;
     /// <summary>Raised once at the end of the roll with the fade-out time in seconds.</summary>
     public static event Action<float> OnCreditsStopping;
 
-    public Transform scrollContent;
-    /// <summary>Units per second the content moves up.</summary>
-    public float scrollSpeed = 50f;
     public float duration = 60f;
     public float fadeOutDuration = 3f;
 
@@ -30,9 +27,6 @@ public class Credits : MonoBehaviour {
             return;
         }
         timer += Time.deltaTime;
-        if (scrollContent != null) {
-            scrollContent.localPosition += Vector3.up * (scrollSpeed * Time.deltaTime);
-        }
         if (timer >= duration) {
             stopping = true;
             OnCreditsStopping.CallSafe(fadeOutDuration);

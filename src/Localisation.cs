@@ -22,49 +22,9 @@ public class Localisation : SingletonScriptableObject<Localisation> {
     static GameLanguage language = GameLanguage.English;
 
     /// <summary>
-    /// The menus' strings: start menu, options rows and their values, panels and cheats.
+    /// The English strings by key (the table asset's data).
     /// </summary>
-    public Entry[] englishStrings = {
-        new Entry("NEW_GAME", "New Game"),
-        new Entry("CONTINUE", "Continue"),
-        new Entry("OPTIONS", "Options"),
-        new Entry("CREDITS", "Credits"),
-        new Entry("BACK", "Back"),
-        new Entry("AUDIO", "Audio"),
-        new Entry("GRAPHICS", "Graphics"),
-        new Entry("CONTROLS", "Controls"),
-        new Entry("CHEATS", "Cheats"),
-        new Entry("MUSIC_VOLUME", "Music Volume"),
-        new Entry("SFX_VOLUME", "Sound Volume"),
-        new Entry("VIBRATION", "Vibration"),
-        new Entry("CONTROLLER_SOUNDS", "Controller Sounds"),
-        new Entry("FULLSCREEN", "Fullscreen"),
-        new Entry("RESOLUTION", "Resolution"),
-        new Entry("QUALITY", "Quality"),
-        new Entry("SHADOWS", "Shadows"),
-        new Entry("ANTI_ALIASING", "Anti-Aliasing"),
-        new Entry("ANISOTROPIC_FILTERING", "Anisotropic Filtering"),
-        new Entry("VSYNC", "V-Sync"),
-        new Entry("FRAME_LIMIT", "Frame Limit"),
-        new Entry("REFLECTIONS", "Reflections"),
-        new Entry("BIG_HEAD_MODE", "Big Head Mode"),
-        new Entry("SPEED_RUNNER", "Speed Runner"),
-        new Entry("SPEED_RUNNER_HINT", "{0} Hold to speed up time"),
-        new Entry("ON", "On"),
-        new Entry("OFF", "Off"),
-        new Entry("LOW", "Low"),
-        new Entry("MEDIUM", "Medium"),
-        new Entry("HIGH", "High"),
-        new Entry("VERY_HIGH", "Very High"),
-        new Entry("X2", "2x"),
-        new Entry("X4", "4x"),
-        new Entry("X8", "8x"),
-        new Entry("FORCED", "Forced"),
-        new Entry("EVERY_VBLANK", "Every V-Blank"),
-        new Entry("EVERY_SECOND_VBLANK", "Every Second V-Blank"),
-        new Entry("FPS30", "30 FPS"),
-        new Entry("FPS60", "60 FPS"),
-    };
+    public Entry[] englishStrings = { };
 
     Dictionary<string, string> table;
 

@@ -5,8 +5,7 @@ using System.Collections.Generic;
 public class GameEvent {
 }
 
-// Listeners are kept per event type; Raise calls, in the order they were added, each listener of the event's
-// exact type. A listener added twice is called once.
+// Listeners are kept per event type; a listener added twice is kept once.
 public class Events {
     public delegate void EventDelegate<T>(T e) where T : GameEvent;
 
@@ -33,16 +32,6 @@ public class Events {
         List<Delegate> list;
         if (listeners.TryGetValue(typeof(T), out list)) {
             list.Remove(del);
-        }
-    }
-
-    public void Raise(GameEvent e) {
-        List<Delegate> list;
-        if (e == null || !listeners.TryGetValue(e.GetType(), out list)) {
-            return;
-        }
-        foreach (Delegate del in list.ToArray()) {
-            del.DynamicInvoke(e);
         }
     }
 }

@@ -99,10 +99,8 @@ namespace Game.Tests {
                 TestGame.Run(0.5f);
                 Assert.Equal((1, 1), (manual, released));
 
-                var display = GameObject.Find("TrailerTime").GetComponent<TrailerTimeManager>().timeDisplay;
                 SROptions.Current.ShowTimeDisplay = true;
-                TestGame.Run(TestGame.Frame);
-                Assert.True(display.activeSelf);
+                Assert.True(TrailerTimeManager.instance.showTrailerTime);
             } finally {
                 TrailerInputManager.OnStageTimeStartManualControl -= onManual;
                 TrailerInputManager.OnStageTimeManuallyChanged -= onReleased;
