@@ -47,6 +47,7 @@ namespace Player {
         // ---- the constellation scene (open while the memory's gardens are swapped) ----
 
         static void BuildConstellation() {
+            ConstellationSounds();   // GameScenes.Services.cs
             var go = Object("GardenConstellation");
             go.SetActive(false);
             var animator = go.AddComponent<Animator>();
@@ -172,6 +173,9 @@ namespace Player {
             body.sharedMaterials = new[] { GameData.Characters.defaultMaterial };
             var head = Object("Head", go.transform).transform;
             head.localPosition = new Vector3(0f, 1.5f, 0f);
+            var bigHead = head.gameObject.AddComponent<BigHairCheat>();   // the Big Head cheat doubles the head
+            bigHead.target = head;
+            bigHead.addScale = Vector3.one;
             var hand = Object("Hand", go.transform).transform;
             hand.localPosition = new Vector3(0.3f, 1f, 0f);
 
@@ -450,6 +454,13 @@ namespace Player {
             gameCamera.Set("offset", offset);
             gameCamera.Set("cam", main.AddComponent<UnityEngine.Camera>());
             main.AddComponent<CameraMain>();
+            main.AddComponent<PostProcessingEffect>();   // switched on and off by the post-processing setting
+            PauseDistortion(main);   // GameScenes.Services.cs
+            // The listener, which the camera places from each shot's focus; the newest scene's listener is the one heard.
+            var listener = Object("Audio Listener", rig.transform);
+            listener.AddComponent<AudioListener>();
+            listener.AddComponent<SceneAudioListener>();
+            gameCamera.Set("_audioListener", listener.transform);
             var controller = rig.AddComponent<CameraController>();
             controller.gameCamera = gameCamera;
             // One weight per priority layer; the garden's own shots and the base layer count fully.

@@ -38,6 +38,7 @@ namespace Player {
                 row.button = root.AddComponent<Button>();
                 row.label = Label("Label", root.transform);
                 root.AddComponent<ButtonSFX>().button = row.button;
+                root.AddComponent<ButtonSubmitRumble>().button = row.button;
             }).GetComponent<MenuButton>();
 
             togglePrefab = StandInPlayer.CreatePrefab("MenuToggle", root => {
@@ -47,6 +48,7 @@ namespace Player {
                 row.subtitle = Label("Subtitle", root.transform);
                 row.options = new[] { new MenuToggle.Option { label = Label("Option0", root.transform) }, new MenuToggle.Option { label = Label("Option1", root.transform) } };
                 root.AddComponent<ButtonSFX>().button = row.button;
+                root.AddComponent<ButtonSubmitRumble>().button = row.button;
             }).GetComponent<MenuToggle>();
 
             dropdownPrefab = StandInPlayer.CreatePrefab("MenuDropdown", root => {
@@ -140,6 +142,9 @@ namespace Player {
         /// </summary>
         static AddOptionsShowHideButton SubPanelRow(string name, string title, CanvasGroupShowHideAnimator from, CanvasGroupShowHideAnimator to) {
             var back = ButtonRow<AddOptionsButton>("Back", to.transform, "BACK");
+            // Back goes back: in this row the button's submit rumble is replaced by the cancel one.
+            UnityEngine.Object.DestroyImmediate(back.button.GetComponent<ButtonSubmitRumble>());
+            back.button.gameObject.AddComponent<ButtonCancelRumble>().button = back.button.button;
             return ButtonRow<AddOptionsShowHideButton>(name, from.transform, title, row => {
                 row.panelsToShow = new[] { to };
                 row.panelsToHide = new[] { from };

@@ -30,6 +30,11 @@ namespace Player {
         public static readonly AudioMixerSnapshot GardenSnapshot = new AudioMixerSnapshot { name = "Garden" };
         public static readonly AudioMixerSnapshot StruckSnapshot = new AudioMixerSnapshot { name = "ChimeStruck" };
 
+        // The intro's and the constellation's sound banks report loaded with these events; the cinematic's second song.
+        public const string IntroSoundsLoaded = "IntroSoundGroupsLoaded";
+        public const string ConstellationSoundsLoaded = "ConstellationSoundGroupsLoaded";
+        public const string IntroCutscenePart2 = "Intro_Cutscene_P2";
+
         public const string Trailer = "Trailer_LanternIsland";
 
         /// <summary>
@@ -263,6 +268,47 @@ namespace Player {
                 trackingPositions = new[] { new CameraShot.CameraTarget(target) },
                 lookAtTargets = new CameraShot.CameraTarget[0],
             };
+        }
+
+        /// <summary>
+        /// 10: the camera's time distortion: a look for time running each way, held by a blocker,
+        /// and the pause look, blended in over a quarter of a second while the game is paused.
+        /// </summary>
+        static void PauseDistortion(GameObject camera) {
+            var effect = camera.AddComponent<TimePauseDistortEffect>();
+            effect.targetCam = camera;
+            effect.offData = Distortion("Off", Color.clear, 1f);
+            effect.pauseData = effect.speedPauseData = effect.pauseMenu = Distortion("Paused", new Color(0.2f, 0.2f, 0.4f, 1f), 0f);
+            effect.timeForwards = effect.speedTimeForwards = Distortion("Forwards", new Color(0.4f, 0.6f, 1f, 1f), 2f);
+            effect.timeBackwards = effect.speedTimeBackwards = Distortion("Backwards", new Color(1f, 0.6f, 0.4f, 1f), -2f);
+            effect.blockedForwards = Distortion("BlockedForwards", new Color(1f, 0.2f, 0.2f, 1f), 0.2f);
+            effect.blockedBackwards = Distortion("BlockedBackwards", new Color(1f, 0.2f, 0.2f, 1f), -0.2f);
+            effect.gamePauseMenuTime = 0.25f;
+            effect.gamePauseMenuFogColourOn = Fog(Color.clear, effect.pauseData.colour);
+            effect.gamePauseMenuFogColourOff = Fog(effect.pauseData.colour, Color.clear);
+            // Any speed or block, either way, blends its look in fully.
+            effect.timeBlendingCurve = new AnimationCurve(new Keyframe(-1f, 1f), new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+            effect.blockBlendingCurve = new AnimationCurve(new Keyframe(-1f, 1f), new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+        }
+
+        static TimePauseDistortEffect.TimeDistortData Distortion(string name, Color colour, float timeFlow) {
+            var material = new Material((Shader)null) { name = "Distort" + name };
+            material.SetColor("_DepthColor", colour);
+            material.SetFloat("_ShaderTime", 0f);
+            return new TimePauseDistortEffect.TimeDistortData { material = material, colour = colour, timeFlow = timeFlow };
+        }
+
+        static Gradient Fog(Color from, Color to) {
+            var fog = new Gradient();
+            fog.SetKeys(new[] { new GradientColorKey(from, 0f), new GradientColorKey(to, 1f) }, new[] { new GradientAlphaKey(from.a, 0f), new GradientAlphaKey(to.a, 1f) });
+            return fog;
+        }
+
+        /// <summary>The constellation's music, started once the scene's sound groups report loaded.</summary>
+        static void ConstellationSounds() {
+            var music = Add<ConstellationMusic>("ConstellationMusic");
+            music.soundGroupLoadedEventName = ConstellationSoundsLoaded;
+            music.gameObject.AddComponent<AnimationEvents>().At(0.1f, () => DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(ConstellationSoundsLoaded, music.transform.position));
         }
     }
 }

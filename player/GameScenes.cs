@@ -71,6 +71,12 @@ namespace Player {
                 Add<PlaylistController>(controller);
             }
             audio.customEventNames.Add(OutroSoundsLoaded);
+            // The intro's music (the ambience plays IntroAmbience) and the constellation's.
+            audio.musicPlaylists.Add(Playlist(IntroMusicAndAmbience.MUSIC_PLAYLIST_NAME, IntroMusicAndAmbience.INTRO_MUSIC_LOOP, IntroMusicAndAmbience.INTRO_MUSIC_CUTSCENE, IntroCutscenePart2));
+            audio.musicPlaylists.Add(Playlist("Constellation", "Transition", "Snapshot"));
+            Add<PlaylistController>("PlaylistControllerConstellationMusic");
+            audio.customEventNames.Add(IntroSoundsLoaded);
+            audio.customEventNames.Add(ConstellationSoundsLoaded);
             // The sound groups (in Unity the menus' and the gardens' sound banks add them), with their clips' lengths.
             foreach (var group in new[] { ButtonPress, VolumeUp, VolumeDown, Footstep, HoldMomentBuildUp, HoldMomentFound }) {
                 SoundGroup(audio, group, 0.1f);
@@ -175,7 +181,17 @@ namespace Player {
             var trigger = menu.mainAnimator.gameObject.AddComponent<IntroTriggerStartMenu>();
             trigger.startMenu = menu;
             menu.mainAnimator.gameObject.AddComponent<AnimationEvents>().At(2f, trigger.TriggerStartMenu);
-            menu.mainAnimator.gameObject.AddComponent<AnimationEvents>().OnTrigger("start").At(IntroCinematicLength, () => loader.SetActive(true));
+            var cinematic = menu.mainAnimator.gameObject.AddComponent<AnimationEvents>().OnTrigger("start").At(IntroCinematicLength, () => loader.SetActive(true));
+
+            // The intro's music and ambience, started once its sound groups report loaded; the
+            // cinematic's clip events move its music on to the second part, then fade both out.
+            var music = Add<IntroMusicAndAmbience>("IntroMusicAndAmbience");
+            music.soundGroupLoadedEventName = IntroSoundsLoaded;
+            music.gameObject.AddComponent<AnimationEvents>().At(0.1f, () => MasterAudio.FireCustomEvent(IntroSoundsLoaded, music.transform.position));
+            var sfx = menu.mainAnimator.gameObject.AddComponent<IntroSFXEventPlayer>();
+            cinematic.At(IntroCinematicLength / 2f, () => sfx.ChangeMusic(IntroCutscenePart2))
+                .At(IntroCinematicLength - 2f, () => sfx.FadeMusic(2f))
+                .At(IntroCinematicLength - 2f, () => sfx.FadeAmbience(2f));
             menuObject.SetActive(true);
         }
     }

@@ -24,6 +24,7 @@ namespace Game.Tests {
             Assert.Equal(0f, Rig.cameraPivot.position.x, 1);
             Assert.Equal(30f, Rig.cameraOffset.localPosition.z, 0);   // the start shot's distance
             Assert.Equal(-8f, Pitch, 0);
+            Assert.Equal(5f, Rig.audioListener.position.magnitude, 1);   // the listener: 5 units from the focus, towards the camera
 
             StandInInput.SetAxis(9, 1f);   // stick up: the camera looks further down
             TestGame.Run(4f);
@@ -37,6 +38,7 @@ namespace Game.Tests {
             Assert.Equal(GameScenes.BlockerOffset, Rig.cameraPivot.position.x, 0);
             Assert.Equal(20f, Rig.cameraOffset.localPosition.z, 0);
             Assert.True(Rig.camera.transform.position.z < 0f);   // on the near side of its yaw point
+            Assert.Equal(5f, Vector3.Distance(Rig.audioListener.position, new Vector3(GameScenes.BlockerOffset, 0f, 0f)), 1);   // and it moves along
         }
 
         [Fact]

@@ -12,24 +12,24 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void AfterTheFinaleBigHeadModeFromTheMenuEnlargesHeadsUntilItIsTurnedOff() {
+        public void AfterTheFinaleBigHeadModeFromTheMenuEnlargesTheCharactersHeadsUntilItIsTurnedOff() {
             TestGame.Boot(1f);
             LevelSequenceList.instance.HackCompleteAllLevels();
             TestGame.Run(4.5f);
-            var head = new GameObject("Head").AddComponent<BigHairCheat>();
-            head.target = head.transform;
-            head.addScale = Vector3.one;
             var cheats = OpenCheats();
             Assert.True(cheats.gameObject.activeSelf);
 
             Down();
             Press(Submit);
             Assert.True(BigHairCheat.EnableMassiveHair);
-            Assert.Equal(new Vector3(2f, 2f, 2f), head.transform.localScale);
+            GameLoadingScreen.LoadIntoGarden(GardenPlay.Garden(0));
+            TestGame.Run(3f);
+            var heads = new[] { GardenPlay.Arina.transform.Find("Head"), GardenPlay.Frendt.transform.Find("Head") };
+            Assert.All(heads, head => Assert.Equal(new Vector3(2f, 2f, 2f), head.localScale));
 
-            Press(Submit);
+            SROptions.Current.ToggleMassiveHair = false;   // off from the debug panel (the pause menu selects no row to reach the cheats)
             Assert.False(BigHairCheat.EnableMassiveHair);
-            Assert.Equal(Vector3.one, head.transform.localScale);
+            Assert.All(heads, head => Assert.Equal(Vector3.one, head.localScale));
         }
 
         [Fact]

@@ -37,7 +37,9 @@ namespace Game.Tests {
 
         [Fact]
         public void PanelValuesReachPostEffectsScreenAndAudioAndTellThePanel() {
-            TestGame.Boot(3.5f);
+            GardenPlay.Load(0);
+            var postEffect = CameraController.instance.gameCamera.camera.GetComponent<PostProcessingEffect>();
+            Assert.True(postEffect.enabled);
             var options = SROptions.Current;
             var changed = new List<string>();
             SROptionsPropertyChanged onChanged = (sender, name) => changed.Add(name);
@@ -45,6 +47,7 @@ namespace Game.Tests {
             try {
                 options.DoPostProcessing = false;
                 Assert.Equal(0, PlayerPrefs.GetInt("postFXEnabled", 1));
+                Assert.False(postEffect.enabled);   // the garden camera's effect is switched off
 
                 options.screenResolution = SROptions.ScreenResolution.FiftyPercent;
                 Assert.Equal((960, 540), (Screen.width, Screen.height));

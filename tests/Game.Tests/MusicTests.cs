@@ -58,6 +58,8 @@ namespace Game.Tests {
             Load(0);
             WalkToTheBeacon();
             Press(8);   // the lantern lights the beacon: the outro act keeps the song
+            var constellation = PlaylistController.InstanceByName("PlaylistControllerConstellationMusic");
+            Assert.Equal(("Constellation", "Transition"), (constellation.PlaylistName, constellation.GetCurrentTrackName()));
 
             TestGame.Run(0.75f);   // a quarter of the 3 s fade
             Assert.InRange(Music._playlistVolume, 0.7f, 0.8f);

@@ -13,15 +13,7 @@ namespace Game.Tests {
         public void TheMenuButtonPausesTheGardenAndPressedAgainResumesIt() {
             GardenPlay.Load(0);
             var fsm = Listener("GAME_PAUSED", "GAME_RESUMED");
-            var camera = new GameObject("EffectCamera");
-            camera.AddComponent<Camera>();
-            camera.SetActive(false);
-            var effect = camera.AddComponent<TimePauseDistortEffect>();
-            effect.targetCam = camera;
-            effect.offData.material = new Material((Shader)null);
-            effect.pauseData.material = new Material((Shader)null);
-            effect.gamePauseMenuTime = 0.25f;
-            camera.SetActive(true);
+            var effect = CameraController.instance.gameCamera.camera.GetComponent<TimePauseDistortEffect>();
             var pausePanel = Object.FindObjectOfType<PauseMenu>().pausePanel;
 
             Press(Menu);

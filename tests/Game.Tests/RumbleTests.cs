@@ -1,7 +1,5 @@
-using Player;
 using Rewired;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests {
@@ -15,19 +13,27 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void AMenuClickRumblesThePadForTheLengthOfItsFile() {
-            var pad = BootWithPad();
-            var button = Host.Add<Button>("OK");
-            button.gameObject.AddComponent<ButtonSubmitRumble>().button = button;
-            TestGame.Run(TestGame.Frame);
+        public void AMenuRowRumblesThePadForTheLengthOfItsFileAndBackWithTheCancelOne() {
+            MenuInput.StartMenu();
+            var pad = StandInInput.ConnectJoystick("XBox One For Windows");
+            MenuInput.Press(MenuInput.Submit);   // the title menu
+            MenuInput.Down();
+            MenuInput.Down();   // Options
 
-            button.onClick.Invoke();
+            StandInInput.SetButton(MenuInput.Submit, true);
+            TestGame.Run(TestGame.Frame);
+            StandInInput.SetButton(MenuInput.Submit, false);
             TestGame.Run(TestGame.Frame);
             Assert.Equal(0.6f, pad.vibrationLeftMotor, 3);
             Assert.Equal(0.6f, pad.vibrationRightMotor, 3);
 
             TestGame.Run(0.3f);
             Assert.Equal(0f, pad.vibrationLeftMotor);
+            Assert.Equal("Back", MenuInput.Selected.transform.parent.name);
+            StandInInput.SetButton(MenuInput.Submit, true);
+            TestGame.Run(TestGame.Frame * 2);
+            StandInInput.SetButton(MenuInput.Submit, false);
+            Assert.Equal(0.4f, pad.vibrationLeftMotor, 3);   // Back: the cancel file
         }
 
         [Fact]

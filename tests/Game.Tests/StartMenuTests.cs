@@ -1,3 +1,4 @@
+using DarkTonic.MasterAudio;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -12,6 +13,9 @@ namespace Game.Tests {
             Assert.Equal(GameStateManager.State.Menu_Start, GameStateManager.state);
             Assert.Equal(menu.startButton.gameObject, Selected);
             Assert.Equal("New Game", menu.startButtonText.text.text);
+            var music = PlaylistController.InstanceByName(IntroMusicAndAmbience.MUSIC_PLAYLIST_CONTROLLER_NAME);
+            var ambience = PlaylistController.InstanceByName(IntroMusicAndAmbience.AMBIENCE_PLAYLIST_CONTROLLER_NAME);
+            Assert.Equal((IntroMusicAndAmbience.MUSIC_PLAYLIST_NAME, "Intro_Loop"), (music.PlaylistName, music.GetCurrentTrackName()));
 
             Press(Submit);
             Assert.True(menu.titleMenuPanel.IsShowing);
@@ -23,8 +27,12 @@ namespace Game.Tests {
             Assert.Equal(GameStateManager.State.Cine_Intro, GameStateManager.state);
             Assert.Equal(1f, menu.mainAnimator.speed);
             Assert.False(menu.titleMenuPanel.IsShowing);
+            Assert.Equal(IntroMusicAndAmbience.INTRO_MUSIC_CUTSCENE, music.GetCurrentTrackName());
             TestGame.Run(GameScenes.IntroCinematicLength - 1f);
             Assert.False(GameLoadingScreen.IsLoading());
+            Assert.Equal(GameScenes.IntroCutscenePart2, music.GetCurrentTrackName());   // the clip's events: the next part, then both fade
+            Assert.InRange(music._playlistVolume, 0.1f, 0.9f);
+            Assert.InRange(ambience._playlistVolume, 0.1f, 0.9f);
             TestGame.Run(1f);
             Assert.True(GameLoadingScreen.IsLoading());
             Assert.Same(GameScenes.levels.memories[0].gardens[0], GameLoadingScreen.lastGardenRequested);
