@@ -7,7 +7,7 @@ using static Player.Host;
 
 namespace Player {
     /// <summary>
-    /// The parts of the scenes that serve jobs 25-35: in Globals the rumble files the RumbleManager
+    /// The parts of the scenes for the game's services: in Globals the rumble files the RumbleManager
     /// plays; in a garden its camera shots, look, music, time-synchronised sounds, rumble and the
     /// audio FSM; and the trailer capture scene.
     /// </summary>
@@ -38,7 +38,7 @@ namespace Player {
         public const string Trailer = "Trailer_LanternIsland";
 
         /// <summary>
-        /// 31: the trailer capture scene (opened beside Globals for recording): the garden's path and
+        /// The trailer capture scene (opened beside Globals for recording): the garden's path and
         /// characters under the trailer's scrub control, with the switch of its stage-time display.
         /// </summary>
         static void BuildTrailer() {
@@ -72,12 +72,12 @@ namespace Player {
             return file;
         }
 
-        /// <summary>What a garden holds for jobs 25-35 (called at the end of the garden's builder).</summary>
+        /// <summary>What a garden holds for its camera, look, sound, achievements and rumble (called at the end of the garden's builder).</summary>
         static void GardenServices(Stage stage, StageTimeBlocker blocker) {
             GardenCamera(stage);
             GardenLook(stage);
 
-            // 26: the garden's music by act (glitch time plays the glitch song) and its ambience.
+            // The garden's music by act (glitch time plays the glitch song) and its ambience.
             var music = Add<GardenMusicAndAmbience>("MusicAndAmbience");
             music.musicSets = new[] {
                 new GardenMusicAndAmbience.GardenMusicSet { actsEnabledIn = new[] { Act.LevelIntro, Act.Act1 }, musicTrackName = IntroSong },
@@ -88,7 +88,7 @@ namespace Player {
             };
             music.musicFadeInTime = 2f;
 
-            // 27: the wind plays forwards or backwards with the scrub over its window; the bell
+            // The wind plays forwards or backwards with the scrub over its window; the bell
             // rings each time stage time crosses its mark.
             var wind = Add<StageTimeAudioEvent>("Wind");
             wind.forwardsSoundGroup = WindForwards;
@@ -103,16 +103,16 @@ namespace Player {
             bell.creationTime = BellTime;
             stage.behaviours.Add(bell);
 
-            // 28: removing the blocker (the chime does it) earns an achievement.
+            // Removing the blocker (the chime does it) earns an achievement.
             var unlock = blocker.gameObject.AddComponent<UnlockBlockRemovedAchievement>();
             unlock.stageTimeBlocker = blocker;
             unlock.achievementToUnlock = Achievement.LearnSaw;
 
-            // 29: rumble as time pushes back at a blocker, and at the chime's zone.
+            // Rumble as time pushes back at a blocker, and at the chime's zone.
             stage.managers.AddComponent<PushbackRumble>();
             stage.managers.AddComponent<InteractionZoneRumble>();
 
-            // 33: the audio FSM: the garden mix from the start; once the chime is struck (Act2) a
+            // The audio FSM: the garden mix from the start; once the chime is struck (Act2) a
             // sting plays, the camera shakes and the mix blends to the struck snapshot.
             var fsm = Add<PlayMakerFSM>("AudioSequence").Fsm;
             fsm.AddState("Garden", new TransitionToSnapshot { audioSnapshot = GardenSnapshot, transitionTime = new FsmFloat(0f) });
@@ -128,7 +128,7 @@ namespace Player {
         }
 
         /// <summary>
-        /// 34, 35: the garden's look: lighting that blends from the start's to the blocker's as
+        /// The garden's look: lighting that blends from the start's to the blocker's as
         /// Arina walks, an ocean with a boat floating on its waves, a turning weathervane, and the HUD
         /// icon coloured from the lighting's palette, with a hint shown in Chinese only.
         /// </summary>
@@ -219,7 +219,7 @@ namespace Player {
         }
 
         /// <summary>An action as the designer adds it (with its defaults) and then sets it.</summary>
-        static T Action<T>(System.Action<T> set) where T : FsmStateAction, new() {
+        public static T Action<T>(System.Action<T> set) where T : FsmStateAction, new() {
             var action = new T();
             action.Reset();
             set(action);
@@ -227,7 +227,7 @@ namespace Player {
         }
 
         /// <summary>
-        /// 25: the stick's pitch and pan, and the garden's timeline shots: one over the start of the
+        /// The stick's pitch and pan, and the garden's timeline shots: one over the start of the
         /// path, one over the blocker, blended as stage time moves between their keyframes.
         /// </summary>
         static void GardenCamera(Stage stage) {
@@ -269,7 +269,7 @@ namespace Player {
         }
 
         /// <summary>
-        /// 10: the camera's time distortion: a look for time running each way, held by a blocker,
+        /// The camera's time distortion: a look for time running each way, held by a blocker,
         /// and the pause look, blended in over a quarter of a second while the game is paused.
         /// </summary>
         static void PauseDistortion(GameObject camera) {

@@ -1,16 +1,17 @@
 using Facepunch.Steamworks;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 28: achievements unlock through the Globals AchievementsManager on Steam.</summary>
+    /// <summary>Achievements unlock through the Globals AchievementsManager on Steam.</summary>
     public class AchievementsTests {
         [Fact]
         public void StrikingTheChimeRemovesTheBlockerAndUnlocksItsAchievementOnSteam() {
             GardenPlay.Load(0);
             using (var steam = new Client()) {
                 GardenPlay.ScrubTo(3f);
-                GardenPlay.Press(8);
+                Press(8);
                 Assert.Equal(new[] { "LearnSaw" }, steam.Achievements.Triggered);
             }
         }

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 namespace Game.Tests {
-    /// <summary>Job 25: the garden camera follows its timeline shots, the right stick and overrides.</summary>
+    /// <summary>The garden camera follows its timeline shots, the right stick and overrides.</summary>
     public class CameraTests {
         static GameCamera Rig {
             get { return CameraController.instance.gameCamera; }

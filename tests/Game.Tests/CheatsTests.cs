@@ -3,7 +3,7 @@ using Xunit;
 using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 9: the cheats panel opens after the finale; Big Head mode and the speed runner's time boost.</summary>
+    /// <summary>The cheats panel opens after the finale; Big Head mode and the speed runner's time boost.</summary>
     public class CheatsTests {
         /// <summary>Opens the Cheats panel from the start menu; its cheat rows sit in the CheatPanel's canvas.</summary>
         static CanvasGroup OpenCheats() {
@@ -27,7 +27,14 @@ namespace Game.Tests {
             var heads = new[] { GardenPlay.Arina.transform.Find("Head"), GardenPlay.Frendt.transform.Find("Head") };
             Assert.All(heads, head => Assert.Equal(new Vector3(2f, 2f, 2f), head.localScale));
 
-            SROptions.Current.ToggleMassiveHair = false;   // off from the debug panel (the pause menu selects no row to reach the cheats)
+            Press(Menu);   // off from the pause menu's own Options
+            Press(Submit);
+            for (int i = 0; i < 4; i++) {
+                Down();
+            }
+            Press(Submit);
+            Down();
+            Press(Submit);
             Assert.False(BigHairCheat.EnableMassiveHair);
             Assert.All(heads, head => Assert.Equal(Vector3.one, head.localScale));
         }

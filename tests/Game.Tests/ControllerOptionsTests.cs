@@ -3,7 +3,7 @@ using Xunit;
 using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 8: the vibration and controller-sound rows of the Controls panel.</summary>
+    /// <summary>The vibration and controller-sound rows of the Controls panel.</summary>
     public class ControllerOptionsTests {
         [Fact]
         public void ThePadsVibrationIsSwitchedOffAndOnFromTheMenuAndTheChoiceIsSaved() {

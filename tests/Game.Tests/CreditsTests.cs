@@ -7,7 +7,7 @@ using Xunit;
 using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 11: the start menu's Credits row and the outro with its credits roll.</summary>
+    /// <summary>The start menu's Credits row and the outro with its credits roll.</summary>
     public class CreditsTests {
         [Fact]
         public void TheCreditsRowIsSkippedUntilTheFinaleIsCompleteThenReplaysItOnToTheOutroAndTheAchievement() {
@@ -38,7 +38,7 @@ namespace Game.Tests {
             TestGame.Run(3f);
             GardenPlay.WalkToTheBeacon();
             using (var steam = new Client()) {
-                GardenPlay.Press(8);
+                Press(8);
                 TestGame.Run(10f);
                 Assert.Equal(GameStateManager.State.Cine_Outro, GameStateManager.state);
                 TestGame.Run(GameScenes.CreditsStart + GameScenes.CreditsDuration + 3f);

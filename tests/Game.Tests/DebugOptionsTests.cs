@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests {
-    /// <summary>Job 31: the debug panel's options (SROptions) reach the game's systems.</summary>
+    /// <summary>The debug panel's options (SROptions) reach the game's systems.</summary>
     public class DebugOptionsTests {
         [Fact]
         public void ThePanelMarksEveryLevelCompleteAndResetsProgress() {

@@ -6,7 +6,7 @@ using Xunit;
 using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 3: the global game state with its FSM broadcasts, and the acts of a garden.</summary>
+    /// <summary>The global game state with its FSM broadcasts, and the acts of a garden.</summary>
     public class GameStateTests {
         [Fact]
         public void TheStateFollowsTheGameFromBootThroughTheCinematicIntoTheFirstGarden() {

@@ -2,9 +2,10 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Player;
 using static Game.Tests.GardenPlay;
+using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 20: the lantern's light lights the end beacon, the constellation plays and the memory's next garden is swapped in.</summary>
+    /// <summary>The lantern's light lights the end beacon, the constellation plays and the memory's next garden is swapped in.</summary>
     public class GardenEndTests {
         [Fact]
         public void LightingTheBeaconCompletesTheGardenAndTheConstellationSwapsInTheNextOne() {

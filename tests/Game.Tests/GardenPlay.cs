@@ -41,7 +41,7 @@ namespace Game.Tests {
         /// </summary>
         public static void UseTheKeyObject() {
             ScrubTo(3f);
-            Press(8);
+            MenuInput.Press(8);
             TestGame.Run(3f);
         }
 
@@ -49,13 +49,6 @@ namespace Game.Tests {
         public static void WalkToTheBeacon() {
             UseTheKeyObject();
             ScrubTo(12f);
-        }
-
-        public static void Press(int button) {
-            Rewired.StandInInput.SetButton(button, true);
-            TestGame.Run(TestGame.Frame);
-            Rewired.StandInInput.SetButton(button, false);
-            TestGame.Run(TestGame.Frame);
         }
 
         public static Character Arina {

@@ -1,9 +1,10 @@
 using UnityEngine;
 using Xunit;
 using static Game.Tests.GardenPlay;
+using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 18: the glitch panel hands the scrub axis to glitch time while stage time stands still, and takes it back.</summary>
+    /// <summary>The glitch panel hands the scrub axis to glitch time while stage time stands still, and takes it back.</summary>
     public class GlitchTimeTests {
         /// <summary>Lights the lantern at the flower (Act2 opens the way) and walks Arina to the glitch panel.</summary>
         static void WalkToThePanel() {

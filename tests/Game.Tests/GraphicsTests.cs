@@ -4,7 +4,7 @@ using Xunit;
 using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 7: graphics rows apply the quality preset and its overrides, saved and re-applied at start.</summary>
+    /// <summary>Graphics rows apply the quality preset and its overrides, saved and re-applied at start.</summary>
     public class GraphicsTests {
         static string QualityName() {
             return QualitySettings.names[QualitySettings.GetQualityLevel()];

@@ -6,7 +6,7 @@ using Xunit;
 using static Game.Tests.GardenPlay;
 
 namespace Game.Tests {
-    /// <summary>Job 19: standing still on a hold moment for its duration finds the garden's secret.</summary>
+    /// <summary>Standing still on a hold moment for its duration finds the garden's secret.</summary>
     public class HoldMomentTests {
         [Fact]
         public void StandingOnTheHoldMomentForThreeSecondsFindsItsSecret() {

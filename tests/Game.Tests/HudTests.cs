@@ -4,7 +4,7 @@ using Xunit;
 using static Game.Tests.GardenPlay;
 
 namespace Game.Tests {
-    /// <summary>Job 35: the letterbox, the HUD's named colours and the language toggles.</summary>
+    /// <summary>The letterbox, the HUD's named colours and the language toggles.</summary>
     public class HudTests {
         static float Top {
             get { return LetterboxHelper.instance.topBar.anchorMin.y; }

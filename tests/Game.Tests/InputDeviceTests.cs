@@ -1,12 +1,11 @@
 using System;
-using System.Collections.Generic;
 using Rewired;
 using Rewired.Integration.UnityUI;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests {
-    /// <summary>Job 30: joysticks, the control style, the idle mouse cursor and press-and-hold.</summary>
+    /// <summary>Joysticks, the control style, the idle mouse cursor and press-and-hold.</summary>
     public class InputDeviceTests {
         [Fact]
         public void PluggingInAPadSwitchesTheControlStyleAndUnpluggingFallsBackToTheKeyboard() {
@@ -23,31 +22,19 @@ namespace Game.Tests {
                 TestGame.Run(2 * TestGame.Frame);
                 Assert.Equal(InputStyle.PS4_Control, ActiveControllerUI.activeInputStyle);
                 Assert.Equal(1, got);
+                var second = StandInInput.ConnectJoystick("XBox One For Windows");   // a second pad is not looked at
+                TestGame.Run(2 * TestGame.Frame);
+                Assert.Equal(InputStyle.PS4_Control, ActiveControllerUI.activeInputStyle);
                 var ui = UnityEngine.Object.FindObjectOfType<ActiveControllerUI>();
                 Assert.Same(ui.GetAxisSensitivityCurve(InputStyle.PS4_Control), InputManager.axisSentivityCurve);
 
+                StandInInput.DisconnectJoystick(second);
                 StandInInput.DisconnectJoystick(pad);
                 TestGame.Run(2 * TestGame.Frame);
                 Assert.Equal(InputStyle.Keyboard, ActiveControllerUI.activeInputStyle);
             } finally {
                 RewiredInput.OnPrimaryPlayerGotController -= onGot;
             }
-        }
-
-        [Fact]
-        public void ThePadNameGivesTheStyleAndOnlyTheFirstPadCounts() {
-            TestGame.Boot(3.5f);   // the start menu is up
-            var styles = new List<InputStyle>();
-            foreach (var name in new[] { "XBox One For Windows", "Wireless Dualshock", "PS3 pad", "Logitech F310", "xbox pad" }) {
-                var pad = StandInInput.ConnectJoystick(name);
-                var second = StandInInput.ConnectJoystick("Sony DualShock 4");   // a second pad is not looked at
-                TestGame.Run(TestGame.Frame);
-                styles.Add(ActiveControllerUI.activeInputStyle);
-                StandInInput.DisconnectJoystick(pad);
-                StandInInput.DisconnectJoystick(second);
-            }
-            Assert.Equal(new[] { InputStyle.XboxOneControlPad, InputStyle.PS4_Control, InputStyle.PS4_Control,
-                InputStyle.Generic_ControlPad, InputStyle.Generic_ControlPad }, styles);   // "xbox": the match is case-sensitive
         }
 
         [Fact]

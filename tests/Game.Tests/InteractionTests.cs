@@ -1,9 +1,10 @@
 using UnityEngine;
 using Xunit;
 using static Game.Tests.GardenPlay;
+using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 16: in an interaction zone the object is outlined and prompted, and the interact button uses it.</summary>
+    /// <summary>In an interaction zone the object is outlined and prompted, and the interact button uses it.</summary>
     public class InteractionTests {
         [Fact]
         public void InTheChimesZoneTheInteractButtonStrikesItAndItsInteractionPlaysOutOverStageTime() {

@@ -3,7 +3,7 @@ using Xunit;
 using static Game.Tests.GardenPlay;
 
 namespace Game.Tests {
-    /// <summary>Job 17: the lantern takes a flower's light, changes hands, and its light drives the light-shy vines back.</summary>
+    /// <summary>The lantern takes a flower's light, changes hands, and its light drives the light-shy vines back.</summary>
     public class LanternTests {
         [Fact]
         public void TheFlowersLightGoesIntoTheLanternWhichFrendtCarriesThroughTheVines() {

@@ -2,16 +2,17 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static Game.Tests.GardenPlay;
+using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 12: the overworld map eases its clock to the selected island; submitting an open garden enters it.</summary>
+    /// <summary>The overworld map eases its clock to the selected island; submitting an open garden enters it.</summary>
     public class MapTests {
         static GardenReferenceObject Marker(int index) {
             return GameLevelsManager.instance.GetGardenWithData(Garden(index));
         }
 
         [Fact]
-        public void TheMapSailsToTheIslandAndSubmittingTheNextGardenEntersIt() {
+        public void TheMapOpensAtTheLastGardensIslandAndSubmittingTheNextGardenEntersIt() {
             TestGame.Boot(4f);
             Garden(0).IsComplete = true;
             Progression.activePlayerData.gameProgression.LastLevelPlayed = GardenID.S01G1_MovingIn_LanternIsland;

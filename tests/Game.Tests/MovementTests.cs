@@ -3,7 +3,7 @@ using Xunit;
 using static Game.Tests.GardenPlay;
 
 namespace Game.Tests {
-    /// <summary>Job 14: the characters' places are a function of stage time along the splines, branching at the path's end.</summary>
+    /// <summary>The characters' places are a function of stage time along the splines, branching at the path's end.</summary>
     public class MovementTests {
         [Fact]
         public void ScrubbingWalksBothCharactersAlongThePathAndRewindingBringsThemBack() {

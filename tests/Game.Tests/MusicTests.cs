@@ -2,9 +2,10 @@ using DarkTonic.MasterAudio;
 using Player;
 using Xunit;
 using static Game.Tests.GardenPlay;
+using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 26: the garden's music and ambience follow the act, and the audio FSM blends the mixer snapshots.</summary>
+    /// <summary>The garden's music and ambience follow the act, and the audio FSM blends the mixer snapshots.</summary>
     public class MusicTests {
         static PlaylistController Music {
             get { return PlaylistController.InstanceByName("PlaylistControllerGardenMusic"); }
@@ -61,7 +62,7 @@ namespace Game.Tests {
             var constellation = PlaylistController.InstanceByName("PlaylistControllerConstellationMusic");
             Assert.Equal(("Constellation", "Transition"), (constellation.PlaylistName, constellation.GetCurrentTrackName()));
 
-            TestGame.Run(0.75f);   // a quarter of the 3 s fade
+            TestGame.Run(0.35f);   // with the press's 0.4 s, a quarter of the 3 s fade
             Assert.InRange(Music._playlistVolume, 0.7f, 0.8f);
             Assert.InRange(Ambience._playlistVolume, 0.7f, 0.8f);
             ActManager.instance.currentAct = Act.Act1;

@@ -5,7 +5,7 @@ using Xunit;
 using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 5: option rows, sub-panels opened and closed with the selection following, row building.</summary>
+    /// <summary>Option rows, sub-panels opened and closed with the selection following, row building.</summary>
     public class OptionsTests {
         [Fact]
         public void TheControllerOpensOptionsAndASubPanelAndBackReturnsToTheRowItCameFrom() {

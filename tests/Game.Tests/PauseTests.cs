@@ -7,7 +7,7 @@ using Xunit;
 using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 10: the menu button pauses and resumes a garden; a machine waits out the pause.</summary>
+    /// <summary>The menu button pauses and resumes a garden; a machine waits out the pause.</summary>
     public class PauseTests {
         [Fact]
         public void TheMenuButtonPausesTheGardenAndPressedAgainResumesIt() {

@@ -3,7 +3,7 @@ using Xunit;
 using static Game.Tests.GardenPlay;
 
 namespace Game.Tests {
-    /// <summary>Job 24: a recorded fall is played back from stage time, so it rewinds and replays exactly.</summary>
+    /// <summary>A recorded fall is played back from stage time, so it rewinds and replays exactly.</summary>
     public class PhysicsRewindTests {
         static Vector3 Recorded(float stageTime) {
             return Player.GameData.CrateFall.CalculateAtTime(stageTime - Player.GameScenes.CrateFallsAt).pos;

@@ -6,9 +6,10 @@ using Player;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.GardenPlay;
+using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 33: the game's PlayMaker actions in the states of FSMs, the garden's own and ones built here.</summary>
+    /// <summary>The game's PlayMaker actions in the states of FSMs, the garden's own and ones built here.</summary>
     public class PlayMakerActionTests {
         /// <summary>A designer's FSM on a new object of the active scene, started on the next frame.</summary>
         static Fsm Machine(Action<Fsm> build) {
@@ -16,13 +17,6 @@ namespace Game.Tests {
             build(fsm.Fsm);
             TestGame.Run(TestGame.Frame);
             return fsm.Fsm;
-        }
-
-        static T Action<T>(Action<T> set) where T : FsmStateAction, new() {
-            var action = new T();
-            action.Reset();
-            set(action);
-            return action;
         }
 
         [Fact]
@@ -56,7 +50,7 @@ namespace Game.Tests {
             var fsm = Machine(f => {
                 f.AddState("Cinematic",
                     new InputBlocking { blocks = new FsmBool(true), resetOnExit = true },
-                    Action<CinematicToTime>(a => {
+                    GameScenes.Action<CinematicToTime>(a => {
                         a.endTime = new FsmFloat(3f);
                         a.onFinishedEvent = FsmEvent.GetFsmEvent("DONE");
                     }));
@@ -83,12 +77,12 @@ namespace Game.Tests {
         public void ABlockTimeStateHoldsTheScrubUntilAnotherRemovesItsBlock() {
             Load(0);
             var fsm = Machine(f => {
-                f.AddState("Blocked", Action<BlockTime>(a => {
+                f.AddState("Blocked", GameScenes.Action<BlockTime>(a => {
                     a.timeOfBock = new FsmFloat(2f);
                     a.blockForwards = new FsmBool(true);
                     a.blockID = new FsmString("PlayMakerTestGate");
                 }));
-                f.AddState("Open", Action<BlockTime>(a => {
+                f.AddState("Open", GameScenes.Action<BlockTime>(a => {
                     a.type = BlockTime.Type.UnblockTime;
                     a.blockID = new FsmString("PlayMakerTestGate");
                 }));
@@ -108,8 +102,8 @@ namespace Game.Tests {
             var before = PlaylistController.InstanceByName("PlaylistControllerGardenMusic").PlaylistName;
             var fsm = Machine(f => {
                 f.AddState("Start", new InputBlocking { blocks = new FsmBool(true) },
-                    Action<MasterAudioPlaylistChangePlaylist>(a => a.playlistControllerName = "PlaylistControllerGardenMusic"));
-                f.AddState("Music", Action<MasterAudioPlaylistChangePlaylist>(a => {
+                    GameScenes.Action<MasterAudioPlaylistChangePlaylist>(a => a.playlistControllerName = "PlaylistControllerGardenMusic"));
+                f.AddState("Music", GameScenes.Action<MasterAudioPlaylistChangePlaylist>(a => {
                     a.playlistControllerName = "PlaylistControllerGardenMusic";
                     a.playlistName = "GardenMusic";
                 }));

@@ -5,7 +5,7 @@ using Xunit;
 using static Game.Tests.GardenPlay;
 
 namespace Game.Tests {
-    /// <summary>Job 15: the characters gaze ahead along their path, their IK follows the animation, they step audibly and leave ghosts at a blocker.</summary>
+    /// <summary>The characters gaze ahead along their path, their IK follows the animation, they step audibly and leave ghosts at a blocker.</summary>
     public class PresentationTests {
         [Fact]
         public void ScrubbingMovesTheGazeAheadPlaysFootstepsAndPushingAtTheBlockerLeavesGhosts() {

@@ -4,7 +4,7 @@ using Xunit;
 using static Game.Tests.GardenPlay;
 
 namespace Game.Tests {
-    /// <summary>Job 34: the garden's lighting blends along the path, the boat rides the waves, the vane spins.</summary>
+    /// <summary>The garden's lighting blends along the path, the boat rides the waves, the vane spins.</summary>
     public class RenderingTests {
         static readonly Color StartAmbient = new Color(0.2f, 0.3f, 0.6f, 1f);
         static readonly Color BlockerAmbient = new Color(0.6f, 0.3f, 0.2f, 1f);

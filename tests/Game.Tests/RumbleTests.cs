@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 namespace Game.Tests {
-    /// <summary>Job 29: rumble files played through the Globals RumbleManager to the joystick.</summary>
+    /// <summary>Rumble files played through the Globals RumbleManager to the joystick.</summary>
     public class RumbleTests {
         static Joystick BootWithPad() {
             TestGame.Boot(3.5f);   // the start menu is up

@@ -1,8 +1,9 @@
 using Xunit;
 using static Game.Tests.GardenPlay;
+using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 22: garden progress and preferences are saved as they change and are there after a restart.</summary>
+    /// <summary>Garden progress and preferences are saved as they change and are there after a restart.</summary>
     public class SaveTests {
         [Fact]
         public void AFinishedGardenAndTheVolumeAreStillThereAfterARestart() {

@@ -2,7 +2,7 @@ using Xunit;
 using static Game.Tests.GardenPlay;
 
 namespace Game.Tests {
-    /// <summary>Job 13: the scrub axis moves the garden's stage time, smoothed, and a blocker holds and pushes it back.</summary>
+    /// <summary>The scrub axis moves the garden's stage time, smoothed, and a blocker holds and pushes it back.</summary>
     public class ScrubbingTests {
         [Fact]
         public void TheScrubAxisMovesStageTimeForwardsAndBackAndGlobalTimeCountsBoth() {

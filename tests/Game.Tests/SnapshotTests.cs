@@ -4,7 +4,7 @@ using Xunit;
 using static Game.Tests.GardenPlay;
 
 namespace Game.Tests {
-    /// <summary>Job 21: a memory's snapshot scrubs within its bounds and is resolved by holding submit, which ends the memory.</summary>
+    /// <summary>A memory's snapshot scrubs within its bounds and is resolved by holding submit, which ends the memory.</summary>
     public class SnapshotTests {
         [Fact]
         public void TheSnapshotScrubsWithinItsBoundsAndHoldingSubmitResolvesItToTheMap() {

@@ -5,7 +5,7 @@ using Xunit;
 using static Game.Tests.GardenPlay;
 
 namespace Game.Tests {
-    /// <summary>Job 27: sounds that follow the scrub: forwards/backwards groups, and one-shots at a time mark.</summary>
+    /// <summary>Sounds that follow the scrub: forwards/backwards groups, and one-shots at a time mark.</summary>
     public class StageTimeSoundTests {
         static SoundGroupVariation Voice(string group) {
             return MasterAudio.FindGroupTransform(group).GetComponentInChildren<SoundGroupVariation>();
@@ -47,13 +47,16 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void AnEventWithAnUnknownGroupPlaysNothing() {
+        public void AnUnknownGroupPlaysNothingWhileTheEventsOtherGroupStillPlays() {
             Load(0);
             var wind = GameObject.Find("Wind").GetComponent<StageTimeAudioEvent>();
             wind.forwardsSoundGroup = "NoSuchGroup";
             Assert.Equal(0f, wind.clipDuration);
-            ScrubTo(GameScenes.WindStartTime + 0.2f);
+            ScrubTo(GameScenes.WindStartTime + 1f);
             Assert.False(Voice(GameScenes.WindForwards).IsPlaying);
+
+            Scrub(-1f, 0.4f);
+            Assert.True(Voice(GameScenes.WindBackwards).IsPlaying);
         }
     }
 }

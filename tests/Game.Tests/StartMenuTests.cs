@@ -6,7 +6,7 @@ using Xunit;
 using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 4: the title menu, New Game and the intro cinematic, hold-to-skip, Continue.</summary>
+    /// <summary>The title menu, New Game and the intro cinematic, hold-to-skip, Continue.</summary>
     public class StartMenuTests {
         [Fact]
         public void NewGameFromTheControllerPlaysTheCinematicWhoseEndLoadsTheFirstGarden() {

@@ -3,7 +3,7 @@ using Xunit;
 using static Game.Tests.GardenPlay;
 
 namespace Game.Tests {
-    /// <summary>Job 23: scenery whose state is a function of stage time, so it rewinds with the scrub.</summary>
+    /// <summary>Scenery whose state is a function of stage time, so it rewinds with the scrub.</summary>
     public class TimeDrivenObjectTests {
         [Fact]
         public void TheWindmillAndTheTreeFollowTheScrubBothWays() {

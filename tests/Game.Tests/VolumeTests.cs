@@ -5,7 +5,7 @@ using Xunit;
 using static Game.Tests.MenuInput;
 
 namespace Game.Tests {
-    /// <summary>Job 6: the volume sliders drive the balanced mixer levels, mute at zero and are saved.</summary>
+    /// <summary>The volume sliders drive the balanced mixer levels, mute at zero and are saved.</summary>
     public class VolumeTests {
         static float Mixer(string parameter) {
             return AudioManager.instance.mainMixer.GetVolume(parameter);
