@@ -4,6 +4,7 @@ using UnityEngine;
 /// Sends triggers to an Animator from animation events; FixAnimatorReveal points it at its
 /// parent's Animator.
 /// </summary>
-public class AnimatorSendTrigger : MonoBehaviour {
+public class AnimatorSendTrigger : MonoBehaviour
+{
     public Animator animator;
 }

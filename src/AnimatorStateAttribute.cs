@@ -4,7 +4,9 @@ using UnityEngine;
 /// Shows an int field as a choice of the animator's states, optionally from the Animator in the
 /// named field.
 /// </summary>
-public class AnimatorStateAttribute : PropertyAttribute {
-    public AnimatorStateAttribute(string animatorField = "") {
+public class AnimatorStateAttribute : PropertyAttribute
+{
+    public AnimatorStateAttribute(string animatorField = "")
+    {
     }
 }

@@ -3,5 +3,6 @@ using UnityEngine;
 /// <summary>
 /// Draws a [Flags] enum field as a mask of checkboxes.
 /// </summary>
-public class BitMaskAttribute : PropertyAttribute {
+public class BitMaskAttribute : PropertyAttribute
+{
 }

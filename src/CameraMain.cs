@@ -5,7 +5,8 @@ using UnityEngine;
 /// settings (outline and line widths, blur) for the screen's pixel count.
 /// </summary>
 [RequireComponent(typeof(Camera))]
-public class CameraMain : SingletonMonoBehaviour<CameraMain> {
+public class CameraMain : SingletonMonoBehaviour<CameraMain>
+{
     public static ResolutionScale.ResolutionScaleData activeResolution = ResolutionScale.DefaultData;
 
     [DefaultSelf(PropertyFlags.DISABLED)]
@@ -13,9 +14,11 @@ public class CameraMain : SingletonMonoBehaviour<CameraMain> {
 
     public Camera[] childCameras = new Camera[0];
 
-    protected override void Awake() {
+    protected override void Awake()
+    {
         base.Awake();
-        if (cam == null) {
+        if (cam == null)
+        {
             cam = GetComponent<Camera>();
         }
         activeResolution = ResolutionScale.instance.GetPlatformScale(Screen.width * Screen.height);

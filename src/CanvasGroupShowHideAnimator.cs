@@ -7,7 +7,8 @@ using UnityEngine;
 /// work while the game is paused.
 /// </summary>
 [RequireComponent(typeof(CanvasGroup))]
-public class CanvasGroupShowHideAnimator : MonoBehaviour {
+public class CanvasGroupShowHideAnimator : MonoBehaviour
+{
     const float FadeDuration = 0.25f;
 
     /// <summary>
@@ -21,22 +22,28 @@ public class CanvasGroupShowHideAnimator : MonoBehaviour {
     bool fading;
     Action onFadeFinished;
 
-    public bool IsShowing {
+    public bool IsShowing
+    {
         get { return _isShowing; }
     }
 
-    CanvasGroup canvasGroup {
-        get {
-            if (_canvasGroup == null) {
+    CanvasGroup canvasGroup
+    {
+        get
+        {
+            if (_canvasGroup == null)
+            {
                 _canvasGroup = GetComponent<CanvasGroup>();
             }
             return _canvasGroup;
         }
     }
 
-    void Awake() {
+    void Awake()
+    {
         // A panel nobody has shown or hidden yet starts as the scene left it.
-        if (!stateRequested) {
+        if (!stateRequested)
+        {
             _isShowing = canvasGroup.alpha > 0f;
         }
     }
@@ -44,7 +51,8 @@ public class CanvasGroupShowHideAnimator : MonoBehaviour {
     /// <summary>
     /// Fades the panel in; onFinished runs once it is fully shown. The context only names who asked.
     /// </summary>
-    public void Show(string context = null, Action onFinished = null) {
+    public void Show(string context = null, Action onFinished = null)
+    {
         OnWillShow.CallSafe();
         SetShowing(true, onFinished);
     }
@@ -52,20 +60,23 @@ public class CanvasGroupShowHideAnimator : MonoBehaviour {
     /// <summary>
     /// Fades the panel out; onFinished runs once it is fully hidden.
     /// </summary>
-    public void Hide(Action onFinished = null) {
+    public void Hide(Action onFinished = null)
+    {
         SetShowing(false, onFinished);
     }
 
     /// <summary>
     /// Hides at once, dropping any fade in progress and its callback.
     /// </summary>
-    public void SnapHide() {
+    public void SnapHide()
+    {
         SetShowing(false, null);
         canvasGroup.alpha = 0f;
         fading = false;
     }
 
-    void SetShowing(bool show, Action onFinished) {
+    void SetShowing(bool show, Action onFinished)
+    {
         stateRequested = true;
         _isShowing = show;
         canvasGroup.interactable = show;
@@ -74,14 +85,17 @@ public class CanvasGroupShowHideAnimator : MonoBehaviour {
         fading = true;
     }
 
-    void Update() {
-        if (!fading) {
+    void Update()
+    {
+        if (!fading)
+        {
             return;
         }
         float target = _isShowing ? 1f : 0f;
         canvasGroup.alpha = Mathf.MoveTowards(canvasGroup.alpha, target, Time.unscaledDeltaTime / FadeDuration);
 
-        if (canvasGroup.alpha == target) {
+        if (canvasGroup.alpha == target)
+        {
             fading = false;
             Action finished = onFadeFinished;
             onFadeFinished = null;

@@ -3,5 +3,6 @@ using UnityEngine;
 /// <summary>
 /// The animation component on a character; Character finds it on its own object.
 /// </summary>
-public class CharacterAnimator : MonoBehaviour {
+public class CharacterAnimator : MonoBehaviour
+{
 }

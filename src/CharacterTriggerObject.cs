@@ -4,7 +4,8 @@ using UnityEngine;
 /// Triggers when a character's controller stands in its scene volume. blockerSquishTime is how
 /// long a block set up by this trigger takes to close.
 /// </summary>
-public class CharacterTriggerObject : MonoBehaviour {
+public class CharacterTriggerObject : MonoBehaviour
+{
     [DefaultSelf(PropertyFlags.DISABLED)]
     public SceneVolume volume;
 
@@ -13,7 +14,8 @@ public class CharacterTriggerObject : MonoBehaviour {
     /// <summary>
     /// Checks the controller's current position, not where stage time will take it.
     /// </summary>
-    public bool RunRealtimeCheck(StageTimeObjectController controller) {
+    public bool RunRealtimeCheck(StageTimeObjectController controller)
+    {
         return volume.IsSplineObjectInRange(controller.splineObject);
     }
 }

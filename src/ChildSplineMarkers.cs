@@ -4,5 +4,6 @@ using UnityEngine;
 /// Collects the spline markers under a noded geometry for ChildSplineMarkerLogicTest; it holds no
 /// play-time behaviour.
 /// </summary>
-public class ChildSplineMarkers : MonoBehaviour {
+public class ChildSplineMarkers : MonoBehaviour
+{
 }

@@ -6,7 +6,8 @@ using UnityEngine;
 /// switched on and off, and whiteList limits it to some characters (empty: all of them). While
 /// enabled it is listed in SplineNetworkManager under its spline.
 /// </summary>
-public abstract class ControllerActivatedSplineObject : SplineObject, IActivated {
+public abstract class ControllerActivatedSplineObject : SplineObject, IActivated
+{
     public CharacterIdentifier[] whiteList = new CharacterIdentifier[0];
 
     [SerializeField]
@@ -19,18 +20,26 @@ public abstract class ControllerActivatedSplineObject : SplineObject, IActivated
     /// A change while playing tells the controllers first (Activated/Deactivated), then the
     /// listeners; setting the same value again does nothing.
     /// </summary>
-    public bool isActivated {
+    public bool isActivated
+    {
         get { return _isActivated; }
-        set {
-            if (_isActivated != value) {
+        set
+        {
+            if (_isActivated != value)
+            {
                 _isActivated = value;
-                if (_isActivated) {
-                    if (Application.isPlaying) {
+                if (_isActivated)
+                {
+                    if (Application.isPlaying)
+                    {
                         Activated();
                     }
                     OnActivated.CallSafe();
-                } else {
-                    if (Application.isPlaying) {
+                }
+                else
+                {
+                    if (Application.isPlaying)
+                    {
                         Deactivated();
                     }
                     OnDeactivated.CallSafe();
@@ -39,7 +48,8 @@ public abstract class ControllerActivatedSplineObject : SplineObject, IActivated
         }
     }
 
-    public bool IsActiveForController(StageTimeObjectController controller) {
+    public bool IsActiveForController(StageTimeObjectController controller)
+    {
         return _isActivated && whiteList.Matches(controller.characterIdentifier);
     }
 
@@ -47,11 +57,13 @@ public abstract class ControllerActivatedSplineObject : SplineObject, IActivated
 
     protected abstract void Deactivated();
 
-    private void OnEnable() {
+    private void OnEnable()
+    {
         SplineNetworkManager.Add(this);
     }
 
-    private void OnDisable() {
+    private void OnDisable()
+    {
         SplineNetworkManager.Remove(this);
     }
 }

@@ -5,7 +5,8 @@ using UnityEngine;
 /// The credits roll: from the moment it is enabled it runs for its duration, then tells listeners
 /// the credits are stopping and how long they take to fade.
 /// </summary>
-public class Credits : MonoBehaviour {
+public class Credits : MonoBehaviour
+{
     public static event Action OnCreditsStarted;
     /// <summary>Raised once at the end of the roll with the fade-out time in seconds.</summary>
     public static event Action<float> OnCreditsStopping;
@@ -16,18 +17,22 @@ public class Credits : MonoBehaviour {
     float timer;
     bool stopping;
 
-    void OnEnable() {
+    void OnEnable()
+    {
         timer = 0f;
         stopping = false;
         OnCreditsStarted.CallSafe();
     }
 
-    void Update() {
-        if (stopping) {
+    void Update()
+    {
+        if (stopping)
+        {
             return;
         }
         timer += Time.deltaTime;
-        if (timer >= duration) {
+        if (timer >= duration)
+        {
             stopping = true;
             OnCreditsStopping.CallSafe(fadeOutDuration);
         }

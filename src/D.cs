@@ -6,20 +6,25 @@ using UnityEngine;
 /// Debug helpers: whether this is a debug build, profiler sections and a small mesh builder for
 /// debug drawing.
 /// </summary>
-public static class D {
-    public static bool isDebug {
+public static class D
+{
+    public static bool isDebug
+    {
         get { return Debug.isDebugBuild; }
     }
 
     /// <summary>
     /// Marks a named profiler section for the length of a using block.
     /// </summary>
-    public class Profiler : IDisposable {
-        public Profiler(string name) {
+    public class Profiler : IDisposable
+    {
+        public Profiler(string name)
+        {
             UnityEngine.Profiling.Profiler.BeginSample(name);
         }
 
-        public void Dispose() {
+        public void Dispose()
+        {
             UnityEngine.Profiling.Profiler.EndSample();
         }
     }
@@ -27,7 +32,8 @@ public static class D {
     /// <summary>
     /// Collects coloured quads and turns them into one mesh.
     /// </summary>
-    public class MeshHolder {
+    public class MeshHolder
+    {
         readonly List<Vector3> vertices = new List<Vector3>();
         readonly List<Color> colors = new List<Color>();
         readonly List<int> triangles = new List<int>();
@@ -36,13 +42,15 @@ public static class D {
         /// Adds the quad with corners a, b (one edge) and c, d (the opposite edge), its front face
         /// turned toward facing.
         /// </summary>
-        public void AddQuadFacing(Vector3 a, Vector3 b, Vector3 c, Vector3 d, Color colour, Vector3 facing) {
+        public void AddQuadFacing(Vector3 a, Vector3 b, Vector3 c, Vector3 d, Color colour, Vector3 facing)
+        {
             int first = vertices.Count;
             vertices.Add(a);
             vertices.Add(b);
             vertices.Add(c);
             vertices.Add(d);
-            for (int i = 0; i < 4; i++) {
+            for (int i = 0; i < 4; i++)
+            {
                 colors.Add(colour);
             }
             // The face normal of triangle (a, b, c) is the cross product of its two edges from a.
@@ -52,7 +60,8 @@ public static class D {
                 : new[] { first, first + 1, first + 2, first + 1, first + 3, first + 2 });
         }
 
-        public Mesh ConstructMesh() {
+        public Mesh ConstructMesh()
+        {
             var mesh = new Mesh();
             mesh.vertices = vertices.ToArray();
             mesh.colors = colors.ToArray();

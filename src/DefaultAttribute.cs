@@ -8,8 +8,10 @@ using UnityEngine;
 /// Base of the attributes that fill an empty reference field in the editor (from the object
 /// itself, its parent, a child, a tag, an asset path).
 /// </summary>
-public abstract class DefaultAttribute : PropertyAttribute {
-    public enum PropertyFlags {
+public abstract class DefaultAttribute : PropertyAttribute
+{
+    public enum PropertyFlags
+    {
         NONE,
         /// <summary>
         /// The field is shown greyed out, so only the automatic value is used.

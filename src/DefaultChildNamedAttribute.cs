@@ -4,15 +4,19 @@ using System;
 /// Fills the field from the child whose name matches, optionally looking for a given component
 /// type on it.
 /// </summary>
-public class DefaultChildNamedAttribute : DefaultAttribute {
-    public enum MatchType {
+public class DefaultChildNamedAttribute : DefaultAttribute
+{
+    public enum MatchType
+    {
         EXACT,
         CONTAINS,
     }
 
-    public DefaultChildNamedAttribute(Type type, string name, MatchType matchType) {
+    public DefaultChildNamedAttribute(Type type, string name, MatchType matchType)
+    {
     }
 
-    public DefaultChildNamedAttribute(string name, MatchType matchType) {
+    public DefaultChildNamedAttribute(string name, MatchType matchType)
+    {
     }
 }

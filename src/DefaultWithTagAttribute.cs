@@ -1,7 +1,9 @@
 /// <summary>
 /// Fills the field from the object with the given tag.
 /// </summary>
-public class DefaultWithTagAttribute : DefaultAttribute {
-    public DefaultWithTagAttribute(string tag) {
+public class DefaultWithTagAttribute : DefaultAttribute
+{
+    public DefaultWithTagAttribute(string tag)
+    {
     }
 }

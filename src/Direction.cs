@@ -1,7 +1,8 @@
 /// <summary>
 /// Which way time moves.
 /// </summary>
-public enum Direction {
+public enum Direction
+{
     Forwards,
     Backwards,
 

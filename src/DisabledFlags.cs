@@ -5,7 +5,8 @@ using System;
 /// of when it fails, HIDE hides it instead of greying it out.
 /// </summary>
 [Flags]
-public enum DisabledFlags {
+public enum DisabledFlags
+{
     NONE = 0,
     INVERSE = 1 << 0,
     HIDE = 1 << 1,

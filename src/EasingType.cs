@@ -1,7 +1,8 @@
 /// <summary>
 /// Easing curves for Easing.Ease.
 /// </summary>
-public enum EasingType {
+public enum EasingType
+{
     linear,
     easeInOutQuad,
 }

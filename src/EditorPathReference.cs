@@ -5,5 +5,6 @@ using System;
 /// a build by being referenced. Subclassed per type, since Unity serializes no open generics.
 /// </summary>
 [Serializable]
-public class EditorPathReference<T> {
+public class EditorPathReference<T>
+{
 }

@@ -7,7 +7,8 @@ using UnityEngine;
 /// level) raises OnBeaconLit and OnEndBeaconSequenceStarted and then ends the level, which starts
 /// the constellation sequence (EndLevelFromAnimation.DoEndLevel).
 /// </summary>
-public class EndBeacon : InteractiveObject {
+public class EndBeacon : InteractiveObject
+{
     public Animator animator;
 
     /// <summary>
@@ -32,11 +33,13 @@ public class EndBeacon : InteractiveObject {
     /// The most recently enabled beacon, which is the loaded garden's while gardens are swapped;
     /// null when none is enabled.
     /// </summary>
-    public static EndBeacon GetActiveBeacon() {
+    public static EndBeacon GetActiveBeacon()
+    {
         return activeBeacons.Count > 0 ? activeBeacons[activeBeacons.Count - 1] : null;
     }
 
-    public bool IsLit() {
+    public bool IsLit()
+    {
         return isLit;
     }
 
@@ -44,34 +47,41 @@ public class EndBeacon : InteractiveObject {
     /// Lights the beacon without the lantern (debug end level); a lit beacon has already ended the
     /// level.
     /// </summary>
-    public void HackEditorEndLevel() {
-        if (!isLit) {
+    public void HackEditorEndLevel()
+    {
+        if (!isLit)
+        {
             LightBeacon();
         }
     }
 
-    private void OnEnable() {
+    private void OnEnable()
+    {
         activeBeacons.Add(this);
     }
 
-    private void OnDisable() {
+    private void OnDisable()
+    {
         activeBeacons.Remove(this);
     }
 
-    protected override bool InternalIsInteractable(StageTimeObjectController interactingController) {
+    protected override bool InternalIsInteractable(StageTimeObjectController interactingController)
+    {
         return !isLit && HasLitLantern(interactingController);
     }
 
     /// <summary>
     /// The light leaves the lantern and flies into the beacon.
     /// </summary>
-    protected override bool DoInteract(StageTimeObjectController interactingController) {
+    protected override bool DoInteract(StageTimeObjectController interactingController)
+    {
         GetLantern(interactingController).containerZone.GetElement().TransferToBeacon(this);
         LightBeacon();
         return true;
     }
 
-    private void LightBeacon() {
+    private void LightBeacon()
+    {
         isLit = true;
         OnBeaconLit.CallSafe(this);
         OnEndBeaconSequenceStarted.CallSafe();

@@ -7,16 +7,21 @@ using UnityEngine;
 /// finished and left for the next level (the map), as resolving a snapshot does. Reached from the
 /// end beacon's sequence and from the debug end level when a garden has no beacon.
 /// </summary>
-public class EndLevelFromAnimation : MonoBehaviour {
+public class EndLevelFromAnimation : MonoBehaviour
+{
     public static event Action OnTriggeredEndLevel;
 
-    public static void DoEndLevel() {
+    public static void DoEndLevel()
+    {
         OnTriggeredEndLevel.CallSafe();
         GardenData garden = SceneLoaderManager.GetLoadedGarden();
-        if (garden != null && garden.memory.GetNextGarden(garden) == null) {
+        if (garden != null && garden.memory.GetNextGarden(garden) == null)
+        {
             LevelSequenceList.instance.MarkCurrentSceneFinished();
             LevelSequenceList.instance.GotoNextLevel();
-        } else if (GardenConstellation.HasInstance()) {
+        }
+        else if (GardenConstellation.HasInstance())
+        {
             GardenConstellation.instance.TriggerConstellationSequence();
         }
     }

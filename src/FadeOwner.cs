@@ -1,7 +1,8 @@
 /// <summary>
 /// Who asked for a character fade; CharacterFading keeps one alpha per owner.
 /// </summary>
-public enum FadeOwner {
+public enum FadeOwner
+{
     Default,
     TimeBlocker,
 }

@@ -5,7 +5,8 @@ using UnityEngine;
 /// strength) and sets it as shader globals every frame.
 /// </summary>
 [ExecuteInEditMode]
-public class FogController : MonoBehaviour {
+public class FogController : MonoBehaviour
+{
     public float LinearFogBottom;
     public float LinearFogTop = 10f;
     public Texture fogGradient;
@@ -17,13 +18,16 @@ public class FogController : MonoBehaviour {
     public float OceanFogBlend;
     public float ProjectFogMult = 1f;
 
-    private void Update() {
+    private void Update()
+    {
         Shader.SetGlobalFloat("TGB_LinearFogBottom", LinearFogBottom);
         Shader.SetGlobalFloat("TGB_LinearFogTop", LinearFogTop);
-        if (fogGradient != null) {
+        if (fogGradient != null)
+        {
             Shader.SetGlobalTexture("TGB_FogGradient", fogGradient);
         }
-        if (fogNoise != null) {
+        if (fogNoise != null)
+        {
             Shader.SetGlobalTexture("TGB_FogNoise", fogNoise);
         }
         Shader.SetGlobalFloat("TGB_FogNoiseHeight", fogNoiseHeight);

@@ -6,12 +6,14 @@ using UnityEngine;
 /// away it says so with that texture's name, so another texture can take its place
 /// (FogBugFixerUpperer).
 /// </summary>
-public class FogStencilBox : MonoBehaviour {
+public class FogStencilBox : MonoBehaviour
+{
     public static event Action<string> OnFogCameraWentAway;
 
     public string globalFogTextureName = "TGB_FogStencilTexture";
 
-    private void OnDisable() {
+    private void OnDisable()
+    {
         OnFogCameraWentAway.CallSafe(globalFogTextureName);
     }
 }

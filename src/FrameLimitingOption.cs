@@ -1,7 +1,8 @@
 /// <summary>
 /// Frame-rate cap options; the dropdown index casts to this.
 /// </summary>
-public enum FrameLimitingOption {
+public enum FrameLimitingOption
+{
     NotSet = -1,
     Off,
     FPS30,

@@ -1,7 +1,8 @@
 /// <summary>
 /// Languages the game can show. English is the default.
 /// </summary>
-public enum GameLanguage {
+public enum GameLanguage
+{
     English,
     ChineseSimplified,
 }

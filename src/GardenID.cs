@@ -3,7 +3,8 @@
 /// garden always has the higher value; each memory's snapshot comes after its gardens, and NONE (0)
 /// is no garden at all.
 /// </summary>
-public enum GardenID {
+public enum GardenID
+{
     NONE,
 
     S01G1_MovingIn_LanternIsland,

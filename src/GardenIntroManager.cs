@@ -1,10 +1,12 @@
 /// <summary>
 /// Scene singleton of a garden with an intro: knows the stage time at which the intro ends.
 /// </summary>
-public class GardenIntroManager : SingletonMonoBehaviour<GardenIntroManager> {
+public class GardenIntroManager : SingletonMonoBehaviour<GardenIntroManager>
+{
     public float stageTimeEndOfIntro;
 
-    public float GetStageTimeEndTimeOfIntro() {
+    public float GetStageTimeEndTimeOfIntro()
+    {
         return stageTimeEndOfIntro;
     }
 }

@@ -1,7 +1,8 @@
 /// <summary>
 /// When a component draws its gizmos in the editor.
 /// </summary>
-public enum GizmoMode {
+public enum GizmoMode
+{
     ALWAYS,
     SELECTED,
 }

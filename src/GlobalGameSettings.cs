@@ -5,8 +5,10 @@ using UnityEngine;
 /// smoothed, the elastic pull at time blockers and the camera pitch/pan smoothing. The field values
 /// here are the settings the game runs with unless an asset replaces them.
 /// </summary>
-public class GlobalGameSettings : SingletonScriptableObject<GlobalGameSettings> {
-    public enum SmoothingType {
+public class GlobalGameSettings : SingletonScriptableObject<GlobalGameSettings>
+{
+    public enum SmoothingType
+    {
         NONE,
         Lerp,
         DampenedLerp
@@ -46,8 +48,10 @@ public class GlobalGameSettings : SingletonScriptableObject<GlobalGameSettings> 
     /// Turns a signed input (-1 to 1, or a force) into a stage-time speed: positive values use the
     /// forward speed, negative ones the backward speed, each with its multiplier.
     /// </summary>
-    public float GetInputSpeedForDirection(float direction) {
-        if (direction >= 0f) {
+    public float GetInputSpeedForDirection(float direction)
+    {
+        if (direction >= 0f)
+        {
             return direction * forwardInputSpeed * forwardInputSpeedMultiplier;
         }
         return direction * backInputSpeed * backInputSpeedMultiplier;

@@ -2,7 +2,8 @@
 /// Quality presets. GraphicsQualityManager indexes its quality names and its default settings by
 /// these values, so NotSet comes last, after the real presets.
 /// </summary>
-public enum GraphicsQuality {
+public enum GraphicsQuality
+{
     Low,
     Medium,
     High,

@@ -2,7 +2,8 @@
 /// A scene object that can offer a camera shot on one priority layer; CameraController blends the
 /// active ones by weight.
 /// </summary>
-public interface ICameraShotProvider {
+public interface ICameraShotProvider
+{
     string name { get; }
     CameraPriorityLayer priority { get; }
 

@@ -1,6 +1,7 @@
 /// <summary>
 /// Updated by CentralUpdateManager instead of its own Update message.
 /// </summary>
-public interface ICentrallyUpdated {
+public interface ICentrallyUpdated
+{
     void DoCentralUpdate();
 }

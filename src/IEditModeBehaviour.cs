@@ -1,5 +1,6 @@
 /// <summary>
 /// Marks a component that also does work in edit mode, the counterpart of IPlayModeBehaviour.
 /// </summary>
-public interface IEditModeBehaviour {
+public interface IEditModeBehaviour
+{
 }

@@ -2,7 +2,8 @@
 /// A limit on a clock: time cannot pass GetTimeOfBlock, and resistance ramps up over
 /// GetBlockRange before it.
 /// </summary>
-public interface ITimeBlock {
+public interface ITimeBlock
+{
     float GetTimeOfBlock();
     FloatRange GetBlockRange();
     float GetForwardsBlockRatioAtTime(float value);

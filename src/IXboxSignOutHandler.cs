@@ -1,5 +1,6 @@
 /// <summary>
 /// Marks a menu that must react when the console profile signs out; nothing here signs out.
 /// </summary>
-public interface IXboxSignOutHandler {
+public interface IXboxSignOutHandler
+{
 }

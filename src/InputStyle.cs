@@ -2,7 +2,8 @@
 /// The kind of controller the player is using, which picks button prompts and stick sensitivity.
 /// Unknown means none has been seen yet.
 /// </summary>
-public enum InputStyle {
+public enum InputStyle
+{
     Unknown,
     Keyboard,
     Touch,

@@ -8,7 +8,8 @@ using UnityEngine;
 /// holder as a nearby interactable), and a controller at full strength for whom the object is
 /// interactable gets it offered. Deactivated, the zone offers nothing and reads strength 0.
 /// </summary>
-public class InteractionZone : InteractionZoneBase, IActivated {
+public class InteractionZone : InteractionZoneBase, IActivated
+{
     [DefaultSelf(PropertyFlags.DISABLED)]
     public SplineMarker zone;
 
@@ -24,14 +25,20 @@ public class InteractionZone : InteractionZoneBase, IActivated {
     [NonSerialized]
     private List<StageTimeObjectController> leftZone = new List<StageTimeObjectController>();
 
-    public bool isActivated {
+    public bool isActivated
+    {
         get { return _isActivated; }
-        set {
-            if (_isActivated != value) {
+        set
+        {
+            if (_isActivated != value)
+            {
                 _isActivated = value;
-                if (_isActivated) {
+                if (_isActivated)
+                {
                     OnActivated.CallSafe();
-                } else {
+                }
+                else
+                {
                     OnDeactivated.CallSafe();
                 }
             }
@@ -41,10 +48,13 @@ public class InteractionZone : InteractionZoneBase, IActivated {
     /// <summary>
     /// The strongest marker strength among the controllers on the zone's spline, 0 to 1.
     /// </summary>
-    public float GetActiveStrength() {
+    public float GetActiveStrength()
+    {
         float strength = 0f;
-        if (_isActivated) {
-            foreach (StageTimeObjectController controller in SplineNetworkManager.GetControllersOnSpline(zone.spline)) {
+        if (_isActivated)
+        {
+            foreach (StageTimeObjectController controller in SplineNetworkManager.GetControllersOnSpline(zone.spline))
+            {
                 strength = Mathf.Max(strength, zone.GetStrengthOfObject(controller.splineObject));
             }
         }
@@ -55,7 +65,8 @@ public class InteractionZone : InteractionZoneBase, IActivated {
     /// The controller already offered the object keeps it while it still qualifies; otherwise the
     /// strongest qualifying one is offered it.
     /// </summary>
-    private void Update() {
+    private void Update()
+    {
         StageTimeObjectController best = null;
         float bestStrength = 0f;
         bool currentQualifies = false;
@@ -63,7 +74,8 @@ public class InteractionZone : InteractionZoneBase, IActivated {
 
         leftZone.Clear();
         leftZone.AddRange(proximity.Keys);
-        for (int i = 0; i < controllers.Count; i++) {
+        for (int i = 0; i < controllers.Count; i++)
+        {
             StageTimeObjectController controller = controllers[i];
             leftZone.Remove(controller);
 
@@ -71,16 +83,19 @@ public class InteractionZone : InteractionZoneBase, IActivated {
             bool interactable = strength > 0f && targetObject.IsInteractable(controller);
             UpdateProximity(controller, strength, interactable);
 
-            if (interactable && zone.IsOnForObject(controller.splineObject)) {
+            if (interactable && zone.IsOnForObject(controller.splineObject))
+            {
                 currentQualifies |= controller == interactingController;
-                if (strength > bestStrength) {
+                if (strength > bestStrength)
+                {
                     best = controller;
                     bestStrength = strength;
                 }
             }
         }
         // Controllers that moved to another spline, or were destroyed, are out of reach.
-        for (int i = 0; i < leftZone.Count; i++) {
+        for (int i = 0; i < leftZone.Count; i++)
+        {
             UpdateProximity(leftZone[i], 0f, false);
         }
 
@@ -90,31 +105,42 @@ public class InteractionZone : InteractionZoneBase, IActivated {
     /// <summary>
     /// Reports only changes of strength; crossing zero also tells OnNearbyChanged.
     /// </summary>
-    private void UpdateProximity(StageTimeObjectController controller, float strength, bool interactable) {
+    private void UpdateProximity(StageTimeObjectController controller, float strength, bool interactable)
+    {
         float previous;
         proximity.TryGetValue(controller, out previous);
-        if (strength > 0f) {
+        if (strength > 0f)
+        {
             proximity[controller] = strength;
-        } else {
+        }
+        else
+        {
             proximity.Remove(controller);
         }
-        if (controller == null || strength == previous) {
+        if (controller == null || strength == previous)
+        {
             return;
         }
 
         targetObject.SetCharacterProximity(controller, strength, interactable);
-        if (controller.IsLanternHolder()) {
-            if (strength > 0f) {
+        if (controller.IsLanternHolder())
+        {
+            if (strength > 0f)
+            {
                 controller.GetLanternHolder().SetNearInteractable(targetObject, strength);
-            } else {
+            }
+            else
+            {
                 controller.GetLanternHolder().ClearNearInteractable(targetObject);
             }
         }
-        if ((previous > 0f) != (strength > 0f)) {
+        if ((previous > 0f) != (strength > 0f))
+        {
             OnNearbyChanged(controller, strength > 0f);
         }
     }
 
-    protected virtual void OnNearbyChanged(StageTimeObjectController controller, bool near) {
+    protected virtual void OnNearbyChanged(StageTimeObjectController controller, bool near)
+    {
     }
 }

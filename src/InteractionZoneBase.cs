@@ -6,7 +6,8 @@ using UnityEngine;
 /// qualifies; this base tells the object and announces the change through the static events, and
 /// uses the object at once when it auto-activates for that controller.
 /// </summary>
-public abstract class InteractionZoneBase : MonoBehaviour {
+public abstract class InteractionZoneBase : MonoBehaviour
+{
     public InteractiveObject targetObject;
 
     public static event Action<InteractionZoneBase, StageTimeObjectController> OnBecomeInteractive;
@@ -28,8 +29,10 @@ public abstract class InteractionZoneBase : MonoBehaviour {
     /// Drops the current controller without announcing an end, so the one who cleared it (the
     /// interaction GUI moving its focus) gets no call back; the object stops being interactive.
     /// </summary>
-    public void ClearSelection() {
-        if (interactingController != null) {
+    public void ClearSelection()
+    {
+        if (interactingController != null)
+        {
             StageTimeObjectController previous = interactingController;
             interactingController = null;
             selectionCleared = true;
@@ -41,38 +44,46 @@ public abstract class InteractionZoneBase : MonoBehaviour {
     /// <summary>
     /// Called by subclasses with the controller that qualifies now, or null when none does.
     /// </summary>
-    protected void SetInteractingController(StageTimeObjectController controller) {
-        if (controller == null) {
+    protected void SetInteractingController(StageTimeObjectController controller)
+    {
+        if (controller == null)
+        {
             selectionCleared = false;
         }
-        if (controller == interactingController || (controller != null && selectionCleared)) {
+        if (controller == interactingController || (controller != null && selectionCleared))
+        {
             return;
         }
-        if (interactingController != null) {
+        if (interactingController != null)
+        {
             StageTimeObjectController previous = interactingController;
             interactingController = null;
             targetObject.EndInteractive(previous);
             OnEndedInteractive.CallSafe(this, previous);
             OnInteractiveChanged(previous, false);
         }
-        if (controller != null) {
+        if (controller != null)
+        {
             interactingController = controller;
             targetObject.BecomeInteractive(controller);
             OnBecomeInteractive.CallSafe(this, controller);
             OnInteractiveChanged(controller, true);
-            if (targetObject.WillAutoActivateForController(controller)) {
+            if (targetObject.WillAutoActivateForController(controller))
+            {
                 targetObject.Interact(controller);
             }
         }
     }
 
-    protected virtual void OnInteractiveChanged(StageTimeObjectController controller, bool interactive) {
+    protected virtual void OnInteractiveChanged(StageTimeObjectController controller, bool interactive)
+    {
     }
 
     /// <summary>
     /// A zone switched off or destroyed while offering its object withdraws it.
     /// </summary>
-    private void OnDisable() {
+    private void OnDisable()
+    {
         SetInteractingController(null);
     }
 }

@@ -4,7 +4,8 @@ using UnityEngine;
 /// A bridge that takes the lantern's light once; the light flies to aborbsLightHere. With
 /// highlightBothCharacters the interaction outline also takes in Frendt and the lantern.
 /// </summary>
-public class InteractiveLightBridge : InteractiveObject {
+public class InteractiveLightBridge : InteractiveObject
+{
     public Transform aborbsLightHere;
 
     public bool highlightBothCharacters;
@@ -12,11 +13,13 @@ public class InteractiveLightBridge : InteractiveObject {
     [SerializeField]
     private bool isLit;
 
-    protected override bool InternalIsInteractable(StageTimeObjectController interactingController) {
+    protected override bool InternalIsInteractable(StageTimeObjectController interactingController)
+    {
         return !isLit && HasLitLantern(interactingController);
     }
 
-    protected override bool DoInteract(StageTimeObjectController interactingController) {
+    protected override bool DoInteract(StageTimeObjectController interactingController)
+    {
         GetLantern(interactingController).containerZone.GetElement().TransferToLightBridge(this);
         isLit = true;
         return true;

@@ -4,7 +4,9 @@ using UnityEngine;
 /// <summary>
 /// Shows an Object field as a reference to a component implementing the given interface.
 /// </summary>
-public class InterfaceObjectReferenceAttribute : PropertyAttribute {
-    public InterfaceObjectReferenceAttribute(Type interfaceType) {
+public class InterfaceObjectReferenceAttribute : PropertyAttribute
+{
+    public InterfaceObjectReferenceAttribute(Type interfaceType)
+    {
     }
 }

@@ -1,7 +1,8 @@
 /// <summary>
 /// Which members of a compactly drawn struct get a label.
 /// </summary>
-public enum LabelTypes {
+public enum LabelTypes
+{
     All,
     /// <summary>
     /// Only members whose meaning is not clear from their place.

@@ -6,7 +6,8 @@ using UnityEngine;
 /// (lit) and when it loses light. A non-empty override (set by the OverrideLanternSound action)
 /// replaces the matching default group.
 /// </summary>
-public class LanternSFXPlayer : MonoBehaviour {
+public class LanternSFXPlayer : MonoBehaviour
+{
     [DefaultSelf]
     public Lantern lantern;
 
@@ -22,37 +23,46 @@ public class LanternSFXPlayer : MonoBehaviour {
     public string lanternLitOverride;
     public string lanternLostLightOverride;
 
-    void OnEnable() {
-        if (lantern != null) {
+    void OnEnable()
+    {
+        if (lantern != null)
+        {
             lantern.OnReceivedLight += HandleOnReceivedLight;
             lantern.OnLightVisiblyArrived += HandleOnLightVisiblyArrived;
             lantern.OnLostLight += HandleOnLostLight;
         }
     }
 
-    void OnDisable() {
-        if (lantern != null) {
+    void OnDisable()
+    {
+        if (lantern != null)
+        {
             lantern.OnReceivedLight -= HandleOnReceivedLight;
             lantern.OnLightVisiblyArrived -= HandleOnLightVisiblyArrived;
             lantern.OnLostLight -= HandleOnLostLight;
         }
     }
 
-    void HandleOnReceivedLight(Lantern obj) {
+    void HandleOnReceivedLight(Lantern obj)
+    {
         Play(lanternGotLightOverride, lanternGotLight);
     }
 
-    void HandleOnLightVisiblyArrived(Lantern obj) {
+    void HandleOnLightVisiblyArrived(Lantern obj)
+    {
         Play(lanternLitOverride, lanternLit);
     }
 
-    void HandleOnLostLight(Lantern obj) {
+    void HandleOnLostLight(Lantern obj)
+    {
         Play(lanternLostLightOverride, lanternLostLight);
     }
 
-    void Play(string overrideGroup, string defaultGroup) {
+    void Play(string overrideGroup, string defaultGroup)
+    {
         string group = string.IsNullOrEmpty(overrideGroup) ? defaultGroup : overrideGroup;
-        if (!string.IsNullOrEmpty(group)) {
+        if (!string.IsNullOrEmpty(group))
+        {
             MasterAudio.PlaySound3DAtTransform(group, lantern.transform);
         }
     }

@@ -5,5 +5,6 @@ using UnityEngine;
 /// sits beside it. Nothing of it is used while playing.
 /// </summary>
 [ExecuteInEditMode]
-public class LayoutPrefabOnSpline : MonoBehaviour {
+public class LayoutPrefabOnSpline : MonoBehaviour
+{
 }

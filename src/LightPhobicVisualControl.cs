@@ -6,32 +6,41 @@ using UnityEngine;
 /// the state they have.
 /// </summary>
 [ExecuteInEditMode]
-public class LightPhobicVisualControl : MonoBehaviour {
+public class LightPhobicVisualControl : MonoBehaviour
+{
     public float lightRadius = 3f;
 
     private bool vinesActive = true;
 
-    public bool VinesAreActive() {
+    public bool VinesAreActive()
+    {
         return vinesActive;
     }
 
-    protected virtual void Update() {
-        if (!IsLocked()) {
+    protected virtual void Update()
+    {
+        if (!IsLocked())
+        {
             vinesActive = !IsLightNear();
         }
     }
 
-    private bool IsLocked() {
-        foreach (LightPhobicVines vines in GetComponentsInChildren<LightPhobicVines>()) {
-            if (vines.isLocked) {
+    private bool IsLocked()
+    {
+        foreach (LightPhobicVines vines in GetComponentsInChildren<LightPhobicVines>())
+        {
+            if (vines.isLocked)
+            {
                 return true;
             }
         }
         return false;
     }
 
-    private bool IsLightNear() {
-        if (!LanternController.HasInstance() || LanternController.instance.lantern == null) {
+    private bool IsLightNear()
+    {
+        if (!LanternController.HasInstance() || LanternController.instance.lantern == null)
+        {
             return false;
         }
         Lantern lantern = LanternController.instance.lantern;

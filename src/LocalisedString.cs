@@ -6,26 +6,31 @@ using UnityEngine;
 /// language.
 /// </summary>
 [Serializable]
-public struct LocalisedString {
+public struct LocalisedString
+{
     [SerializeField]
     private string key;
 
-    public LocalisedString(string key) {
+    public LocalisedString(string key)
+    {
         this.key = key;
     }
 
-    public string Key {
+    public string Key
+    {
         get { return key; }
     }
 
     /// <summary>
     /// True when the table has text for the key.
     /// </summary>
-    public bool IsValid() {
+    public bool IsValid()
+    {
         return Localisation.instance.HasString(key);
     }
 
-    public override string ToString() {
+    public override string ToString()
+    {
         return Localisation.instance.GetString(key);
     }
 }

@@ -6,7 +6,8 @@ using UnityEngine.UI;
 /// Shows a LocalisedString in a UI Text, formatted with optional parameters, and redraws it when
 /// the string, the parameters or the language change. A text with no key is left as it is.
 /// </summary>
-public class LocalisedUIText : MonoBehaviour {
+public class LocalisedUIText : MonoBehaviour
+{
     [DefaultSelf]
     public Text text;
 
@@ -16,41 +17,51 @@ public class LocalisedUIText : MonoBehaviour {
 
     public event Action OnTextUpdated;
 
-    public LocalisedString localisedString {
+    public LocalisedString localisedString
+    {
         get { return _localisedString; }
-        set {
+        set
+        {
             _localisedString = value;
             UpdateText();
         }
     }
 
-    public object[] formatParamaters {
+    public object[] formatParamaters
+    {
         get { return _formatParamaters; }
-        set {
+        set
+        {
             _formatParamaters = value;
             UpdateText();
         }
     }
 
-    void OnEnable() {
+    void OnEnable()
+    {
         Localisation.OnLanguageDidChange += HandleOnLanguageDidChange;
         UpdateText();
     }
 
-    void OnDisable() {
+    void OnDisable()
+    {
         Localisation.OnLanguageDidChange -= HandleOnLanguageDidChange;
     }
 
-    void HandleOnLanguageDidChange(GameLanguage language) {
+    void HandleOnLanguageDidChange(GameLanguage language)
+    {
         UpdateText();
     }
 
-    void UpdateText() {
-        if (text == null || string.IsNullOrEmpty(_localisedString.Key)) {
+    void UpdateText()
+    {
+        if (text == null || string.IsNullOrEmpty(_localisedString.Key))
+        {
             return;
         }
         string value = _localisedString.ToString();
-        if (_formatParamaters != null && _formatParamaters.Length > 0) {
+        if (_formatParamaters != null && _formatParamaters.Length > 0)
+        {
             value = string.Format(value, _formatParamaters);
         }
         text.text = value;

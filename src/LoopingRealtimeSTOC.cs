@@ -6,7 +6,8 @@ using UnityEngine;
 /// time, whatever stage time does; deactivated, the controller holds where the loop left it.
 /// </summary>
 [RequireComponent(typeof(StageTimeObjectController))]
-public class LoopingRealtimeSTOC : SimpleActivatedGameObject {
+public class LoopingRealtimeSTOC : SimpleActivatedGameObject
+{
     [DefaultSelf(PropertyFlags.DISABLED)]
     public StageTimeObjectController controller;
 
@@ -15,11 +16,14 @@ public class LoopingRealtimeSTOC : SimpleActivatedGameObject {
     [NonSerialized]
     private float loopTime;
 
-    private void Update() {
-        if (isActivated) {
+    private void Update()
+    {
+        if (isActivated)
+        {
             loopTime += TimeType.RealTime.GetDeltaTime();
             // Example: a 4s loop at 4.5s wraps to 0.5s.
-            if (loopDuration > 0f) {
+            if (loopDuration > 0f)
+            {
                 loopTime %= loopDuration;
             }
             controller.ForceSetTime(loopTime);

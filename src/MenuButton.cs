@@ -4,7 +4,8 @@ using UnityEngine.UI;
 /// <summary>
 /// A menu row made of a button and its localised label.
 /// </summary>
-public class MenuButton : MonoBehaviour {
+public class MenuButton : MonoBehaviour
+{
     [DefaultSelf]
     public Button button;
     [DefaultBestChild]

@@ -4,7 +4,8 @@ using UnityEngine.UI;
 /// <summary>
 /// A menu row made of a slider and its localised label.
 /// </summary>
-public class MenuSlider : MonoBehaviour {
+public class MenuSlider : MonoBehaviour
+{
     [DefaultBestChild]
     public Slider slider;
     [DefaultBestChild]

@@ -6,9 +6,11 @@ using UnityEngine.UI;
 /// A menu row that steps through a few options (On/Off and the like) each time its button is
 /// pressed; only the selected option's label shows.
 /// </summary>
-public class MenuToggle : MonoBehaviour {
+public class MenuToggle : MonoBehaviour
+{
     [Serializable]
-    public class Option {
+    public class Option
+    {
         public LocalisedUIText label;
     }
 
@@ -29,25 +31,30 @@ public class MenuToggle : MonoBehaviour {
 
     public int selected { get; private set; }
 
-    void OnEnable() {
+    void OnEnable()
+    {
         button.onClick.AddListener(HandleOnClick);
         ShowSelected();
     }
 
-    void OnDisable() {
+    void OnDisable()
+    {
         button.onClick.RemoveListener(HandleOnClick);
     }
 
     /// <summary>
     /// Shows the given option without telling the listeners.
     /// </summary>
-    public void ForceSelection(int selection) {
+    public void ForceSelection(int selection)
+    {
         selected = selection;
         ShowSelected();
     }
 
-    void HandleOnClick() {
-        if (options.Length == 0) {
+    void HandleOnClick()
+    {
+        if (options.Length == 0)
+        {
             return;
         }
         selected = (selected + 1) % options.Length;
@@ -55,9 +62,12 @@ public class MenuToggle : MonoBehaviour {
         OnToggleValueChanged.CallSafe(selected);
     }
 
-    void ShowSelected() {
-        for (int i = 0; i < options.Length; i++) {
-            if (options[i].label != null) {
+    void ShowSelected()
+    {
+        for (int i = 0; i < options.Length; i++)
+        {
+            if (options[i].label != null)
+            {
                 options[i].label.gameObject.SetActive(i == selected);
             }
         }

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// A saved copy of a mesh's vertex streams and triangles, used to rebuild a cloth's playback mesh.
 /// </summary>
-public class MeshData : ScriptableObject {
+public class MeshData : ScriptableObject
+{
     public Vector3[] vertices;
     public Vector3[] normals;
     public Vector4[] tangents;

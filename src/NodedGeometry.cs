@@ -4,5 +4,6 @@ using UnityEngine;
 /// Geometry built around spline nodes in the editor; ChildSplineMarkerLogicTest requires it on the
 /// same object. Nothing of it is used while playing.
 /// </summary>
-public class NodedGeometry : MonoBehaviour {
+public class NodedGeometry : MonoBehaviour
+{
 }

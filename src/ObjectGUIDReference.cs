@@ -4,5 +4,6 @@ using System;
 /// Editor-side reference to an asset by its GUID; subclassed per asset type (see CharacterData).
 /// </summary>
 [Serializable]
-public class ObjectGUIDReference {
+public class ObjectGUIDReference
+{
 }

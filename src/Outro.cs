@@ -4,8 +4,10 @@ using UnityEngine;
 /// <summary>
 /// Marks an outro scene; when it starts, the game enters its outro cinematic state.
 /// </summary>
-public class Outro : MonoBehaviour {
-    public enum OutroType {
+public class Outro : MonoBehaviour
+{
+    public enum OutroType
+    {
         OutroScene
     }
 
@@ -13,7 +15,8 @@ public class Outro : MonoBehaviour {
 
     public OutroType outroType;
 
-    void Start() {
+    void Start()
+    {
         OnOutroStarted.CallSafe(outroType);
     }
 }

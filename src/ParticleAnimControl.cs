@@ -3,27 +3,36 @@ using UnityEngine;
 /// <summary>
 /// Plays or stops the particle systems under this object as play is switched.
 /// </summary>
-public class ParticleAnimControl : MonoBehaviour {
+public class ParticleAnimControl : MonoBehaviour
+{
     public bool play;
 
     private bool playing;
 
-    private void Start() {
+    private void Start()
+    {
         Apply();
     }
 
-    private void Update() {
-        if (play != playing) {
+    private void Update()
+    {
+        if (play != playing)
+        {
             Apply();
         }
     }
 
-    private void Apply() {
+    private void Apply()
+    {
         playing = play;
-        foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>()) {
-            if (play) {
+        foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>())
+        {
+            if (play)
+            {
                 system.Play();
-            } else {
+            }
+            else
+            {
                 system.Stop();
             }
         }

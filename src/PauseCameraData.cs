@@ -4,5 +4,6 @@ using System;
 /// How the pause menu frames a garden; each GardenData carries one.
 /// </summary>
 [Serializable]
-public class PauseCameraData {
+public class PauseCameraData
+{
 }

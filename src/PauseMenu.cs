@@ -7,7 +7,8 @@ using UnityEngine.UI;
 /// on the next menu press. While paused the game's input is blocked (BlockReason.MENU) and the
 /// pause panel shows with its first row selected; listeners hear OnGamePaused and OnGameUnpaused.
 /// </summary>
-public class PauseMenu : MonoBehaviour {
+public class PauseMenu : MonoBehaviour
+{
     public static event Action OnGamePaused;
     public static event Action OnGameUnpaused;
 
@@ -18,56 +19,70 @@ public class PauseMenu : MonoBehaviour {
     // frame, so the state changes at most once a frame.
     int lastChangeFrame = -1;
 
-    void Awake() {
+    void Awake()
+    {
         InputManager.OnGlobalActionButton += HandleOnGlobalActionButton;
     }
 
-    void OnDestroy() {
+    void OnDestroy()
+    {
         InputManager.OnGlobalActionButton -= HandleOnGlobalActionButton;
     }
 
-    bool HandleOnGlobalActionButton(InputManager.Interaction interaction) {
-        if (interaction == InputManager.Interaction.MENU && !isPaused && Time.frameCount != lastChangeFrame && CanPause()) {
+    bool HandleOnGlobalActionButton(InputManager.Interaction interaction)
+    {
+        if (interaction == InputManager.Interaction.MENU && !isPaused && Time.frameCount != lastChangeFrame && CanPause())
+        {
             Pause();
             return true;
         }
         return false;
     }
 
-    static bool CanPause() {
+    static bool CanPause()
+    {
         return GameStateManager.IsInGarden() || GameStateManager.IsInSnapshot() || GameStateManager.IsInOverworld();
     }
 
-    void Update() {
+    void Update()
+    {
         // The input manager is blocked while paused, so the press that resumes is read here.
-        if (isPaused && Time.frameCount != lastChangeFrame && RewiredInput.HasInstance() && RewiredInput.instance.GetUIOptionsDown()) {
+        if (isPaused && Time.frameCount != lastChangeFrame && RewiredInput.HasInstance() && RewiredInput.instance.GetUIOptionsDown())
+        {
             Unpause();
         }
     }
 
-    void Pause() {
+    void Pause()
+    {
         isPaused = true;
         lastChangeFrame = Time.frameCount;
-        if (InputManager.HasInstance()) {
+        if (InputManager.HasInstance())
+        {
             InputManager.instance.BlockInput(InputManager.BlockReason.MENU);
         }
-        if (pausePanel != null) {
+        if (pausePanel != null)
+        {
             pausePanel.Show("Pause");
             Selectable firstRow = pausePanel.GetComponentInChildren<Selectable>();
-            if (firstRow != null) {
+            if (firstRow != null)
+            {
                 firstRow.Select();
             }
         }
         OnGamePaused.CallSafe();
     }
 
-    void Unpause() {
+    void Unpause()
+    {
         isPaused = false;
         lastChangeFrame = Time.frameCount;
-        if (InputManager.HasInstance()) {
+        if (InputManager.HasInstance())
+        {
             InputManager.instance.UnblockInput(InputManager.BlockReason.MENU);
         }
-        if (pausePanel != null) {
+        if (pausePanel != null)
+        {
             pausePanel.Hide();
         }
         OnGameUnpaused.CallSafe();

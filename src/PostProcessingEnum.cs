@@ -4,7 +4,8 @@ using System;
 /// The post-processing parts that the debug options switch on and off.
 /// </summary>
 [Flags]
-public enum PostProcessingEnum {
+public enum PostProcessingEnum
+{
     HIGHLIGHTING = 1 << 0,
     STENCIL = 1 << 1,
     EFFECT_STACK = 1 << 2,

@@ -6,13 +6,15 @@ using UnityEngine;
 /// PlayerPrefs file in Application.persistentDataPath and survives a restart. Every change that
 /// GameProgression or GamePreferences reports is written back at once.
 /// </summary>
-public static class Progression {
+public static class Progression
+{
     const string SAVE_KEY = "PlayerSaveData";
 
     static PlayerSaveData loadedData;
     static Action<PlayerSaveData> onSaveDataReady;
 
-    public static bool IsDataLoaded {
+    public static bool IsDataLoaded
+    {
         get { return loadedData != null; }
     }
 
@@ -20,9 +22,12 @@ public static class Progression {
     /// The loaded save; reading it before anything asked for a load loads it first, so it is never
     /// null.
     /// </summary>
-    public static PlayerSaveData activePlayerData {
-        get {
-            if (loadedData == null) {
+    public static PlayerSaveData activePlayerData
+    {
+        get
+        {
+            if (loadedData == null)
+            {
                 LoadPlayerData();
             }
             return loadedData;
@@ -33,15 +38,18 @@ public static class Progression {
     /// Reads the save afresh (a new save when none is stored) and hands it to every registered
     /// callback.
     /// </summary>
-    public static void LoadPlayerData() {
-        if (loadedData != null) {
+    public static void LoadPlayerData()
+    {
+        if (loadedData != null)
+        {
             loadedData.gameProgression.OnDataChanged -= Save;
             loadedData.gamePreferences.OnDataChanged -= Save;
         }
 
         PlayerSaveData data = new PlayerSaveData();
         string json = PlayerPrefs.GetString(SAVE_KEY, string.Empty);
-        if (!string.IsNullOrEmpty(json)) {
+        if (!string.IsNullOrEmpty(json))
+        {
             JsonUtility.FromJsonOverwrite(json, data);
         }
         data.gameProgression.OnDataChanged += Save;
@@ -55,18 +63,22 @@ public static class Progression {
     /// The callback runs now when the save is already loaded, and again on every later load, until
     /// it is removed.
     /// </summary>
-    public static void AddCallbackWhenSaveDataIsReady(Action<PlayerSaveData> callback) {
+    public static void AddCallbackWhenSaveDataIsReady(Action<PlayerSaveData> callback)
+    {
         onSaveDataReady += callback;
-        if (IsDataLoaded) {
+        if (IsDataLoaded)
+        {
             callback(loadedData);
         }
     }
 
-    public static void RemoveCallbackWhenSaveDataIsReady(Action<PlayerSaveData> callback) {
+    public static void RemoveCallbackWhenSaveDataIsReady(Action<PlayerSaveData> callback)
+    {
         onSaveDataReady -= callback;
     }
 
-    static void Save() {
+    static void Save()
+    {
         PlayerPrefs.SetString(SAVE_KEY, JsonUtility.ToJson(loadedData));
         PlayerPrefs.Save();
     }

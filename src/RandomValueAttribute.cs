@@ -1,7 +1,9 @@
 /// <summary>
 /// Fills a number field with a random value, e.g. a seed.
 /// </summary>
-public class RandomValueAttribute : DefaultAttribute {
-    public RandomValueAttribute(PropertyFlags flags) {
+public class RandomValueAttribute : DefaultAttribute
+{
+    public RandomValueAttribute(PropertyFlags flags)
+    {
     }
 }

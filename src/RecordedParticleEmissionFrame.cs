@@ -5,5 +5,6 @@ using System;
 /// lists.
 /// </summary>
 [Serializable]
-public class RecordedParticleEmissionFrame {
+public class RecordedParticleEmissionFrame
+{
 }

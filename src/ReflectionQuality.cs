@@ -1,7 +1,8 @@
 /// <summary>
 /// Reflection option; the toggle's option index casts to this (0 = Off, 1 = On).
 /// </summary>
-public enum ReflectionQuality {
+public enum ReflectionQuality
+{
     NotSet = -1,
     Off,
     On,

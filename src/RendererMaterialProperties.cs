@@ -7,7 +7,8 @@ using UnityEngine;
 /// UpdateProperties).
 /// </summary>
 [ExecuteInEditMode]
-public class RendererMaterialProperties : MonoBehaviour {
+public class RendererMaterialProperties : MonoBehaviour
+{
     public MaterialBlockProperty[] properties = new MaterialBlockProperty[0];
 
     public LerpMaterialBlockProperty[] lerpProperties = new LerpMaterialBlockProperty[0];
@@ -24,9 +25,12 @@ public class RendererMaterialProperties : MonoBehaviour {
     /// <summary>
     /// Replaces the fixed property with the same key, or adds it.
     /// </summary>
-    public void Set(MaterialBlockProperty property) {
-        for (int i = 0; i < properties.Length; i++) {
-            if (properties[i].key == property.key) {
+    public void Set(MaterialBlockProperty property)
+    {
+        for (int i = 0; i < properties.Length; i++)
+        {
+            if (properties[i].key == property.key)
+            {
                 properties[i] = property;
                 return;
             }
@@ -38,19 +42,24 @@ public class RendererMaterialProperties : MonoBehaviour {
     /// <summary>
     /// Writes every property into the given block; blended ones come last, so they win a shared key.
     /// </summary>
-    public void GetAllProperties(MaterialPropertyBlock target) {
+    public void GetAllProperties(MaterialPropertyBlock target)
+    {
         MaterialBlockPropertyUtils.ApplyProperties(target, properties);
         MaterialBlockPropertyUtils.ApplyProperties(target, lerpProperties, lerpValue);
     }
 
-    public void UpdateProperties() {
-        if (targetRenderer == null) {
+    public void UpdateProperties()
+    {
+        if (targetRenderer == null)
+        {
             targetRenderer = GetComponent<Renderer>();
         }
-        if (targetRenderer == null) {
+        if (targetRenderer == null)
+        {
             return;
         }
-        if (block == null) {
+        if (block == null)
+        {
             block = new MaterialPropertyBlock();
         }
         block.Clear();
@@ -58,7 +67,8 @@ public class RendererMaterialProperties : MonoBehaviour {
         targetRenderer.SetPropertyBlock(block);
     }
 
-    private void LateUpdate() {
+    private void LateUpdate()
+    {
         UpdateProperties();
     }
 }

@@ -4,7 +4,9 @@ using UnityEngine;
 /// <summary>
 /// Accepts only objects that implement the given interface in an Object field.
 /// </summary>
-public class RequireInterfaceAttribute : PropertyAttribute {
-    public RequireInterfaceAttribute(Type interfaceType) {
+public class RequireInterfaceAttribute : PropertyAttribute
+{
+    public RequireInterfaceAttribute(Type interfaceType)
+    {
     }
 }

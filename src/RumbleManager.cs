@@ -6,7 +6,8 @@ using UnityEngine;
 /// one VibrationSample and hands it to RewiredInput, which drives the joysticks. Playback runs on
 /// unscaled time, so menus rumble while the game is paused.
 /// </summary>
-public class RumbleManager : SingletonMonoBehaviour<RumbleManager> {
+public class RumbleManager : SingletonMonoBehaviour<RumbleManager>
+{
     [Header("Menus")]
     public RumbleFile menuSubmit;
     public RumbleFile menuCancel;
@@ -29,7 +30,8 @@ public class RumbleManager : SingletonMonoBehaviour<RumbleManager> {
     /// <summary>
     /// True while a connected controller of the player can vibrate.
     /// </summary>
-    public static bool IsRumbleSupportedOnPlatform {
+    public static bool IsRumbleSupportedOnPlatform
+    {
         get { return RewiredInput.HasInstance() && RewiredInput.instance.AnyJoystickSupportsRumble(); }
     }
 
@@ -37,24 +39,28 @@ public class RumbleManager : SingletonMonoBehaviour<RumbleManager> {
     readonly List<RumbleFilePlayer> loops = new List<RumbleFilePlayer>();
     readonly VibrationSample output = new VibrationSample();
 
-    protected override void Awake() {
+    protected override void Awake()
+    {
         base.Awake();
         Progression.AddCallbackWhenSaveDataIsReady(HandleOnSaveDataReady);
     }
 
-    protected override void OnDestroy() {
+    protected override void OnDestroy()
+    {
         Progression.RemoveCallbackWhenSaveDataIsReady(HandleOnSaveDataReady);
         base.OnDestroy();
     }
 
-    void HandleOnSaveDataReady(PlayerSaveData saveData) {
+    void HandleOnSaveDataReady(PlayerSaveData saveData)
+    {
         RumbleEnabled = saveData.gamePreferences.VibrationEnabled;
     }
 
     /// <summary>
     /// Plays the file once from its start; null when there is no file or rumble is off.
     /// </summary>
-    public RumbleFilePlayer PlayOneShot(RumbleFile rumbleFile) {
+    public RumbleFilePlayer PlayOneShot(RumbleFile rumbleFile)
+    {
         return Add(oneShots, rumbleFile);
     }
 
@@ -62,16 +68,20 @@ public class RumbleManager : SingletonMonoBehaviour<RumbleManager> {
     /// Plays the file over and over until StopLooping; null when there is no file or rumble is off.
     /// The caller may change the returned player's volume while it plays.
     /// </summary>
-    public RumbleFilePlayer PlayLooping(RumbleFile rumbleFile) {
+    public RumbleFilePlayer PlayLooping(RumbleFile rumbleFile)
+    {
         return Add(loops, rumbleFile);
     }
 
-    public void StopLooping(RumbleFilePlayer player) {
+    public void StopLooping(RumbleFilePlayer player)
+    {
         loops.Remove(player);
     }
 
-    RumbleFilePlayer Add(List<RumbleFilePlayer> players, RumbleFile rumbleFile) {
-        if (rumbleFile == null || !RumbleEnabled) {
+    RumbleFilePlayer Add(List<RumbleFilePlayer> players, RumbleFile rumbleFile)
+    {
+        if (rumbleFile == null || !RumbleEnabled)
+        {
             return null;
         }
         RumbleFilePlayer player = new RumbleFilePlayer(rumbleFile);
@@ -79,15 +89,18 @@ public class RumbleManager : SingletonMonoBehaviour<RumbleManager> {
         return player;
     }
 
-    void Update() {
+    void Update()
+    {
         float deltaTime = Time.unscaledDeltaTime;
         output.left = new VibrationSample.Motor();
         output.right = new VibrationSample.Motor();
 
         // A one-shot is dropped once its playback head has run past the end of the file.
-        for (int i = oneShots.Count - 1; i >= 0; i--) {
+        for (int i = oneShots.Count - 1; i >= 0; i--)
+        {
             RumbleFilePlayer player = oneShots[i];
-            if (!player.IsCurrentSampleValid()) {
+            if (!player.IsCurrentSampleValid())
+            {
                 oneShots.RemoveAt(i);
                 continue;
             }
@@ -96,19 +109,23 @@ public class RumbleManager : SingletonMonoBehaviour<RumbleManager> {
         }
 
         // A loop wraps back to its start; one with no duration stays silent.
-        foreach (RumbleFilePlayer player in loops) {
-            if (player.IsCurrentSampleValid()) {
+        foreach (RumbleFilePlayer player in loops)
+        {
+            if (player.IsCurrentSampleValid())
+            {
                 AddToOutput(player.GetCurrentValue());
                 player.playbackHead = Mathf.Repeat(player.playbackHead + deltaTime, player.Duration());
             }
         }
 
-        if (!RumbleEnabled) {
+        if (!RumbleEnabled)
+        {
             output.left = new VibrationSample.Motor();
             output.right = new VibrationSample.Motor();
         }
 
-        if (RewiredInput.HasInstance()) {
+        if (RewiredInput.HasInstance())
+        {
             RewiredInput.instance.UpdateRumble(output);
         }
     }
@@ -116,12 +133,14 @@ public class RumbleManager : SingletonMonoBehaviour<RumbleManager> {
     /// <summary>
     /// Amplitudes add up and are kept within 0..1; each frequency takes the highest one playing.
     /// </summary>
-    void AddToOutput(VibrationSample sample) {
+    void AddToOutput(VibrationSample sample)
+    {
         output.left = Sum(output.left, sample.left);
         output.right = Sum(output.right, sample.right);
     }
 
-    static VibrationSample.Motor Sum(VibrationSample.Motor a, VibrationSample.Motor b) {
+    static VibrationSample.Motor Sum(VibrationSample.Motor a, VibrationSample.Motor b)
+    {
         a.amp = Mathf.Clamp01(a.amp + b.amp);
         a.loAmp = Mathf.Clamp01(a.loAmp + b.loAmp);
         a.hiAmp = Mathf.Clamp01(a.hiAmp + b.hiAmp);

@@ -1,6 +1,7 @@
 /// <summary>
 /// What an SFXGroupTrigger does with its sound group.
 /// </summary>
-public enum SFXEventType {
+public enum SFXEventType
+{
     Play
 }

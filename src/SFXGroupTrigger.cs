@@ -7,20 +7,25 @@ using UnityEngine;
 /// transform (FireWithTransform).
 /// </summary>
 [Serializable]
-public class SFXGroupTrigger {
+public class SFXGroupTrigger
+{
     [SoundGroup]
     public string groupname;
     public SFXEventType action = SFXEventType.Play;
     public float playVolume = 1f;
 
-    public void Fire() {
-        if (action == SFXEventType.Play && !string.IsNullOrEmpty(groupname)) {
+    public void Fire()
+    {
+        if (action == SFXEventType.Play && !string.IsNullOrEmpty(groupname))
+        {
             MasterAudio.PlaySound(groupname, playVolume);
         }
     }
 
-    public void FireWithTransform(Transform transform) {
-        if (action == SFXEventType.Play && !string.IsNullOrEmpty(groupname)) {
+    public void FireWithTransform(Transform transform)
+    {
+        if (action == SFXEventType.Play && !string.IsNullOrEmpty(groupname))
+        {
             MasterAudio.PlaySound3DAtTransform(groupname, transform, playVolume);
         }
     }

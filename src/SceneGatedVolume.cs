@@ -6,9 +6,11 @@ using System.Collections.Generic;
 /// from outside (light-phobic areas, fire proximity); blockOffset is how far before the gate the
 /// block sits.
 /// </summary>
-public class SceneGatedVolume : SceneVolume {
+public class SceneGatedVolume : SceneVolume
+{
     [Serializable]
-    public class GatedVolume {
+    public class GatedVolume
+    {
         public bool isBlocking;
     }
 

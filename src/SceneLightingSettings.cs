@@ -5,7 +5,8 @@ using UnityEngine;
 /// material properties. SceneLightingController applies it; SplineLightingControls blends two of
 /// them along a spline with Lerp.
 /// </summary>
-public class SceneLightingSettings : ScriptableObject {
+public class SceneLightingSettings : ScriptableObject
+{
     [Header("Light")]
     public Vector3 defaultLightAngle = new Vector3(0.5f, -1f, 0.5f);
     public Color lightColour = Color.white;
@@ -42,17 +43,22 @@ public class SceneLightingSettings : ScriptableObject {
     /// Sets the sky, the ambient light and the global material properties, and the light's colour
     /// and intensity when a light is given.
     /// </summary>
-    public void ApplySettings(Light light) {
-        if (skybox != null) {
+    public void ApplySettings(Light light)
+    {
+        if (skybox != null)
+        {
             RenderSettings.skybox = skybox;
         }
         RenderSettings.ambientLight = ambientColour;
-        if (globalMaterialProperties != null) {
-            for (int i = 0; i < globalMaterialProperties.properties.Length; i++) {
+        if (globalMaterialProperties != null)
+        {
+            for (int i = 0; i < globalMaterialProperties.properties.Length; i++)
+            {
                 SetGlobal(globalMaterialProperties.properties[i]);
             }
         }
-        if (light != null) {
+        if (light != null)
+        {
             light.color = lightColour;
             light.intensity = lightIntensity;
         }
@@ -61,9 +67,11 @@ public class SceneLightingSettings : ScriptableObject {
     /// <summary>
     /// The palette's colour of that name; white when the palette has none.
     /// </summary>
-    public Color GetNamedColour(string colourName) {
+    public Color GetNamedColour(string colourName)
+    {
         Color colour = Color.white;
-        if (colourGroup != null) {
+        if (colourGroup != null)
+        {
             colourGroup.TryGetColour(colourName, out colour);
         }
         return colour;
@@ -75,7 +83,8 @@ public class SceneLightingSettings : ScriptableObject {
     /// properties by key. What cannot blend (textures, prefabs, vine data, entries B lacks) is
     /// taken from A.
     /// </summary>
-    public static void Lerp(SceneLightingSettings A, SceneLightingSettings B, float t, ref SceneLightingSettings output) {
+    public static void Lerp(SceneLightingSettings A, SceneLightingSettings B, float t, ref SceneLightingSettings output)
+    {
         output.defaultLightAngle = Vector3.Lerp(A.defaultLightAngle, B.defaultLightAngle, t);
         output.lightColour = Color.Lerp(A.lightColour, B.lightColour, t);
         output.lightIntensity = Mathf.Lerp(A.lightIntensity, B.lightIntensity, t);
@@ -105,37 +114,49 @@ public class SceneLightingSettings : ScriptableObject {
         output.vineData = A.vineData;
     }
 
-    private static void LerpMaterial(Material A, Material B, float t, Material output) {
-        if (A != null && B != null && output != null) {
+    private static void LerpMaterial(Material A, Material B, float t, Material output)
+    {
+        if (A != null && B != null && output != null)
+        {
             output.Lerp(A, B, t);
         }
     }
 
-    private static void LerpPalette(VPaintColourGroup A, VPaintColourGroup B, float t, VPaintColourGroup output) {
-        if (A == null || output == null) {
+    private static void LerpPalette(VPaintColourGroup A, VPaintColourGroup B, float t, VPaintColourGroup output)
+    {
+        if (A == null || output == null)
+        {
             return;
         }
         VPaintColourGroup.NamedColour[] colours = new VPaintColourGroup.NamedColour[A.colours.Length];
-        for (int i = 0; i < colours.Length; i++) {
+        for (int i = 0; i < colours.Length; i++)
+        {
             colours[i] = A.colours[i];
             Color colourB;
-            if (B != null && B.TryGetColour(colours[i].name, out colourB)) {
+            if (B != null && B.TryGetColour(colours[i].name, out colourB))
+            {
                 colours[i].colour = Color.Lerp(colours[i].colour, colourB, t);
             }
         }
         output.colours = colours;
     }
 
-    private static void LerpGlobalProperties(RendererMaterialPropertyData A, RendererMaterialPropertyData B, float t, RendererMaterialPropertyData output) {
-        if (A == null || output == null) {
+    private static void LerpGlobalProperties(RendererMaterialPropertyData A, RendererMaterialPropertyData B, float t, RendererMaterialPropertyData output)
+    {
+        if (A == null || output == null)
+        {
             return;
         }
         MaterialBlockProperty[] properties = new MaterialBlockProperty[A.properties.Length];
-        for (int i = 0; i < properties.Length; i++) {
+        for (int i = 0; i < properties.Length; i++)
+        {
             properties[i] = A.properties[i];
-            if (B != null) {
-                for (int j = 0; j < B.properties.Length; j++) {
-                    if (B.properties[j].key == properties[i].key && B.properties[j].type == properties[i].type) {
+            if (B != null)
+            {
+                for (int j = 0; j < B.properties.Length; j++)
+                {
+                    if (B.properties[j].key == properties[i].key && B.properties[j].type == properties[i].type)
+                    {
                         MaterialBlockProperty.Lerp(A.properties[i], B.properties[j], t, ref properties[i]);
                         break;
                     }
@@ -145,11 +166,14 @@ public class SceneLightingSettings : ScriptableObject {
         output.properties = properties;
     }
 
-    private static void SetGlobal(MaterialBlockProperty property) {
-        if (!property.IsValid()) {
+    private static void SetGlobal(MaterialBlockProperty property)
+    {
+        if (!property.IsValid())
+        {
             return;
         }
-        switch (property.type) {
+        switch (property.type)
+        {
             case MaterialBlockProperty.Type.Colour:
                 Shader.SetGlobalColor(property.key, property.colour);
                 break;

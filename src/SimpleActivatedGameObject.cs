@@ -5,7 +5,8 @@ using UnityEngine;
 /// The plain IActivated component: it holds the activated state and raises OnActivated or
 /// OnDeactivated when the state changes. Subclasses react to those events.
 /// </summary>
-public class SimpleActivatedGameObject : MonoBehaviour, IActivated {
+public class SimpleActivatedGameObject : MonoBehaviour, IActivated
+{
     [SerializeField]
     private bool _isActivated;
 
@@ -15,14 +16,20 @@ public class SimpleActivatedGameObject : MonoBehaviour, IActivated {
     /// <summary>
     /// Setting the same value again raises nothing.
     /// </summary>
-    public bool isActivated {
+    public bool isActivated
+    {
         get { return _isActivated; }
-        set {
-            if (_isActivated != value) {
+        set
+        {
+            if (_isActivated != value)
+            {
                 _isActivated = value;
-                if (_isActivated) {
+                if (_isActivated)
+                {
                     OnActivated.CallSafe();
-                } else {
+                }
+                else
+                {
                     OnDeactivated.CallSafe();
                 }
             }

@@ -6,7 +6,8 @@ using UnityEngine;
 /// </summary>
 [ExecuteInEditMode]
 [RequireComponent(typeof(Animator))]
-public class SimpleStageTimeStateAnimator : MonoBehaviour {
+public class SimpleStageTimeStateAnimator : MonoBehaviour
+{
     public float startTime;
     public TimeType timeType;
 
@@ -17,7 +18,8 @@ public class SimpleStageTimeStateAnimator : MonoBehaviour {
 
     private Animator _animator;
 
-    public float StartTime {
+    public float StartTime
+    {
         get { return startTime; }
         set { startTime = value; }
     }
@@ -25,17 +27,21 @@ public class SimpleStageTimeStateAnimator : MonoBehaviour {
     /// <summary>
     /// An index outside states plays nothing.
     /// </summary>
-    private void Update() {
-        if (_animator == null) {
+    private void Update()
+    {
+        if (_animator == null)
+        {
             _animator = GetComponent<Animator>();
         }
-        if (playingState < 0 || playingState >= states.Length || !_animator.isActiveAndEnabled) {
+        if (playingState < 0 || playingState >= states.Length || !_animator.isActiveAndEnabled)
+        {
             return;
         }
         float currentTime = Mathf.Max(0f, StageTimeManager.GetTime(timeType) - startTime);
         AnimatorStateInfo stateInfo = _animator.GetCurrentAnimatorStateInfo(0);
         float normalisedTime = 0f;
-        if (stateInfo.length > 0f) {
+        if (stateInfo.length > 0f)
+        {
             normalisedTime = currentTime / stateInfo.length;
             normalisedTime = stateInfo.loop ? normalisedTime % 1f : Mathf.Clamp01(normalisedTime);
         }

@@ -4,10 +4,12 @@ using UnityEngine;
 /// Singleton component made on demand from the prefab in Resources named after the type, and kept
 /// across scene loads. instance stays null until SafeInit has run.
 /// </summary>
-public class SingletonResource<T> : MonoBehaviour where T : MonoBehaviour {
+public class SingletonResource<T> : MonoBehaviour where T : MonoBehaviour
+{
     public static T instance { get; private set; }
 
-    public static bool IsInitialised() {
+    public static bool IsInitialised()
+    {
         return instance != null;
     }
 
@@ -15,8 +17,10 @@ public class SingletonResource<T> : MonoBehaviour where T : MonoBehaviour {
     /// Creates the instance unless one exists. Without a prefab the component is added to a new,
     /// empty GameObject.
     /// </summary>
-    public static void SafeInit() {
-        if (instance != null) {
+    public static void SafeInit()
+    {
+        if (instance != null)
+        {
             return;
         }
         T prefab = Resources.Load<T>(typeof(T).Name);

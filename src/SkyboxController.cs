@@ -6,25 +6,31 @@ using UnityEngine;
 /// (horizon) colour the fog colour.
 /// </summary>
 [ExecuteInEditMode]
-public class SkyboxController : MonoBehaviour {
+public class SkyboxController : MonoBehaviour
+{
     private const string TOP_VALUE = "_Top";
     private const string BOTTOM_VALUE = "_Bottom";
     private const string MIDDLE_VALUE = "_Middle";
 
-    public void UpdateFog() {
+    public void UpdateFog()
+    {
         SceneLightingController controller = GetComponent<SceneLightingController>();
         Material sky = controller != null && controller.settings != null ? controller.settings.skybox : RenderSettings.skybox;
-        if (sky == null) {
+        if (sky == null)
+        {
             return;
         }
         RenderSettings.skybox = sky;
-        if (sky.HasProperty(TOP_VALUE)) {
+        if (sky.HasProperty(TOP_VALUE))
+        {
             Shader.SetGlobalColor("_GlobalSkyTopColor", sky.GetColor(TOP_VALUE));
         }
-        if (sky.HasProperty(BOTTOM_VALUE)) {
+        if (sky.HasProperty(BOTTOM_VALUE))
+        {
             Shader.SetGlobalColor("_GlobalSkyBottomColor", sky.GetColor(BOTTOM_VALUE));
         }
-        if (sky.HasProperty(MIDDLE_VALUE)) {
+        if (sky.HasProperty(MIDDLE_VALUE))
+        {
             RenderSettings.fogColor = sky.GetColor(MIDDLE_VALUE);
         }
     }

@@ -4,7 +4,8 @@ using UnityEngine;
 /// Moves a spline object smoothly towards the offset it is given, so the object it moves (the
 /// map's visual boat) glides rather than jumps; lastSplinePosition is where it was put this frame.
 /// </summary>
-public class SmoothSplineFollowOffset : MonoBehaviour {
+public class SmoothSplineFollowOffset : MonoBehaviour
+{
     [DefaultSelf(PropertyFlags.DISABLED)]
     public SplineObject splineObject;
 
@@ -25,20 +26,24 @@ public class SmoothSplineFollowOffset : MonoBehaviour {
     /// <summary>
     /// Puts the object on the offset at once, with no easing.
     /// </summary>
-    public void SnapTo(float offset) {
+    public void SnapTo(float offset)
+    {
         splineOffset = offset;
         lastSplinePosition = offset;
         velocity = 0f;
         Apply();
     }
 
-    private void Update() {
+    private void Update()
+    {
         lastSplinePosition = Mathf.SmoothDamp(lastSplinePosition, splineOffset, ref velocity, smoothTime);
         Apply();
     }
 
-    private void Apply() {
-        if (splineObject != null) {
+    private void Apply()
+    {
+        if (splineObject != null)
+        {
             splineObject.splineOffset = lastSplinePosition;
         }
     }

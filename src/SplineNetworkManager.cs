@@ -8,7 +8,8 @@ using UnityEngine.SceneManagement;
 /// move), path connectors (gathered from the scenes, again after any scene loads or unloads) and
 /// the controllers whose spline object is on it now.
 /// </summary>
-public static class SplineNetworkManager {
+public static class SplineNetworkManager
+{
     private static readonly Dictionary<Spline, SortedStageTimeDirectionList> directions = new Dictionary<Spline, SortedStageTimeDirectionList>();
     private static readonly Dictionary<Spline, SortedStageTimeBlockerList> blockers = new Dictionary<Spline, SortedStageTimeBlockerList>();
     private static readonly Dictionary<Spline, SortedSplinePathConnectorList> connectors = new Dictionary<Spline, SortedSplinePathConnectorList>();
@@ -25,7 +26,8 @@ public static class SplineNetworkManager {
 
     private static bool connectorsGathered;
 
-    static SplineNetworkManager() {
+    static SplineNetworkManager()
+    {
         SplineObject.SplinePositionChanged += SplineObject_SplinePositionChanged;
         SceneManager.sceneLoaded += SceneManager_sceneLoaded;
         SceneManager.sceneUnloaded += SceneManager_sceneUnloaded;
@@ -33,32 +35,41 @@ public static class SplineNetworkManager {
 
     #region Directions and blockers
 
-    internal static void Add(ControllerActivatedSplineObject splineObject) {
+    internal static void Add(ControllerActivatedSplineObject splineObject)
+    {
         Remove(splineObject);
         Spline spline = splineObject.spline;
-        if (spline == null) {
+        if (spline == null)
+        {
             return;
         }
         filedUnder[splineObject] = spline;
-        if (splineObject is StageTimeDirection) {
+        if (splineObject is StageTimeDirection)
+        {
             GetOrCreate(directions, spline).Add((StageTimeDirection)splineObject);
-        } else if (splineObject is StageTimeBlocker) {
+        }
+        else if (splineObject is StageTimeBlocker)
+        {
             GetOrCreate(blockers, spline).Add((StageTimeBlocker)splineObject);
         }
     }
 
-    internal static void Remove(ControllerActivatedSplineObject splineObject) {
+    internal static void Remove(ControllerActivatedSplineObject splineObject)
+    {
         Spline spline;
-        if (!filedUnder.TryGetValue(splineObject, out spline)) {
+        if (!filedUnder.TryGetValue(splineObject, out spline))
+        {
             return;
         }
         filedUnder.Remove(splineObject);
         SortedStageTimeDirectionList directionList;
-        if (splineObject is StageTimeDirection && directions.TryGetValue(spline, out directionList)) {
+        if (splineObject is StageTimeDirection && directions.TryGetValue(spline, out directionList))
+        {
             directionList.Remove((StageTimeDirection)splineObject);
         }
         SortedStageTimeBlockerList blockerList;
-        if (splineObject is StageTimeBlocker && blockers.TryGetValue(spline, out blockerList)) {
+        if (splineObject is StageTimeBlocker && blockers.TryGetValue(spline, out blockerList))
+        {
             blockerList.Remove((StageTimeBlocker)splineObject);
         }
     }
@@ -67,43 +78,54 @@ public static class SplineNetworkManager {
     /// A listed object that changes spline is refiled, and an enabled one that was on no spline is
     /// filed now; one that moves along its spline is re-sorted in place.
     /// </summary>
-    private static void SplineObject_SplinePositionChanged(SplineObject splineObject, SplinePosition previousPosition) {
+    private static void SplineObject_SplinePositionChanged(SplineObject splineObject, SplinePosition previousPosition)
+    {
         ControllerActivatedSplineObject listed = splineObject as ControllerActivatedSplineObject;
-        if (listed == null) {
+        if (listed == null)
+        {
             return;
         }
         Spline spline;
-        if (!filedUnder.TryGetValue(listed, out spline)) {
-            if (listed.isActiveAndEnabled) {
+        if (!filedUnder.TryGetValue(listed, out spline))
+        {
+            if (listed.isActiveAndEnabled)
+            {
                 Add(listed);
             }
             return;
         }
-        if (listed.spline != spline) {
+        if (listed.spline != spline)
+        {
             Add(listed);
             return;
         }
         SortedStageTimeDirectionList directionList;
-        if (listed is StageTimeDirection && directions.TryGetValue(spline, out directionList)) {
+        if (listed is StageTimeDirection && directions.TryGetValue(spline, out directionList))
+        {
             directionList.UpdateSorting();
         }
         SortedStageTimeBlockerList blockerList;
-        if (listed is StageTimeBlocker && blockers.TryGetValue(spline, out blockerList)) {
+        if (listed is StageTimeBlocker && blockers.TryGetValue(spline, out blockerList))
+        {
             blockerList.UpdateSorting();
         }
     }
 
-    public static SortedStageTimeDirectionList GetDirectionsOnSpline(Spline spline) {
+    public static SortedStageTimeDirectionList GetDirectionsOnSpline(Spline spline)
+    {
         SortedStageTimeDirectionList list;
-        if (spline != null && directions.TryGetValue(spline, out list)) {
+        if (spline != null && directions.TryGetValue(spline, out list))
+        {
             return list;
         }
         return noDirections;
     }
 
-    public static SortedStageTimeBlockerList GetBlockersOnSpline(Spline spline) {
+    public static SortedStageTimeBlockerList GetBlockersOnSpline(Spline spline)
+    {
         SortedStageTimeBlockerList list;
-        if (spline != null && blockers.TryGetValue(spline, out list)) {
+        if (spline != null && blockers.TryGetValue(spline, out list))
+        {
             return list;
         }
         return noBlockers;
@@ -112,10 +134,13 @@ public static class SplineNetworkManager {
     /// <summary>
     /// The first direction along the spline that acts on this controller.
     /// </summary>
-    public static StageTimeDirection FindFirstDirectionOnSplineForController(Spline spline, StageTimeObjectController controller) {
+    public static StageTimeDirection FindFirstDirectionOnSplineForController(Spline spline, StageTimeObjectController controller)
+    {
         SortedStageTimeDirectionList list = GetDirectionsOnSpline(spline);
-        for (int i = 0; i < list.Count; i++) {
-            if (list[i].IsActiveForController(controller)) {
+        for (int i = 0; i < list.Count; i++)
+        {
+            if (list[i].IsActiveForController(controller))
+            {
                 return list[i];
             }
         }
@@ -125,10 +150,13 @@ public static class SplineNetworkManager {
     /// <summary>
     /// The first direction for this controller that sits at the offset or further along.
     /// </summary>
-    public static StageTimeDirection FindFirstDirectionAtOrAfterSplinePositionForController(Spline spline, float offset, StageTimeObjectController controller) {
+    public static StageTimeDirection FindFirstDirectionAtOrAfterSplinePositionForController(Spline spline, float offset, StageTimeObjectController controller)
+    {
         SortedStageTimeDirectionList list = GetDirectionsOnSpline(spline);
-        for (int i = 0; i < list.Count; i++) {
-            if (list[i].splineOffset >= offset && list[i].IsActiveForController(controller)) {
+        for (int i = 0; i < list.Count; i++)
+        {
+            if (list[i].splineOffset >= offset && list[i].IsActiveForController(controller))
+            {
                 return list[i];
             }
         }
@@ -139,14 +167,18 @@ public static class SplineNetworkManager {
     /// The next direction for this controller after the given one on its spline; null at the end
     /// or when the given direction is not listed.
     /// </summary>
-    public static StageTimeDirection GetNextDirectionOnSameSpline(StageTimeDirection direction, StageTimeObjectController controller) {
+    public static StageTimeDirection GetNextDirectionOnSameSpline(StageTimeDirection direction, StageTimeObjectController controller)
+    {
         SortedStageTimeDirectionList list = GetDirectionsOnSpline(direction.spline);
         int index = list.IndexOf(direction);
-        if (index < 0) {
+        if (index < 0)
+        {
             return null;
         }
-        for (int i = index + 1; i < list.Count; i++) {
-            if (list[i].IsActiveForController(controller)) {
+        for (int i = index + 1; i < list.Count; i++)
+        {
+            if (list[i].IsActiveForController(controller))
+            {
                 return list[i];
             }
         }
@@ -157,11 +189,13 @@ public static class SplineNetworkManager {
 
     #region Connectors
 
-    private static void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode) {
+    private static void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode)
+    {
         connectorsGathered = false;
     }
 
-    private static void SceneManager_sceneUnloaded(Scene scene) {
+    private static void SceneManager_sceneUnloaded(Scene scene)
+    {
         connectorsGathered = false;
     }
 
@@ -170,24 +204,31 @@ public static class SplineNetworkManager {
     /// again after a scene change, when a filed connector has been destroyed, and while none has
     /// been found.
     /// </summary>
-    private static void GatherConnectors() {
-        if (connectorsGathered && gatheredConnectors.Count > 0 && !gatheredConnectors.Exists(x => x == null)) {
+    private static void GatherConnectors()
+    {
+        if (connectorsGathered && gatheredConnectors.Count > 0 && !gatheredConnectors.Exists(x => x == null))
+        {
             return;
         }
         connectorsGathered = true;
         connectors.Clear();
         gatheredConnectors.Clear();
-        foreach (SplinePathConnector connector in Object.FindObjectsOfType<SplinePathConnector>()) {
-            if (connector.splineNode == null) {
+        foreach (SplinePathConnector connector in Object.FindObjectsOfType<SplinePathConnector>())
+        {
+            if (connector.splineNode == null)
+            {
                 continue;
             }
             gatheredConnectors.Add(connector);
-            foreach (Spline spline in connector.AllSplines()) {
-                if (spline == null) {
+            foreach (Spline spline in connector.AllSplines())
+            {
+                if (spline == null)
+                {
                     continue;
                 }
                 SortedSplinePathConnectorList list;
-                if (!connectors.TryGetValue(spline, out list)) {
+                if (!connectors.TryGetValue(spline, out list))
+                {
                     list = new SortedSplinePathConnectorList(spline);
                     connectors.Add(spline, list);
                 }
@@ -200,11 +241,15 @@ public static class SplineNetworkManager {
     /// The first connector entered strictly after the offset, so one the controller is standing on
     /// does not count.
     /// </summary>
-    public static SplinePathConnector FindFirstConnectorAfterSplinePosition(Spline spline, float offset) {
+    public static SplinePathConnector FindFirstConnectorAfterSplinePosition(Spline spline, float offset)
+    {
         SortedSplinePathConnectorList list = GetConnectorsOnSpline(spline);
-        if (list != null) {
-            foreach (SplinePathConnector connector in list) {
-                if (connector.GetOffsetOnSpline(spline) > offset) {
+        if (list != null)
+        {
+            foreach (SplinePathConnector connector in list)
+            {
+                if (connector.GetOffsetOnSpline(spline) > offset)
+                {
                     return connector;
                 }
             }
@@ -212,11 +257,15 @@ public static class SplineNetworkManager {
         return null;
     }
 
-    public static SplinePathConnector FindConnectorAtSplinePosition(Spline spline, float offset) {
+    public static SplinePathConnector FindConnectorAtSplinePosition(Spline spline, float offset)
+    {
         SortedSplinePathConnectorList list = GetConnectorsOnSpline(spline);
-        if (list != null) {
-            foreach (SplinePathConnector connector in list) {
-                if (Mathf.Approximately(connector.GetOffsetOnSpline(spline), offset)) {
+        if (list != null)
+        {
+            foreach (SplinePathConnector connector in list)
+            {
+                if (Mathf.Approximately(connector.GetOffsetOnSpline(spline), offset))
+                {
                     return connector;
                 }
             }
@@ -224,10 +273,12 @@ public static class SplineNetworkManager {
         return null;
     }
 
-    private static SortedSplinePathConnectorList GetConnectorsOnSpline(Spline spline) {
+    private static SortedSplinePathConnectorList GetConnectorsOnSpline(Spline spline)
+    {
         GatherConnectors();
         SortedSplinePathConnectorList list;
-        if (spline != null && connectors.TryGetValue(spline, out list)) {
+        if (spline != null && connectors.TryGetValue(spline, out list))
+        {
             return list;
         }
         return null;
@@ -240,18 +291,23 @@ public static class SplineNetworkManager {
     /// <summary>
     /// Every enabled controller in the loaded scenes.
     /// </summary>
-    public static List<StageTimeObjectController> GetAllControllers() {
+    public static List<StageTimeObjectController> GetAllControllers()
+    {
         return new List<StageTimeObjectController>(Object.FindObjectsOfType<StageTimeObjectController>());
     }
 
     /// <summary>
     /// The controllers whose spline object is on this spline now.
     /// </summary>
-    public static List<StageTimeObjectController> GetControllersOnSpline(Spline spline) {
+    public static List<StageTimeObjectController> GetControllersOnSpline(Spline spline)
+    {
         List<StageTimeObjectController> result = new List<StageTimeObjectController>();
-        if (spline != null) {
-            foreach (StageTimeObjectController controller in Object.FindObjectsOfType<StageTimeObjectController>()) {
-                if (controller.splineObject != null && controller.splineObject.spline == spline) {
+        if (spline != null)
+        {
+            foreach (StageTimeObjectController controller in Object.FindObjectsOfType<StageTimeObjectController>())
+            {
+                if (controller.splineObject != null && controller.splineObject.spline == spline)
+                {
                     result.Add(controller);
                 }
             }
@@ -262,9 +318,12 @@ public static class SplineNetworkManager {
     /// <summary>
     /// The first controller on the spline whose character matches; Unknown matches any character.
     /// </summary>
-    public static StageTimeObjectController GetFirstControllerOnSpline(Spline spline, CharacterIdentifier character) {
-        foreach (StageTimeObjectController controller in GetControllersOnSpline(spline)) {
-            if (character.Matches(controller.characterIdentifier)) {
+    public static StageTimeObjectController GetFirstControllerOnSpline(Spline spline, CharacterIdentifier character)
+    {
+        foreach (StageTimeObjectController controller in GetControllersOnSpline(spline))
+        {
+            if (character.Matches(controller.characterIdentifier))
+            {
                 return controller;
             }
         }
@@ -273,9 +332,11 @@ public static class SplineNetworkManager {
 
     #endregion
 
-    private static T GetOrCreate<T>(Dictionary<Spline, T> lists, Spline spline) where T : new() {
+    private static T GetOrCreate<T>(Dictionary<Spline, T> lists, Spline spline) where T : new()
+    {
         T list;
-        if (!lists.TryGetValue(spline, out list)) {
+        if (!lists.TryGetValue(spline, out list))
+        {
             list = new T();
             lists.Add(spline, list);
         }

@@ -4,6 +4,7 @@ using UnityEngine;
 /// Movement data of a spline mover: the speeds its movement animations run at, indexed by movement
 /// speed index.
 /// </summary>
-public class SplineObjectData : ScriptableObject {
+public class SplineObjectData : ScriptableObject
+{
     public float[] movementSpeedValues;
 }

@@ -1,7 +1,8 @@
 /// <summary>
 /// Clock slots that controllers write to directly.
 /// </summary>
-public static class StageTimeControllerPriority {
+public static class StageTimeControllerPriority
+{
     /// <summary>
     /// The glitch clock's slot in StageTimeManager.time.
     /// </summary>

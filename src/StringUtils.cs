@@ -1,11 +1,13 @@
 /// <summary>
 /// Text helpers.
 /// </summary>
-public static class StringUtils {
+public static class StringUtils
+{
     /// <summary>
     /// A case change to apply to label text.
     /// </summary>
-    public enum ModifyCase {
+    public enum ModifyCase
+    {
         None,
         Upper,
         Lower,
@@ -14,10 +16,13 @@ public static class StringUtils {
     /// <summary>
     /// How many times the character occurs in the text.
     /// </summary>
-    public static int Count(this string text, char character) {
+    public static int Count(this string text, char character)
+    {
         int count = 0;
-        foreach (char c in text) {
-            if (c == character) {
+        foreach (char c in text)
+        {
+            if (c == character)
+            {
                 count++;
             }
         }

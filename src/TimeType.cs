@@ -3,7 +3,8 @@
 /// slots: the two shader clocks sit at 2 and 3, where the array holds GlobalShaderTime objects, and
 /// NONE takes the last slot. StageTimeBlockers keeps one slot for each clock before NONE.
 /// </summary>
-public enum TimeType {
+public enum TimeType
+{
     StageTime,
     RealTime,
     ShaderTimeStageTimeScaled,

@@ -6,19 +6,24 @@ using UnityEngine.UI;
 /// Several UI texts filled from one list of values: each label formats the whole list with its own
 /// format string, so "{0}" shows the first value and "{1} / {2}" the next two.
 /// </summary>
-public class UIFormatMultiLabel : MonoBehaviour {
+public class UIFormatMultiLabel : MonoBehaviour
+{
     [Serializable]
-    public class FormatLabel {
+    public class FormatLabel
+    {
         public Text label;
         public string formatString = "{0}";
     }
 
     public FormatLabel[] formatlabels = new FormatLabel[0];
 
-    public void SetText(params string[] values) {
+    public void SetText(params string[] values)
+    {
         object[] args = values;
-        foreach (FormatLabel formatLabel in formatlabels) {
-            if (formatLabel.label != null) {
+        foreach (FormatLabel formatLabel in formatlabels)
+        {
+            if (formatLabel.label != null)
+            {
                 formatLabel.label.text = string.Format(formatLabel.formatString, args);
             }
         }
@@ -27,12 +32,16 @@ public class UIFormatMultiLabel : MonoBehaviour {
     /// <summary>
     /// Changes the case of the text the labels now show.
     /// </summary>
-    public void ApplyCase(StringUtils.ModifyCase modifyCase) {
-        foreach (FormatLabel formatLabel in formatlabels) {
-            if (formatLabel.label == null) {
+    public void ApplyCase(StringUtils.ModifyCase modifyCase)
+    {
+        foreach (FormatLabel formatLabel in formatlabels)
+        {
+            if (formatLabel.label == null)
+            {
                 continue;
             }
-            switch (modifyCase) {
+            switch (modifyCase)
+            {
                 case StringUtils.ModifyCase.Upper:
                     formatLabel.label.text = formatLabel.label.text.ToUpperInvariant();
                     break;

@@ -3,5 +3,6 @@ using UnityEngine;
 /// <summary>
 /// Asset holding a garden's baked vertex-painted meshes; GardenData points at it by path.
 /// </summary>
-public class VPaintSerializedMeshes : ScriptableObject {
+public class VPaintSerializedMeshes : ScriptableObject
+{
 }

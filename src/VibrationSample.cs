@@ -2,8 +2,10 @@
 /// One moment of controller vibration for the left and right motors: overall amplitude, the
 /// low/high band amplitudes and the low/high frequencies (the band values serve HD rumble).
 /// </summary>
-public class VibrationSample {
-    public struct Motor {
+public class VibrationSample
+{
+    public struct Motor
+    {
         public float amp;
         public float loAmp;
         public float hiAmp;
@@ -14,7 +16,8 @@ public class VibrationSample {
     public Motor left;
     public Motor right;
 
-    public void CopyLeftToRight() {
+    public void CopyLeftToRight()
+    {
         right = left;
     }
 }

@@ -4,7 +4,8 @@ using System;
 /// Volume channels; a value may name both.
 /// </summary>
 [Flags]
-public enum VolumeType {
+public enum VolumeType
+{
     MUSIC = 1 << 0,
     SFX = 1 << 1,
 }

@@ -1,8 +1,10 @@
-namespace StencilSystem {
+namespace StencilSystem
+{
     /// <summary>
     /// The four stencil groups, each with its own blur buffers.
     /// </summary>
-    public enum StencilGroup {
+    public enum StencilGroup
+    {
         Stencil0,
         Stencil1,
         Stencil2,

@@ -1,10 +1,12 @@
 using UnityEngine;
 
-namespace StencilSystem {
+namespace StencilSystem
+{
     /// <summary>
     /// The camera effect that draws the stencil groups' blurred buffers; PostProcessingEffect
     /// switches it on and off with the other effects.
     /// </summary>
-    public class StencilSystemRenderer : MonoBehaviour {
+    public class StencilSystemRenderer : MonoBehaviour
+    {
     }
 }

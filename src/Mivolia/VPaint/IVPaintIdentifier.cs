@@ -1,8 +1,10 @@
-namespace Mivolia.VPaint {
+namespace Mivolia.VPaint
+{
     /// <summary>
     /// Marks an object that can own painted vertex colours in place of a VPaintObject
     /// (see VPaintVertexData.colorer).
     /// </summary>
-    public interface IVPaintIdentifier {
+    public interface IVPaintIdentifier
+    {
     }
 }

@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 
-namespace Mivolia.VPaint {
+namespace Mivolia.VPaint
+{
     /// <summary>
     /// The ordered paint layers of a group, bottom first.
     /// </summary>
     [System.Serializable]
-    public class VPaintLayerStack {
+    public class VPaintLayerStack
+    {
         public List<VPaintLayer> layers = new List<VPaintLayer>();
     }
 }
