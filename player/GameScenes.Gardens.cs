@@ -14,7 +14,8 @@ namespace Player {
     /// in the second) opens a blocker that holds time until then; Arina carries the lantern, whose
     /// light lights the beacon. The first garden also holds a hold moment, scenery that follows stage
     /// time and a recorded falling crate; the second starts with the lantern unlit, which Arina hands
-    /// to Frendt once lit, and holds a glitch panel and light-shy vines on the bridge.
+    /// to Frendt once lit, and holds a glitch panel and light-shy vines on the bridge. The finale
+    /// memory's garden is laid out as the first garden; its cutscene goes on to the outro.
     /// </summary>
     public static partial class GameScenes {
         // Where things sit (offsets in units along a spline). The characters walk 2 units a second.
