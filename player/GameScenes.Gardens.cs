@@ -47,13 +47,22 @@ namespace Player {
             // The finale is played as the first garden is; its cutscene goes on to the outro.
             StandInPlayer.RegisterScene(GameData.FinaleMemory, () => BuildConstellation(GameData.FinaleScenes.Length));
             StandInPlayer.RegisterScene(GameData.FinaleScenes[0], () => BuildGarden(0));
-            StandInPlayer.RegisterScene(GameData.FinaleScenes[1], () => Add<LoadToScene>("LoadToOutro").scene = levels.OutroScene.sceneRef);
+            StandInPlayer.RegisterScene(GameData.FinaleScenes[1], BuildFinaleCutscene);
+        }
+
+        /// <summary>The storm over the map clears to its music and ambience, then the outro loads.</summary>
+        static void BuildFinaleCutscene() {
+            var music = Add<OutroMapMusicAndAmbience>("OutroMapMusicAndAmbience");
+            music.soundGroupLoadedEventName = OutroMapSoundsLoaded;
+            music.gameObject.AddComponent<AnimationEvents>().At(0.1f, () => DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(OutroMapSoundsLoaded, music.transform.position));
+            var load = Add<LoadToScene>("LoadToOutro");
+            load.scene = levels.OutroScene.sceneRef;
+            load.delay = FinaleCutsceneLength;
         }
 
         // ---- the constellation scene (open while the memory's gardens are swapped) ----
 
         static void BuildConstellation(int gardens) {
-            ConstellationSounds();   // GameScenes.Services.cs
             var go = Object("GardenConstellation");
             go.SetActive(false);
             var animator = go.AddComponent<Animator>();
@@ -79,6 +88,7 @@ namespace Player {
             resolve.onComplete.AddListener((button, held) => levels.MarkCurrentSceneFinished());
             resolve.onComplete.AddListener((button, held) => levels.GotoNextLevel());
             constellation.resolveConstellationButton = resolve;
+            ConstellationSounds(resolve);   // GameScenes.Services.cs
 
             var cluster = Add<GardenStarClusterGroup>("Stars", go.transform);
             constellation.starClusterController = cluster;

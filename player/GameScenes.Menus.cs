@@ -18,6 +18,7 @@ namespace Player {
         public const float CreditsStart = 3f;
         public const float CreditsDuration = 15f;
         public const string OutroSoundsLoaded = "OutroSoundGroupsLoaded";
+        public const string OutroMapSoundsLoaded = "OutroMapSoundGroupsLoaded";
         public const string ButtonPress = "ButtonPress";
         public const string VolumeUp = "UI_VolumeUp";
         public const string VolumeDown = "UI_VolumeDown";

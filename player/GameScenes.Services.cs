@@ -34,6 +34,9 @@ namespace Player {
         public const string IntroSoundsLoaded = "IntroSoundGroupsLoaded";
         public const string ConstellationSoundsLoaded = "ConstellationSoundGroupsLoaded";
         public const string IntroCutscenePart2 = "Intro_Cutscene_P2";
+        // The rising sound while the snapshot's resolve button is held, and the one its completion plays.
+        public const string SnapshotResolve = "Snapshot_Resolve";
+        public const string SnapshotResolveEnd = "Snapshot_Resolve_End";
 
         public const string Trailer = "Trailer_LanternIsland";
 
@@ -302,11 +305,15 @@ namespace Player {
             return fog;
         }
 
-        /// <summary>The constellation's music, started once the scene's sound groups report loaded.</summary>
-        static void ConstellationSounds() {
+        /// <summary>
+        /// The constellation's music, started once the scene's sound groups report loaded, and the
+        /// sounds of holding the snapshot's resolve button.
+        /// </summary>
+        static void ConstellationSounds(PressAndHoldButton resolve) {
             var music = Add<ConstellationMusic>("ConstellationMusic");
             music.soundGroupLoadedEventName = ConstellationSoundsLoaded;
             music.gameObject.AddComponent<AnimationEvents>().At(0.1f, () => DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(ConstellationSoundsLoaded, music.transform.position));
+            music.gameObject.AddComponent<ConstellationResolveSounds>().pressAndHoldButton = resolve;
         }
     }
 }

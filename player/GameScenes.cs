@@ -22,6 +22,7 @@ namespace Player {
         public const string Map = "2_OverworldLevelSelect";
         public const string Outro = "4_Outro";
         public const float ThankYouLength = 5f;
+        public const float FinaleCutsceneLength = 6f;
 
         public static LevelSequenceList levels;
 
@@ -75,6 +76,10 @@ namespace Player {
                 Add<PlaylistController>(controller);
             }
             audio.customEventNames.Add(OutroSoundsLoaded);
+            // The finale cutscene's, on the same controllers.
+            audio.musicPlaylists.Add(Playlist(OutroMapMusicAndAmbience.MUSIC_PLAYLIST_NAME, OutroMapMusicAndAmbience.OUTRO_MUSIC));
+            audio.musicPlaylists.Add(Playlist(OutroMapMusicAndAmbience.AMBIENCE_PLAYLIST_NAME, OutroMapMusicAndAmbience.OUTRO_AMBIENCE));
+            audio.customEventNames.Add(OutroMapSoundsLoaded);
             // The intro's music (the ambience plays IntroAmbience) and the constellation's.
             audio.musicPlaylists.Add(Playlist(IntroMusicAndAmbience.MUSIC_PLAYLIST_NAME, IntroMusicAndAmbience.INTRO_MUSIC_LOOP, IntroMusicAndAmbience.INTRO_MUSIC_CUTSCENE, IntroCutscenePart2));
             audio.musicPlaylists.Add(Playlist("Constellation", "Transition", "Snapshot"));
@@ -89,6 +94,8 @@ namespace Player {
             SoundGroup(audio, WindBackwards, 2f);
             SoundGroup(audio, Bell, 1f);
             SoundGroup(audio, ChimeSting, 1f);
+            SoundGroup(audio, SnapshotResolve, 2f);
+            SoundGroup(audio, SnapshotResolveEnd, 1f);
 
             var events = Add<EventSystem>("EventSystem");
             var module = events.gameObject.AddComponent<RewiredStandaloneInputModule>();
@@ -107,6 +114,7 @@ namespace Player {
             Add<TouchInputCanvasControl>("TouchInput", ui).canvasGroup = Object("TouchCanvas", ui).AddComponent<CanvasGroup>();
             Add<ActiveControllerUI>("ActiveControllerUI", ui);
             var pause = Add<PauseMenu>("PauseMenu", ui);
+            pause.gameObject.AddComponent<ShowHideCanvasManager>();
             pause.pausePanel = Panel("PausePanel", pause.transform);
             Link(Options(pause.transform, pause.pausePanel).GetSelectable());   // the pause panel's one row
         }

@@ -5,7 +5,8 @@ using UnityEngine.UI;
 /// <summary>
 /// Pauses a garden or the overworld map when the menu button reaches the InputManager, and resumes
 /// on the next menu press. While paused the game's input is blocked (BlockReason.MENU) and the
-/// pause panel shows with its first row selected; listeners hear OnGamePaused and OnGameUnpaused.
+/// pause panel shows with its first row selected; resuming hides every panel under this object's
+/// ShowHideCanvasManager. Listeners hear OnGamePaused and OnGameUnpaused.
 /// </summary>
 public class PauseMenu : MonoBehaviour
 {
@@ -81,10 +82,8 @@ public class PauseMenu : MonoBehaviour
         {
             InputManager.instance.UnblockInput(InputManager.BlockReason.MENU);
         }
-        if (pausePanel != null)
-        {
-            pausePanel.Hide();
-        }
+        // The pause panel and any options panel opened from it.
+        GetComponent<ShowHideCanvasManager>().HideAll();
         OnGameUnpaused.CallSafe();
     }
 }

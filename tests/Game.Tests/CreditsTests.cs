@@ -39,7 +39,14 @@ namespace Game.Tests {
             GardenPlay.WalkToTheBeacon();
             using (var steam = new Client()) {
                 Press(8);
-                TestGame.Run(10f);
+                TestGame.Run(4f);
+                // The storm clears to the map's outro music; then the outro plays its own.
+                Assert.True(SceneManager.GetSceneByName(GameData.FinaleScenes[1]).isLoaded);
+                var music = PlaylistController.InstanceByName(OutroMapMusicAndAmbience.MUSIC_PLAYLIST_CONTROLLER_NAME);
+                Assert.Equal(OutroMapMusicAndAmbience.MUSIC_PLAYLIST_NAME, music.PlaylistName);
+                Assert.Equal(OutroMapMusicAndAmbience.OUTRO_MUSIC, music.GetCurrentTrackName());
+                TestGame.Run(GameScenes.FinaleCutsceneLength);
+                Assert.Equal(OutroMusicAndAmbience.OUTRO_MUSIC, music.GetCurrentTrackName());
                 Assert.Equal(GameStateManager.State.Cine_Outro, GameStateManager.state);
                 TestGame.Run(GameScenes.CreditsStart + GameScenes.CreditsDuration + 3f);
                 Assert.Equal(new[] { "FinishGame" }, steam.Achievements.Triggered);

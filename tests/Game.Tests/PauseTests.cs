@@ -24,13 +24,19 @@ namespace Game.Tests {
             Assert.Equal(1f, effect.pauseAmountEep);
             var options = Row<AddOptionsShowHideButton>(pausePanel, "Options");
             Assert.Equal(options.button.gameObject, Selected);   // the panel's first row
+            Press(Submit);
+            Assert.True(options.panelsToShow[0].IsShowing);
 
             Press(Menu);
             Assert.False(GameStateManager.IsPaused);
             Assert.Equal("GAME_RESUMED", fsm.Fsm.ActiveStateName);
             Assert.False(pausePanel.IsShowing);
+            Assert.False(options.panelsToShow[0].IsShowing);
             Assert.False(InputManager.IsInputBlocked());
             Assert.Equal(0f, effect.pauseAmountEep);
+            Press(Menu);   // paused again: on the pause panel's first row
+            Assert.Equal(options.button.gameObject, Selected);
+            Assert.False(options.panelsToShow[0].IsShowing);
         }
 
         [Fact]

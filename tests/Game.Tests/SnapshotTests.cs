@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DarkTonic.MasterAudio;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static Game.Tests.GardenPlay;
@@ -26,8 +27,14 @@ namespace Game.Tests {
             GardenConstellation.OnSnapshotResolve += onResolve;
             try {
                 Rewired.StandInInput.SetButton(4, true);
-                TestGame.Run(2.5f);
+                TestGame.Run(1f);
+                // Half held: the rising sound plays and the constellation's music is ducked.
+                Assert.True(StageTimeSoundTests.Voice(Player.GameScenes.SnapshotResolve).IsPlaying);
+                Assert.InRange(PlaylistController.InstanceByName("PlaylistControllerConstellationMusic")._playlistVolume, 0.2f, 0.4f);
+                Assert.False(StageTimeSoundTests.Voice(Player.GameScenes.SnapshotResolveEnd).IsPlaying);
+                TestGame.Run(1.5f);
                 Rewired.StandInInput.SetButton(4, false);
+                Assert.True(StageTimeSoundTests.Voice(Player.GameScenes.SnapshotResolveEnd).IsPlaying);
             } finally {
                 GardenConstellation.OnSnapshotResolutionChanged -= onChanged;
                 GardenConstellation.OnSnapshotResolve -= onResolve;

@@ -7,7 +7,7 @@ using static Game.Tests.GardenPlay;
 namespace Game.Tests {
     /// <summary>Sounds that follow the scrub: forwards/backwards groups, and one-shots at a time mark.</summary>
     public class StageTimeSoundTests {
-        static SoundGroupVariation Voice(string group) {
+        internal static SoundGroupVariation Voice(string group) {
             return MasterAudio.FindGroupTransform(group).GetComponentInChildren<SoundGroupVariation>();
         }
 
