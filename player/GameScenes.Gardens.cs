@@ -84,6 +84,7 @@ namespace Player {
             // finished and moves on to the map.
             var resolve = Add<PressAndHoldButton>("ResolveButton", go.transform);
             resolve.holdDuration = 2f;
+            resolve.fadeSpeedMultiplier = 1f;   // a released hold drains as fast as it filled
             resolve.interactable = false;
             resolve.onComplete.AddListener((button, held) => levels.MarkCurrentSceneFinished());
             resolve.onComplete.AddListener((button, held) => levels.GotoNextLevel());

@@ -26,6 +26,17 @@ namespace Game.Tests {
             GardenConstellation.OnSnapshotResolutionChanged += onChanged;
             GardenConstellation.OnSnapshotResolve += onResolve;
             try {
+                // A short hold drains once released: the music comes back and the rising sound stops.
+                Rewired.StandInInput.SetButton(4, true);
+                TestGame.Run(1f);
+                Rewired.StandInInput.SetButton(4, false);
+                TestGame.Run(1.5f);
+                Assert.Equal(1f, PlaylistController.InstanceByName("PlaylistControllerConstellationMusic")._playlistVolume);
+                Assert.False(StageTimeSoundTests.Voice(Player.GameScenes.SnapshotResolve).IsPlaying);
+                Assert.Equal(0f, fractions[fractions.Count - 1]);
+                Assert.Equal(0, resolved);
+                fractions.Clear();
+
                 Rewired.StandInInput.SetButton(4, true);
                 TestGame.Run(1f);
                 // Half held: the rising sound plays and the constellation's music is ducked.
@@ -54,23 +65,11 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void AShortHoldDoesNotResolveAndInAGardenTheButtonIsOff() {
-            Load(2);
+        public void InAGardenTheResolveButtonIsOff() {
             int resolved = 0;
             System.Action onResolve = () => resolved++;
             GardenConstellation.OnSnapshotResolve += onResolve;
             try {
-                Rewired.StandInInput.SetButton(4, true);
-                TestGame.Run(1f);
-                Rewired.StandInInput.SetButton(4, false);
-                TestGame.Run(0.5f);
-                Rewired.StandInInput.SetButton(4, true);
-                TestGame.Run(1.5f);   // the hold starts over: 1.5 s of the 2 s it needs
-                Rewired.StandInInput.SetButton(4, false);
-                TestGame.Run(0.5f);
-                Assert.Equal(0, resolved);
-                Assert.False(Garden(2).IsComplete);
-
                 Load(0);
                 Assert.False(GardenConstellation.instance.resolveConstellationButton.interactable);
                 Rewired.StandInInput.SetButton(4, true);
