@@ -23,7 +23,7 @@ public class AddOptionsVibrationToggle : AddOptionsToggle
 
 		// Bind events to update the visibility and selectable state when a controller is connected or disconnected
 		ReInput.ControllerConnectedEvent += HandleControllerConnectedEvent;
-		// These Rewired handlers are added in Start and never removed.
+		// These Rewired handlers are added in Start and removed in OnDestroy.
 		ReInput.ControllerDisconnectedEvent += HandleControllerDisconnectedEvent;
 
 		//Bind events to update the visibility and selectable state when the menu is shown
@@ -108,6 +108,12 @@ public class AddOptionsVibrationToggle : AddOptionsToggle
 	void OnDisable()
 	{
 		toggle.OnToggleValueChanged -= Toggle_OnToggleValueChanged;
+	}
+
+	void OnDestroy()
+	{
+		ReInput.ControllerConnectedEvent -= HandleControllerConnectedEvent;
+		ReInput.ControllerDisconnectedEvent -= HandleControllerDisconnectedEvent;
 	}
 
 	void Toggle_OnToggleValueChanged(int selected)
