@@ -80,6 +80,7 @@ public class AltTimeManager : MonoBehaviour, IEditModeBehaviour
 
     private Coroutine cameraCoroutine;
     private Coroutine timeFudgeCoroutine;
+    private bool blendInInputBlocked;
     private void StopCameraCoroutine()
     {
         if (cameraCoroutine != null)
@@ -139,8 +140,10 @@ public class AltTimeManager : MonoBehaviour, IEditModeBehaviour
         AltTimeManager.IsActive = true;
         SingletonMonoBehaviour<StageTimeManager>.instance.PushGlitchController(GardenInputManager.instance);
         GardenInputManager.instance.BlockInput(InputManager.BlockReason.ALT_TIME);
+        blendInInputBlocked = true;
 
         System.Action OnFinishedWrapped = () => {
+            blendInInputBlocked = false;
             GardenInputManager.instance.UnblockInput(InputManager.BlockReason.ALT_TIME);
             OnFinished.CallSafe();
         };
@@ -175,6 +178,11 @@ public class AltTimeManager : MonoBehaviour, IEditModeBehaviour
 
         // camera
         StopCameraCoroutine();
+        if (blendInInputBlocked)
+        {
+            blendInInputBlocked = false;
+            GardenInputManager.instance.UnblockInput(InputManager.BlockReason.ALT_TIME);
+        }
         cameraCoroutine = StartCoroutine(BlendCameraCoroutine(glitchSettings.cameraOut, glitchSettings.blendOutTime));
 
         // time
@@ -190,7 +198,7 @@ public class AltTimeManager : MonoBehaviour, IEditModeBehaviour
     {
         var currTime = StageTimeManager.GetTime(TimeType.AltTime_Glitch);
         var timer = 0f;
-        // With a duration of 0 the loop is skipped and time is not moved to the target at all.
+        // With a duration of 0 the loop is skipped and time is set straight to the target below.
         while (timer < duration)
         {
             timer += Time.deltaTime;
@@ -202,6 +210,7 @@ public class AltTimeManager : MonoBehaviour, IEditModeBehaviour
         }
         // A zero tick commits the last set value, and clearing the handle stops
         // StopTimeFudgeCoroutine ticking again.
+        SingletonMonoBehaviour<StageTimeManager>.instance.time[StageTimeControllerPriority.AltTime].SetTime(targetTime);
         SingletonMonoBehaviour<StageTimeManager>.instance.time[StageTimeControllerPriority.AltTime].Tick(0);
         timeFudgeCoroutine = null;
     }
