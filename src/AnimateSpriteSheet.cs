@@ -71,10 +71,10 @@ public class AnimateSpriteSheet : MonoBehaviour
 			// FrameCount, not FrameCount - 1, so negative frame numbers can reach FrameCount.
 			frameNumber = Mathf.Clamp(FrameCount - frameNumber - 1, 0, FrameCount);	
 		}
-		// This is inverted because the uv coordinates start from the bottom.
-		var column = (Columns - frameNumber % Columns - 1);
-		// In a 5-column sheet, frame 7 gives row 1 and column 5 - 2 - 1 = 2.
-		var row = (int)(frameNumber / Columns);
+		// The row is inverted because the uv coordinates start from the bottom.
+		var column = frameNumber % Columns;
+		// In a 5x5 sheet, frame 7 gives column 2 and row 5 - 1 - 1 = 3.
+		var row = (Rows - (int)(frameNumber / Columns) - 1);
 
 		var size = new Vector2(textureRange.width / Columns, textureRange.height / Rows);
 
