@@ -75,6 +75,8 @@ public class BouyancyTest : MonoBehaviour
 
     private void Update()
     {
+        UpdateLayout();
+
         if (worldBouyancy.oceanMaterial != null)
         {
             foreach (var t in tx)
