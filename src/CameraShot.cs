@@ -155,7 +155,7 @@ public class CameraShot
 			Vector3 vector4 = a2 * -Vector3.forward;
 			// Distance is blended on its own so the arc radius changes smoothly.
 			float num7 = Mathf.Lerp(vector2.magnitude, vector3.magnitude, ratio);
-			vector4 = vector4.normalized * num7;
+			vector4 = vector + vector4.normalized * num7;
 			Vector3 focus = a.focus;
 			// Height uses its own curve from the settings, apart from the rotation.
 			vector4.y = Mathf.Lerp(focus.y, b.focus.y, CameraControllerSettingsUtils.LerpHeight(lerpSettings, ratio));
