@@ -19,9 +19,9 @@ public class CentralUpdateManager : SingletonMonoBehaviour<CentralUpdateManager>
     #region MonoBehaviour
     public void Update()
     {
-        // Enabling an object of a type not yet registered during this loop adds a dictionary key
-        // and throws while enumerating.
-        foreach (KeyValuePair<Type, List<ICentrallyUpdated>> item in updateList)
+        // Enumerates a snapshot of the entries, so a type first registered during this loop
+        // is updated from the next frame.
+        foreach (KeyValuePair<Type, List<ICentrallyUpdated>> item in updateList.ToList())
         {
             List<ICentrallyUpdated> list = item.Value;
             // Count is re-read each pass, so removing during the loop skips the next entry.
@@ -34,7 +34,7 @@ public class CentralUpdateManager : SingletonMonoBehaviour<CentralUpdateManager>
 
     public void LateUpdate()
     {
-        foreach (KeyValuePair<Type, List<ICentrallyUpdated>> item in lateUpdateList)
+        foreach (KeyValuePair<Type, List<ICentrallyUpdated>> item in lateUpdateList.ToList())
         {
             List<ICentrallyUpdated> list = item.Value;
             for (int i = 0; i < list.Count; i++)
