@@ -26,11 +26,13 @@ public class CharacterGhost : MonoBehaviour {
 
         List<CombineInstanceWithExternalMaterialIndex> combine = new List<CombineInstanceWithExternalMaterialIndex>();
         List<Mesh> finalSubmeshes = new List<Mesh>();
+        List<Mesh> bakedMeshes = new List<Mesh>();
         MaterialSubMeshMappings materialMappings = new MaterialSubMeshMappings();
 
         foreach(SkinnedMeshRenderer smr in smrs) {
             Mesh smMesh = new Mesh();
             smr.BakeMesh(smMesh);
+            bakedMeshes.Add(smMesh);
 
             for(int i = 0; i < smMesh.subMeshCount; i++) {
                 CombineInstanceWithExternalMaterialIndex ci = new CombineInstanceWithExternalMaterialIndex();
@@ -73,6 +75,12 @@ public class CharacterGhost : MonoBehaviour {
         // in. The mmm array must supply one material per shader group, in order of first
         // appearance.
         ghostWingsMesh.CombineMeshes(combineFinalSubmeshes.ToArray(), false, false); // Registered as 1 submesh per material.
+        foreach(Mesh m in bakedMeshes) {
+            Destroy(m);
+        }
+        foreach(Mesh m in finalSubmeshes) {
+            Destroy(m);
+        }
 
         ghost.GetOrAddComponent<MeshRenderer>().sharedMaterials = mmm;
         ghost.GetOrAddComponent<MeshFilter>().sharedMesh = ghostWingsMesh;
@@ -140,6 +148,8 @@ public class CharacterGhost : MonoBehaviour {
             transform.localScale = (initialScale * data.scaleCurve.Evaluate(ratio));
             yield return null;
         }
+        Destroy(GetComponent<MeshFilter>().sharedMesh);
+        Destroy(GetComponent<MeshRenderer>().material);
         Destroy(this.gameObject);
     }
 }
