@@ -32,6 +32,8 @@ public class ChildMaterialBlockProperties : ChildRendererMaterials
     {
         for (int i = 0; i < rendererList.Length; i++)
         {
+            if (rendererList[i].renderer == null)
+                continue;
             MaterialBlockPropertyUtils.ApplyProperties(rendererList[i].mtlBlock, values);
             rendererList[i].renderer.SetPropertyBlock(rendererList[i].mtlBlock);
         }

@@ -51,6 +51,9 @@ public class ChildRendererNamedColours : ChildRendererMaterials
 		}
 
 		for (var i = 0; i < rendererList.Length; i += 1) {
+			if (rendererList[i].renderer == null) {
+				continue;
+			}
 			// Block is created lazily; renderers that already have one keep their other
 			// properties.
 			if (rendererList[i].mtlBlock == null) {

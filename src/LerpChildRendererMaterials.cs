@@ -37,6 +37,8 @@ public class LerpChildRendererMaterials : ChildRendererMaterials
     {
         for (int i = 0; i < rendererList.Length; i++)
         {
+            if (rendererList[i].renderer == null)
+                continue;
             // Each value is blended by amount and written into each renderer's block in turn.
             MaterialBlockPropertyUtils.ApplyProperties(rendererList[i].mtlBlock, values, value);
             rendererList[i].renderer.SetPropertyBlock(rendererList[i].mtlBlock);
