@@ -225,8 +225,8 @@ public class ConstellationMusic : MonoBehaviour, ICustomEventReceiver
                 // s) rather than the 10 s transition fade.
                 duration = CROSSFADE_TIME;
             }
-            // Cleared before the wait so a PlayMusic during the fade records its new track; the
-            // pending Stop still fires afterwards.
+            // Cleared before the wait so a PlayMusic during the fade records its new track; that
+            // PlayMusic also cancels the pending Stop.
             currentTrackName = string.Empty;
             MasterAudio.FadePlaylistToVolume(MUSIC_PLAYLIST_CONTROLLER_NAME, 0.0f, duration);
             yield return new WaitForSeconds(duration);
@@ -251,6 +251,11 @@ public class ConstellationMusic : MonoBehaviour, ICustomEventReceiver
 
         if (isSoundGroupLoaded)
         {
+            if (fadeOutCoroutine != null)
+            {
+                StopCoroutine(fadeOutCoroutine);
+                fadeOutCoroutine = null;
+            }
             // Restores full volume first because a previous fade-out or the resolve hold may have
             // left it at zero.
             MasterAudio.FadePlaylistToVolume(MUSIC_PLAYLIST_CONTROLLER_NAME, 1.0f, 0);
