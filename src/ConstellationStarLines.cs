@@ -218,7 +218,7 @@ public class ConstellationStarLines : MonoBehaviour
 				// With the default threshold 0.1 and lerpMaterialValue 1, a star with activation
 				// seed 0.2 or more turns on; at lerpMaterialValue 0.25 it needs a seed above 0.4.
 				component.SetBool("Activated", lerpMaterialValue * stars[i].randomSeed_Activate > starActivateMaterialValue);
-				component.SetBool("Hide", value: true);
+				component.SetBool("Hide", hideStars);
 			}
 		}
 	}
