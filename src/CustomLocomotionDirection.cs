@@ -189,7 +189,7 @@ public class CustomLocomotionDirection : StageTimeDirection
 		return result;
 	}
 
-	private StageTimePeriod GenerateLocomotionPeriodOut(StageTimePeriod previous, StageTimeObjectController controller, float blendTime)
+	private StageTimePeriod GenerateLocomotionPeriodOut(PeriodPointer previous, StageTimeObjectController controller, float blendTime)
 	{
 		StageTimePeriod result   = previous.InitNextPeriod();
 		int movementSpeedAnimIndex     = controller.character.data.MapMovementSpeedToAnimationIdentifier( actionMovementIndex );
