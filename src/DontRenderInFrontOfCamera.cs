@@ -66,7 +66,7 @@ public class DontRenderInFrontOfCamera : MonoBehaviour
 			pivot = cameraController.gameCamera.cameraPivot.position.WithY(5);
 		}
 
-		if (mainCamera != null) {
+		if (mainCamera != null && cameraController != null) {
 			var dontRenderBehindDistance = cameraController.gameCamera.dontRenderBehindDistance;
 			var point = transform.position;
 			var camPos = mainCamera.transform.position;
