@@ -130,7 +130,7 @@ public class ElementalContainer : MonoBehaviour
 
     /// <summary>
     /// Clearing the owner goes through RemoveElemental and so already raises the lost event once.
-    /// The explicit call below raises it a second time.
+    /// The explicit call below raises it only if the container still holds the elemental.
     /// </summary>
     public void KillAll()
     {
@@ -139,7 +139,7 @@ public class ElementalContainer : MonoBehaviour
             var e = element;
             e.currentOwner = null;
 
-            if (OnLostElemental != null)
+            if (element == e && OnLostElemental != null)
             {
                 OnLostElemental.Invoke(this, e);
             }
