@@ -74,9 +74,9 @@ public class FadeSpriteRenderers : MonoBehaviour
 
         for (int i = 0; i < targets.Length; i++)
         {
-            // The final colour is always the shared to colour, even when ignoreSingleToColor is
-            // set.
-            targets[i].color = to;
+            // The final colour is the shared to colour, or each sprite's own colour when
+            // ignoreSingleToColor is set.
+            targets[i].color = !ignoreSingleToColor ? to : tos[i];
         }
 
         if(onComplete != null) onComplete();
