@@ -85,7 +85,7 @@ public class FakeBouyancy : MonoBehaviour
 
 
         // strength 0 leaves the object at curPos and 1 moves it fully onto the sampled water.
-        transform.position = Vector3.Lerp(curPos, midpoint, strength);
+        transform.position = Vector3.Lerp(curPos, midpoint + Vector3.up * transform.parent.position.y, strength);
 
         // Normal is moved into the parent's space to match localRotation.
         normal = ( Quaternion.Inverse(transform.parent.rotation) * normal);
