@@ -55,6 +55,7 @@ public class GameCamera : MonoBehaviour {
         gameCamera.cam = new GameObject(nameString).AddComponent<Camera>();
         gameCamera.cam.transform.SetParent(gameCamera.offset);
         gameCamera.cam.enabled = false;
+        gameCamera.cameraTransform = gameCamera.cam.transform;
 
         return gameCamera;
     }
@@ -74,7 +75,7 @@ public class GameCamera : MonoBehaviour {
     }
 
 	void Awake() {
-        cameraTransform = camera.transform;
+        if (cam != null) cameraTransform = cam.transform;
 	}
 
     void Start() {
