@@ -118,7 +118,10 @@ public class GardenReferenceObject : InteractiveObject, IEditModeBehaviour
         float distance;
         distance = manager.GetClusterBoatDistance( parentMemory );
 
-        gardenObject.DistanceToBoat = distance;
+        if (gardenObject != null)
+        {
+            gardenObject.DistanceToBoat = distance;
+        }
     }
 
     public void Select()
@@ -143,7 +146,10 @@ public class GardenReferenceObject : InteractiveObject, IEditModeBehaviour
 		// discovered level.
 		if (playerData.gameProgression.HighestLevelDiscovered < garden.gardenId )
 		{
-			gardenObject.Discovered = true;
+			if (gardenObject != null)
+			{
+				gardenObject.Discovered = true;
+			}
 			playerData.gameProgression.HighestLevelDiscovered = garden.gardenId;
 			OnDiscoveredNewLevel.CallSafe(this);
 		}
