@@ -109,6 +109,7 @@ public class GlobalCameraControllerSettings : SingletonScriptableObject<GlobalCa
 			{
 				focusCamera = this.focusCamera,
 				pauseTime = this.pauseTime,
+				applyAdditively = this.applyAdditively,
 				cameraBlendCurve = this.cameraBlendCurve
 			};
 		}
