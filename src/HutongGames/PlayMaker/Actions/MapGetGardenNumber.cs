@@ -39,6 +39,7 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnUpdate()
 		{
 			base.OnUpdate();
+			assignVariable.Value = (int)MapSelectGarden.GetGarden(garden).garden.gardenId;
 		}
 	}
 
