@@ -45,16 +45,18 @@ namespace HutongGames.PlayMaker.Actions
 				return;
 			}
 
+			// Subscribed before the first check, so a transition that check causes unsubscribes in
+			// OnExit.
+			if (everyFrame)
+			{
+				targetInteractable.OnInteractiveStateChanged += InteractiveObject_OnInteractiveStateChanged;
+			}
 			// The first check fires on entry so the state machine learns the current state before
 			// any change arrives.
 			DoCheck();
 			
 			if (everyFrame == false) {
 				Finish ();
-			}
-			else
-			{
-				targetInteractable.OnInteractiveStateChanged += InteractiveObject_OnInteractiveStateChanged;
 			}
 		}
 
