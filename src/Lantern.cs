@@ -178,7 +178,10 @@ public class Lantern : MonoBehaviour, IEditModeBehaviour
         // The flag is re-read from the container, not flipped, so a zone holding several
         // elementals stays lit after losing one.
         _isLit = containerZone.HasElemental();
-        animator.SetBool(boolIsLit, _isLit);
+        if (animator != null)
+        {
+            animator.SetBool(boolIsLit, _isLit);
+        }
 
         this.OnReceivedLight.CallSafe(this);
         Lantern.OnReceivedLightGlobal.CallSafe(this);
@@ -187,7 +190,10 @@ public class Lantern : MonoBehaviour, IEditModeBehaviour
     private void ContainerZone_OnLostElemental(ElementalContainer container, Elemental element)
     {
         _isLit = containerZone.HasElemental();
-        animator.SetBool(boolIsLit, _isLit);
+        if (animator != null)
+        {
+            animator.SetBool(boolIsLit, _isLit);
+        }
 
         this.OnLostLight.CallSafe(this);
         Lantern.OnLostLightGlobal.CallSafe(this);
