@@ -12,7 +12,7 @@ public class LineGraphManager : MonoBehaviour
     public Transform origin;
     public Text idLabel;
 
-    GameObject holder;
+    [SerializeField] GameObject holder;
 
     public RumbleFile rumbleFile;
     public float graphWidth = 14;
