@@ -59,11 +59,13 @@ public class ModalBehaviourManager : MonoBehaviour, ISerializationCallbackReceiv
         }
     }
     /// <summary>
-    /// Calls every entry as is, with none of the missing checks that Start makes.
+    /// Calls every entry, skipping missing ones as Start does, without logging them.
     /// </summary>
     private void InternalPlayModeUpdate() {
         for (int i = 0, count = playModeBehaviours.Length; i < count; i++) {
             var behaviour = playModeBehaviours[i];
+            var monoBehaviour = behaviour as MonoBehaviour;
+            if (monoBehaviour == null || monoBehaviour.Equals(null)) continue;
             behaviour.PlayMode_Update();
         }
     }
