@@ -20,7 +20,7 @@ public class ProximityActivatedTrigger : MonoBehaviour
 		bool flag = nearestDistanceCharacterWithFire < this.radius;
 		// The XOR flips the meaning: with blockedByProximity set, volumes block while fire is
 		// near; otherwise they block while it is absent.
-		this.SetBlocked(MathUtils.XOR(flag, this.blockedByProximity));
+		this.SetBlocked(!MathUtils.XOR(flag, this.blockedByProximity));
 	}
 
 	private void SetBlocked(bool blocked)
