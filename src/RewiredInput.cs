@@ -11,6 +11,7 @@ public class RewiredInput : SingletonMonoBehaviour<RewiredInput>
     //=== LIFECYCLE ----------------------------------
 
     Rewired.Player primaryPlayer;
+    int lastPrimaryJoystickCount;
 
     /// <summary>
     /// Player 0 becomes primary as soon as the object wakes.
@@ -165,7 +166,7 @@ public class RewiredInput : SingletonMonoBehaviour<RewiredInput>
 
         if (primaryPlayer != null)
         {
-            int joysAreConnectedToPlayer = primaryPlayer.controllers.joystickCount;
+            int joysAreConnectedToPlayer = lastPrimaryJoystickCount;
 
             for (int i = 0; i < sysJoy.Count; i++)
             {
@@ -190,6 +191,8 @@ public class RewiredInput : SingletonMonoBehaviour<RewiredInput>
             {
                 OnPrimaryPlayerLostAllJoysticks.CallSafe();
             }
+
+            lastPrimaryJoystickCount = primaryPlayer.controllers.joystickCount;
         }
         else
         {
