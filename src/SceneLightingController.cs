@@ -70,7 +70,9 @@ public class SceneLightingController : SingletonMonoBehaviour<SceneLightingContr
 	// While playing, settings are applied a second time 0.01 s after Start, so the scene is
 	// rebuilt once more on a later frame than the first pass.
 	applySettingsCoroutine = CoroutineRunner.DoAfterDelay(0.01f, () => {
-          ApplySettings();
+          if (settings != null) {
+            ApplySettings();
+          }
         });
     }
   }
