@@ -85,11 +85,14 @@ public class SetCameraWeights : MonoBehaviour
 
 	public static CameraShotData FindCameraInScene(string name)
 	{
-		// Cached entries are never removed, so a destroyed shot stays in the cache as a Unity null
-		// and is returned as is.
+		// A cached shot that has been destroyed is removed from the cache and searched for again.
 		if (SetCameraWeights.shotMap.ContainsKey(name))
 		{
-			return SetCameraWeights.shotMap[name];
+			if (SetCameraWeights.shotMap[name] != null)
+			{
+				return SetCameraWeights.shotMap[name];
+			}
+			SetCameraWeights.shotMap.Remove(name);
 		}
 		List<CameraShotData> allObjectsOfTypeInAllScenes = GameObjectUtils.GetAllObjectsOfTypeInAllScenes<CameraShotData>();
 		for (int i = 0; i < allObjectsOfTypeInAllScenes.Count; i++)
