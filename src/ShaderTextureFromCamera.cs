@@ -22,6 +22,8 @@ public class ShaderTextureFromCamera : MonoBehaviour
 
 	public int textureDivideBy = 1;
 
+	private RenderTexture heldTex;
+
 	private void Awake()
 	{
 		if (format.Equals(RenderTextureFormat.Depth))
@@ -46,6 +48,11 @@ public class ShaderTextureFromCamera : MonoBehaviour
 			Graphics.Blit(source, destination);
 			return;
 		}
+		if (heldTex != null)
+		{
+			RenderTexture.ReleaseTemporary(heldTex);
+			heldTex = null;
+		}
 		// textureDivideBy divides screen size with integer division, so 2 on 1920x1080 gives
 		// 960x540; zero would throw.
 		renderTex = RenderTexture.GetTemporary(Screen.width / textureDivideBy, Screen.height / textureDivideBy, depthBuffer, format);
@@ -58,8 +65,17 @@ public class ShaderTextureFromCamera : MonoBehaviour
 			Graphics.Blit(source, renderTex);
 		}
 		Shader.SetGlobalTexture(textureName, renderTex);
-		// Released right after binding, so shaders reading the global texture rely on it within
-		// this frame.
-		RenderTexture.ReleaseTemporary(renderTex);
+		// Kept until the next capture, so shaders reading the global texture can use it for the
+		// whole frame.
+		heldTex = renderTex;
+	}
+
+	private void OnDestroy()
+	{
+		if (heldTex != null)
+		{
+			RenderTexture.ReleaseTemporary(heldTex);
+			heldTex = null;
+		}
 	}
 }
