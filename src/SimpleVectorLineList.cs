@@ -49,15 +49,14 @@ public class SimpleVectorLineList : MonoBehaviour
 				Transform t = connectTransforms[i];
 				if (t != null)
 				{
-					// Uses the line's own space. localPosition is relative to each transform's own
-					// parent.
+					// In local space the points are taken in the line's own space.
 					if (lineRenderer.useWorldSpace)
 					{
 						positions[c] = t.position;
 					}
 					else
 					{
-						positions[c] = t.localPosition;
+						positions[c] = transform.InverseTransformPoint(t.position);
 					}
 					c++;
 				}
