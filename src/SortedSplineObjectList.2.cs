@@ -42,7 +42,7 @@ public class SortedSplineObjectList<T> : IEnumerable<T>, IEnumerable where T : S
 	}
 
 	/// <summary>
-	/// Null when the list is empty or its first item lies before the offset; gives the last item
+	/// Null when the list is empty or its first item lies after the offset; gives the last item
 	/// when none lies after it.
 	/// </summary>
 	public T GetLastItemBeforeOffset(float offset)
@@ -52,7 +52,7 @@ public class SortedSplineObjectList<T> : IEnumerable<T>, IEnumerable where T : S
 			return (T)null;
 		}
 		T t = list[0];
-		if (t.splineOffset < offset)
+		if (t.splineOffset > offset)
 		{
 			return (T)null;
 		}
