@@ -15,8 +15,7 @@ public class Spin : MonoBehaviour
     #region MonoBehaviour
     private void Start()
     {
-        // Upgrades the old bool to a TimeType, but LateUpdate still branches on the bool, not on
-        // timeType.
+        // Upgrades the old bool to a TimeType, which LateUpdate branches on.
         if (timeType == TimeType.NONE)
         {
             timeType = spinWithStageTime ? TimeType.StageTime : TimeType.Realtime;
@@ -30,7 +29,7 @@ public class Spin : MonoBehaviour
        if (Time.deltaTime == 0f)
             return;
 
-        if (!spinWithStageTime)
+        if (timeType != TimeType.StageTime)
         {
             // Speed is degrees per second.
             transform.Rotate(spinAxis, speed * Time.deltaTime);
