@@ -334,6 +334,7 @@ public struct SplineOffsetRange : ISplineRange, IEquatable<ISplineRange>
     [SerializeField]
     Spline _spline;
 
+    [SerializeField]
     FloatRange _offsetRange;
 
     public SplineOffsetRange(Spline spline, FloatRange offsetRange)
