@@ -46,7 +46,7 @@ public class StageTimeAudioEventSplineMarker : SplineMarker
 		base.PlayMode_Update();
 		// Volume follows the tracked object only when startOffset is zero. An object on another
 		// spline gets volume 0.
-		if (trackObject != null && startOffset == 0f)
+		if (trackObject != null && startOffset == 0f && audioEvent != null)
 		{
 			float strength = 0f;
 			if (trackObject.splineObject.spline == spline)
