@@ -113,8 +113,11 @@ public class StageTimeClothPhysics : MonoBehaviour, IEditModeBehaviour, IConfigu
 				playbackMesh.triangles = playbackMeshData.triangles;
 			}
 
-			// Assumes a playback mesh filter is set whenever the mesh is first built.
-			playbackMeshFilter.mesh = playbackMesh;
+			// Assigns the mesh to the playback mesh filter when one is set.
+			if (playbackMeshFilter != null)
+			{
+				playbackMeshFilter.mesh = playbackMesh;
+			}
 		}
 
 		if (physicsRecordingData != null && physicsRecordingData.duration == 0)
