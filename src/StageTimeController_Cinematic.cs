@@ -62,7 +62,7 @@ public class StageTimeController_Cinematic : IStageTimeController
         // Duration is distance over speed; 6 units at speed 2 takes 3s. If endTime equals the
         // start, diff and duration are 0 and the curve is evaluated with a non-number ratio.
         var duration = diff / data.speed;
-        playTime += Time.deltaTime * data.speed * InputManager.EditorHackTimeSpeed;
+        playTime += Time.deltaTime * InputManager.EditorHackTimeSpeed;
 
         var stageTimeDelta = diff * data.smoothing.Evaluate(Mathf.Clamp01(playTime / duration));
         // Caps curves that overshoot 1 so time never passes endTime; undershoot is not clamped.
