@@ -248,6 +248,9 @@ public class StageTimeManager : SingletonMonoBehaviour<StageTimeManager>, IPlayM
     }
 
     public static TimeData EditorGet(TimeType timeType) {
+        if (StageTimeManager.instance == null) {
+            return new ConcreteTimeData();
+        }
         return StageTimeManager.instance.time[(int)timeType];
     }
 }
