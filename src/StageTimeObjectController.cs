@@ -1101,6 +1101,10 @@ public class StageTimeObjectController : MonoBehaviour, IPlayModeBehaviour, IEdi
 			target = target.Previous;
 		}
 		
+		if (target.Current.direction == direction) {
+			return target;
+		}
+		
 		return default;
 	}
 }
