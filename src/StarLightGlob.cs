@@ -3,8 +3,7 @@ using UnityEngine;
 public class StarLightGlob : MonoBehaviour
 {
     /// <summary>
-    /// LanternJumper and LanternUnknown share value 2, so the animator cannot tell them apart and
-    /// value 3 is never produced.
+    /// LanternJumper and LanternUnknown have distinct values 2 and 3, so the animator can tell them apart.
     /// </summary>
     public enum LightHolder
     {
@@ -12,7 +11,7 @@ public class StarLightGlob : MonoBehaviour
         FlowerOpen = 0,
         LanternArina = 1,
         LanternJumper = 2,
-        LanternUnknown = 2,
+        LanternUnknown = 3,
         Lungus = 4,
         LightBridge = 5,
         Beacon = 6,
