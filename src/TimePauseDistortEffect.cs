@@ -224,10 +224,11 @@ public class TimePauseDistortEffect : MonoBehaviour
 			pauseAmountEep = num;
 			if (num > 0f)
 			{
-				// Writes into the serialized pauseData colour each frame; when fading out the
+				// Sets a copy of the pause-menu colour each frame; when fading out the
 				// gradient is read reversed so both gradients run from their start.
-				pauseData.colour = b4.Evaluate((!isPaused) ? (1f - num) : num);
-				a = TimeDistortData.Lerp(shaderMat, a, pauseData, num);
+				TimeDistortData menuData = pauseMenu;
+				menuData.colour = b4.Evaluate((!isPaused) ? (1f - num) : num);
+				a = TimeDistortData.Lerp(shaderMat, a, menuData, num);
 			}
 		}
 		// Shader time accumulates with the blended flow rate, so the animation slows, stops or

@@ -15,6 +15,7 @@ namespace Game.Tests {
             var fsm = Listener("GAME_PAUSED", "GAME_RESUMED");
             var effect = CameraController.instance.gameCamera.camera.GetComponent<TimePauseDistortEffect>();
             var pausePanel = Object.FindObjectOfType<PauseMenu>().pausePanel;
+            var timePause = effect.pauseData.colour;
 
             Press(Menu);
             Assert.True(GameStateManager.IsPaused);
@@ -34,6 +35,7 @@ namespace Game.Tests {
             Assert.False(options.panelsToShow[0].IsShowing);
             Assert.False(InputManager.IsInputBlocked());
             Assert.Equal(0f, effect.pauseAmountEep);
+            Assert.Equal(timePause, effect.pauseData.colour);   // the menu's look did not overwrite time-pause's
             Press(Menu);   // paused again: on the pause panel's first row
             Assert.Equal(options.button.gameObject, Selected);
             Assert.False(options.panelsToShow[0].IsShowing);
