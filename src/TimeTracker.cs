@@ -43,7 +43,7 @@ public struct TimeTracker
     {
         if ( state != State.PAUSED )
         {
-            currentTime = timeType.GetTime();
+            currentTime = GetTargetTime();
         }
         state = State.PAUSED;
     }
