@@ -29,13 +29,15 @@ public class UINamedSelectionColour : MonoBehaviour, IEditModeBehaviour {
 		UpdateColours();
 		SceneLightingController.OnSceneLightingChanged += UpdateColours;
 
-		Selectable.onSelectionChanged.AddListener(OnSelectionChanged);
+		if (Selectable != null)
+			Selectable.onSelectionChanged.AddListener(OnSelectionChanged);
 	}
 
 	void OnDestroy() {
 		SceneLightingController.OnSceneLightingChanged -= UpdateColours;
 
-		Selectable.onSelectionChanged.RemoveListener(OnSelectionChanged);
+		if (Selectable != null)
+			Selectable.onSelectionChanged.RemoveListener(OnSelectionChanged);
 	}
 
 	void OnSelectionChanged(ISelectableAccessor selectable, SelectionHelper.UISelectionState state) {
