@@ -94,8 +94,7 @@ public class CameraShot
 
 		public SnapShot ApplyCameraSettingsDelta(CameraSettings additiveCameraSettings, float multiplier)
 		{
-			CameraSettings cameraSettings = CameraSettings.AddWeighted(this.cameraSettings, additiveCameraSettings, multiplier);
-			return WithCameraSettings(cameraSettings);
+			return WithCameraSettings(CameraSettings.AddWeighted(this.cameraSettings, additiveCameraSettings, multiplier));
 		}
 
 		public static SnapShot Lerp(SnapShot a, SnapShot b, float ratio)
@@ -109,58 +108,53 @@ public class CameraShot
 		/// </summary>
 		public static SnapShot CircularLerp(SnapShot a, SnapShot b, float ratio, CameraSettings.CircularLerping lerpSettings)
 		{
-			Vector3 vector = Vector3.Lerp(a.yawTarget, b.yawTarget, ratio);
+			Vector3 yawPos = Vector3.Lerp(a.yawTarget, b.yawTarget, ratio);
 			// Flattened to the ground plane; if a focus sits directly under the yaw point this
 			// gives a zero vector for LookRotation.
-			Vector3 vector2 = MathUtils.WithY(vector - a.focus, 0f);
-			Vector3 vector3 = MathUtils.WithY(vector - b.focus, 0f);
-			Quaternion quaternion = Quaternion.LookRotation(vector2);
-			Quaternion quaternion2 = Quaternion.LookRotation(vector3);
-			Quaternion a2;
+			Vector3 offsetA = MathUtils.WithY(yawPos - a.focus, 0f);
+			Vector3 offsetB = MathUtils.WithY(yawPos - b.focus, 0f);
+			Quaternion rotationA = Quaternion.LookRotation(offsetA);
+			Quaternion rotationB = Quaternion.LookRotation(offsetB);
+			Quaternion rotation;
 			if (CameraControllerSettingsUtils.ForceForwards(lerpSettings))
 			{
-				Vector3 eulerAngles = quaternion.eulerAngles;
 				// Wraps the yaw into 0..360 before the forced-direction check.
-				float num = (eulerAngles.y + 360f) % 360f;
-				Vector3 eulerAngles2 = quaternion2.eulerAngles;
-				float num2 = (eulerAngles2.y + 360f) % 360f;
+				float startYaw = (rotationA.eulerAngles.y + 360f) % 360f;
+				float endYaw = (rotationB.eulerAngles.y + 360f) % 360f;
 				// Forcing forwards makes the end angle larger than the start, e.g. 350 to 10
 				// becomes -10 to 10, a 20-degree sweep.
-				if (num2 < num)
+				if (endYaw < startYaw)
 				{
-					num -= 360f;
+					startYaw -= 360f;
 				}
-				float num3 = Mathf.Lerp(num, num2, CameraControllerSettingsUtils.LerpRotation(lerpSettings, ratio));
-				a2 = Quaternion.Euler(0f, num3, 0f);
+				float yaw = Mathf.Lerp(startYaw, endYaw, CameraControllerSettingsUtils.LerpRotation(lerpSettings, ratio));
+				rotation = Quaternion.Euler(0f, yaw, 0f);
 			}
 			else if (CameraControllerSettingsUtils.ForceBackwards(lerpSettings))
 			{
-				Vector3 eulerAngles3 = quaternion.eulerAngles;
-				float num4 = (eulerAngles3.y + 360f) % 360f;
-				Vector3 eulerAngles4 = quaternion2.eulerAngles;
-				float num5 = (eulerAngles4.y + 360f) % 360f;
+				float startYaw = (rotationA.eulerAngles.y + 360f) % 360f;
+				float endYaw = (rotationB.eulerAngles.y + 360f) % 360f;
 				// Mirrors the forward case, e.g. 10 to 350 becomes 10 to -10, so the sweep goes
 				// the other way.
-				if (num5 > num4)
+				if (endYaw > startYaw)
 				{
-					num5 -= 360f;
+					endYaw -= 360f;
 				}
-				float num6 = Mathf.Lerp(num4, num5, CameraControllerSettingsUtils.LerpRotation(lerpSettings, ratio));
-				a2 = Quaternion.Euler(0f, num6, 0f);
+				float yaw = Mathf.Lerp(startYaw, endYaw, CameraControllerSettingsUtils.LerpRotation(lerpSettings, ratio));
+				rotation = Quaternion.Euler(0f, yaw, 0f);
 			}
 			else
 			{
-				a2 = Quaternion.Lerp(quaternion, quaternion2, CameraControllerSettingsUtils.LerpRotation(lerpSettings, ratio));
+				rotation = Quaternion.Lerp(rotationA, rotationB, CameraControllerSettingsUtils.LerpRotation(lerpSettings, ratio));
 			}
-			Vector3 vector4 = a2 * -Vector3.forward;
+			Vector3 focus = rotation * -Vector3.forward;
 			// Distance is blended on its own so the arc radius changes smoothly.
-			float num7 = Mathf.Lerp(vector2.magnitude, vector3.magnitude, ratio);
-			vector4 = vector + vector4.normalized * num7;
-			Vector3 focus = a.focus;
+			float distance = Mathf.Lerp(offsetA.magnitude, offsetB.magnitude, ratio);
+			focus = yawPos + focus.normalized * distance;
 			// Height uses its own curve from the settings, apart from the rotation.
-			vector4.y = Mathf.Lerp(focus.y, b.focus.y, CameraControllerSettingsUtils.LerpHeight(lerpSettings, ratio));
+			focus.y = Mathf.Lerp(a.focus.y, b.focus.y, CameraControllerSettingsUtils.LerpHeight(lerpSettings, ratio));
 			// The arc position becomes the focus; yawTarget is the straight blend.
-			return new SnapShot(CameraSettings.Lerp(a.cameraSettings, b.cameraSettings, ratio), vector, vector4, Vector3.Lerp(a.lookAt, b.lookAt, ratio), Mathf.Lerp(a.lookAtStrength, b.lookAtStrength, ratio));
+			return new SnapShot(CameraSettings.Lerp(a.cameraSettings, b.cameraSettings, ratio), yawPos, focus, Vector3.Lerp(a.lookAt, b.lookAt, ratio), Mathf.Lerp(a.lookAtStrength, b.lookAtStrength, ratio));
 		}
 	}
 
@@ -231,18 +225,18 @@ public class CameraShot
 		averagePos = Vector3.zero;
 		if (targets != null && targets.Length > 0)
 		{
-			float num = 0f;
+			float totalWeight = 0f;
 			for (int i = 0; i < targets.Length; i++)
 			{
 				if (targets[i].target != null)
 				{
-					num += targets[i].weight;
+					totalWeight += targets[i].weight;
 					averagePos += targets[i].target.position * targets[i].weight;
 				}
 			}
-			if (num > 0f)
+			if (totalWeight > 0f)
 			{
-				averagePos /= num;
+				averagePos /= totalWeight;
 				return true;
 			}
 		}
