@@ -6,14 +6,13 @@ public class CameraShotGroup
 {
 	public CameraShot GetCameraShot(string name)
 	{
-		CameraShot[] array = this.shots;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.shots.Length; i++)
 		{
 			// Returns the first match only, so duplicate names hide later shots; FixCameraNames
 			// removes duplicates.
-			if (array[i].name == name)
+			if (this.shots[i].name == name)
 			{
-				return array[i];
+				return this.shots[i];
 			}
 		}
 		return null;
@@ -38,7 +37,7 @@ public class CameraShotGroup
 
 	private string GetUnusedName()
 	{
-		string[] array = new string[]
+		string[] candidates = new string[]
 		{
 			"Alf",
 			"Brad",
@@ -49,21 +48,21 @@ public class CameraShotGroup
 			"Gary",
 			"Harry"
 		};
-		foreach (string text in array)
+		foreach (string candidate in candidates)
 		{
-			bool flag = false;
+			bool isUsed = false;
 			foreach (CameraShot cameraShot in this.shots)
 			{
 				// This is a substring test, so a shot named "Bradley" also marks "Brad" as used.
-				if (cameraShot != null && !string.IsNullOrEmpty(cameraShot.name) && cameraShot.name.Contains(text))
+				if (cameraShot != null && !string.IsNullOrEmpty(cameraShot.name) && cameraShot.name.Contains(candidate))
 				{
-					flag = true;
+					isUsed = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!isUsed)
 			{
-				return text;
+				return candidate;
 			}
 		}
 		// Once all eight names are taken it falls back to "Cam" plus the array length, which is
