@@ -83,12 +83,12 @@ public class TimelineCameraSnapshots : MonoBehaviour
 			// closes the blend segment.
 			if (this.keyFrames[i].time >= stageTime)
 			{
-				CameraShot cameraShot = this.GetCameraShot(this.keyFrames, i - 1);
-				CameraShot cameraShot2 = this.GetCameraShot(this.keyFrames, i);
+				CameraShot startShot = this.GetCameraShot(this.keyFrames, i - 1);
+				CameraShot endShot = this.GetCameraShot(this.keyFrames, i);
 				// This is the position within the segment: keys at 2 and 4 with the time at 3 give
 				// 0.5, which blends both shots equally.
-				float num = Mathf.Clamp01(new FloatRange(this.keyFrames[i - 1].time, this.keyFrames[i].time).GetParam(stageTime));
-				return CameraShot.SnapShot.Lerp(cameraShot.GetSnapshot(), cameraShot2.GetSnapshot(), Mathf.Clamp01(num));
+				float ratio = Mathf.Clamp01(new FloatRange(this.keyFrames[i - 1].time, this.keyFrames[i].time).GetParam(stageTime));
+				return CameraShot.SnapShot.Lerp(startShot.GetSnapshot(), endShot.GetSnapshot(), Mathf.Clamp01(ratio));
 			}
 		}
 		// Once the time passes the last keyframe, that keyframe's shot is held without blending.
@@ -111,36 +111,35 @@ public class TimelineCameraSnapshots : MonoBehaviour
 		{
 			if (this.keyFrames[i].time >= time)
 			{
-				float num = 0f;
-				float num2 = Mathf.Clamp01(new FloatRange(this.keyFrames[i - 1].time, this.keyFrames[i].time).GetParam(time));
-				CameraShot cameraShot = this.GetCameraShot(this.keyFrames, i - 1);
-				CameraShot cameraShot2 = this.GetCameraShot(this.keyFrames, i);
-				if (cameraShot == null || cameraShot2 == null)
+				float weight = 0f;
+				float ratio = Mathf.Clamp01(new FloatRange(this.keyFrames[i - 1].time, this.keyFrames[i].time).GetParam(time));
+				CameraShot startShot = this.GetCameraShot(this.keyFrames, i - 1);
+				CameraShot endShot = this.GetCameraShot(this.keyFrames, i);
+				if (startShot == null || endShot == null)
 				{
 					return 0f;
 				}
-				if (cameraShot.uniqueID == uniqueID)
+				if (startShot.uniqueID == uniqueID)
 				{
 					// When both ends use the same shot the two parts add up, so the weight is 1.
-					num += 1f - num2;
+					weight += 1f - ratio;
 				}
-				if (cameraShot2.uniqueID == uniqueID)
+				if (endShot.uniqueID == uniqueID)
 				{
-					num += num2;
+					weight += ratio;
 				}
-				return num;
+				return weight;
 			}
 		}
-		TimelineCameraSnapshots.SnapshotKeyFrame snapshotKeyFrame = ListUtils.Last<TimelineCameraSnapshots.SnapshotKeyFrame>(this.keyFrames);
 		// After the last keyframe the weight is 1 only for that keyframe's shot.
-		return (snapshotKeyFrame.snapShotKey == uniqueID && ListUtils.Last<TimelineCameraSnapshots.SnapshotKeyFrame>(this.keyFrames).time <= time) ? 1f : 0f;
+		return (ListUtils.Last<TimelineCameraSnapshots.SnapshotKeyFrame>(this.keyFrames).snapShotKey == uniqueID && ListUtils.Last<TimelineCameraSnapshots.SnapshotKeyFrame>(this.keyFrames).time <= time) ? 1f : 0f;
 	}
 
 	public void LoadDefaults()
 	{
-		CameraShot[] array = SingletonScriptableObject<GlobalCameraControllerSettings>.instance.CreateDefaults();
+		CameraShot[] defaults = SingletonScriptableObject<GlobalCameraControllerSettings>.instance.CreateDefaults();
 		List<CameraShot> list = ListUtils.ToList<CameraShot>(this.shots.shots);
-		foreach (CameraShot shot in array)
+		foreach (CameraShot shot in defaults)
 		{
 			// Defaults are matched by name without regard to case, so existing shots are kept and
 			// only the missing names are added.
