@@ -73,10 +73,10 @@ public class SetCameraWeights : MonoBehaviour
 				}
 				else if (!Application.isPlaying)
 				{
-					CameraShotData cameraShotData2 = SetCameraWeights.FindCameraInScene(this.cameras[j].name);
-					if (cameraShotData2 != null)
+					CameraShotData cameraShotData = SetCameraWeights.FindCameraInScene(this.cameras[j].name);
+					if (cameraShotData != null)
 					{
-						this.cameras[j].weight = cameraShotData2.weight;
+						this.cameras[j].weight = cameraShotData.weight;
 					}
 				}
 			}
@@ -94,13 +94,13 @@ public class SetCameraWeights : MonoBehaviour
 			}
 			SetCameraWeights.shotMap.Remove(name);
 		}
-		List<CameraShotData> allObjectsOfTypeInAllScenes = GameObjectUtils.GetAllObjectsOfTypeInAllScenes<CameraShotData>();
-		for (int i = 0; i < allObjectsOfTypeInAllScenes.Count; i++)
+		List<CameraShotData> allShots = GameObjectUtils.GetAllObjectsOfTypeInAllScenes<CameraShotData>();
+		for (int i = 0; i < allShots.Count; i++)
 		{
 			// If several shots share a name, the last one found is cached.
-			if (allObjectsOfTypeInAllScenes[i].name == name)
+			if (allShots[i].name == name)
 			{
-				SetCameraWeights.shotMap[name] = allObjectsOfTypeInAllScenes[i];
+				SetCameraWeights.shotMap[name] = allShots[i];
 			}
 		}
 		CameraShotData found;
