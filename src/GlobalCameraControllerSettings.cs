@@ -17,12 +17,12 @@ public class GlobalCameraControllerSettings : SingletonScriptableObject<GlobalCa
 	/// </summary>
 	public CameraShot[] CreateDefaults()
 	{
-		CameraShot[] array = new CameraShot[this.shots.Length];
-		for (int i = 0; i < array.Length; i++)
+		CameraShot[] defaults = new CameraShot[this.shots.Length];
+		for (int i = 0; i < defaults.Length; i++)
 		{
-			array[i] = this.SetupShot(this.shots[i]);
+			defaults[i] = this.SetupShot(this.shots[i]);
 		}
-		return array;
+		return defaults;
 	}
 
 	private CameraShot SetupShot(GlobalCameraControllerSettings.ShotInfo shotInfo)
@@ -38,7 +38,7 @@ public class GlobalCameraControllerSettings : SingletonScriptableObject<GlobalCa
 		List<CameraShot.CameraTarget> list = new List<CameraShot.CameraTarget>();
 		// The remaining weight starts at 1: a hero weight of 0.3 leaves 0.7 for the created
 		// tracking target.
-		float num = 1f;
+		float remainingWeight = 1f;
 		// The slider keeps this at 0 or more, so the hero target is added whenever a character
 		// with a CameraTargetWeight is found.
 		if (shotInfo.heroCameraWeight >= 0f)
@@ -53,20 +53,20 @@ public class GlobalCameraControllerSettings : SingletonScriptableObject<GlobalCa
 				});
 				// The hero weight is subtracted only when a hero target was added, so without one
 				// the tracking target receives the full 1.
-				num -= shotInfo.heroCameraWeight;
+				remainingWeight -= shotInfo.heroCameraWeight;
 			}
 		}
 		if (!string.IsNullOrEmpty(shotInfo.createTrackingWeight))
 		{
 			// Creates the named object and its CameraTargetWeight when they are missing, so
 			// building defaults can change the scene.
-			CameraTargetWeight orAddComponent = GameObjectUtils.GetOrAddComponent<CameraTargetWeight>(GameObjectUtils.FindOrCreateHeirarchy(shotInfo.createTrackingWeight).gameObject);
+			CameraTargetWeight trackingWeight = GameObjectUtils.GetOrAddComponent<CameraTargetWeight>(GameObjectUtils.FindOrCreateHeirarchy(shotInfo.createTrackingWeight).gameObject);
 			list.Add(new CameraShot.CameraTarget
 			{
-				_target = orAddComponent,
-				_weight = num
+				_target = trackingWeight,
+				_weight = remainingWeight
 			});
-			num = 0f;
+			remainingWeight = 0f;
 		}
 		cameraShot.trackingPositions = list.ToArray();
 		return cameraShot;
@@ -78,10 +78,10 @@ public class GlobalCameraControllerSettings : SingletonScriptableObject<GlobalCa
 		// the whole scene on every call.
 		foreach (Character character in UnityEngine.Object.FindObjectsOfType<Character>())
 		{
-			CameraTargetWeight componentInChildren = character.GetComponentInChildren<CameraTargetWeight>();
-			if (componentInChildren != null)
+			CameraTargetWeight targetWeight = character.GetComponentInChildren<CameraTargetWeight>();
+			if (targetWeight != null)
 			{
-				return componentInChildren;
+				return targetWeight;
 			}
 		}
 		return null;
