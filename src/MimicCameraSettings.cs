@@ -9,27 +9,27 @@ public class MimicCameraSettings : MonoBehaviour
 		{
 			return;
 		}
-		Camera component = base.GetComponent<Camera>();
-		if (component == null)
+		Camera cam = base.GetComponent<Camera>();
+		if (cam == null)
 		{
 			return;
 		}
 		// The lens value is copied only for the active projection mode, so the other one stays as
 		// it was.
-		component.orthographic = this.target.orthographic;
+		cam.orthographic = this.target.orthographic;
 		if (this.target.orthographic)
 		{
-			component.orthographicSize = this.target.orthographicSize;
+			cam.orthographicSize = this.target.orthographicSize;
 		}
 		else
 		{
-			component.fieldOfView = this.target.fieldOfView;
+			cam.fieldOfView = this.target.fieldOfView;
 		}
 		// When clip planes are ignored, this camera keeps its own near and far planes.
 		if (!this.ignoreClip)
 		{
-			component.nearClipPlane = this.target.nearClipPlane;
-			component.farClipPlane = this.target.farClipPlane;
+			cam.nearClipPlane = this.target.nearClipPlane;
+			cam.farClipPlane = this.target.farClipPlane;
 		}
 	}
 
