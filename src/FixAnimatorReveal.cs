@@ -11,8 +11,7 @@ public class FixAnimatorReveal : MonoBehaviour
 	{
 		if (triggerToFix != null && triggerToFix.transform.parent != null)
 		{
-			Animator component = triggerToFix.transform.parent.GetComponent<Animator>();
-			triggerToFix.animator = component;
+			triggerToFix.animator = triggerToFix.transform.parent.GetComponent<Animator>();
 		}
 	}
 }
