@@ -169,11 +169,11 @@ public class TimePauseDistortEffect : MonoBehaviour
 	/// </summary>
 	private TimeDistortData TripleBlend(TimeDistortData baseData, float weight, AnimationCurve curve, TimeDistortData A, TimeDistortData B)
 	{
-		float num = curve.Evaluate(weight);
-		if (num > 0f)
+		float amount = curve.Evaluate(weight);
+		if (amount > 0f)
 		{
-			TimeDistortData b = ((!(weight > 0f)) ? B : A);
-			return TimeDistortData.Lerp(shaderMat, baseData, b, num);
+			TimeDistortData target = ((!(weight > 0f)) ? B : A);
+			return TimeDistortData.Lerp(shaderMat, baseData, target, amount);
 		}
 		return baseData;
 	}
@@ -184,57 +184,57 @@ public class TimePauseDistortEffect : MonoBehaviour
 	/// </summary>
 	private void UpdateMaterialBlend()
 	{
-		TimeDistortData a = offData;
-		TimeDistortData b = pauseData;
-		TimeDistortData b2 = timeForwards;
-		TimeDistortData b3 = timeBackwards;
+		TimeDistortData blended = offData;
+		TimeDistortData pausedData = pauseData;
+		TimeDistortData forwardsData = timeForwards;
+		TimeDistortData backwardsData = timeBackwards;
 		_lerpOnOffDuration = lerpOnOffDuration;
 		// A time-speed hack above 1 swaps in the speedrun set and a shorter on/off fade.
 		if (InputManager.EditorHackTimeSpeed > 1f)
 		{
-			b = speedPauseData;
-			b2 = speedTimeForwards;
-			b3 = speedTimeBackwards;
+			pausedData = speedPauseData;
+			forwardsData = speedTimeForwards;
+			backwardsData = speedTimeBackwards;
 			_lerpOnOffDuration = speedRunLerpDuration;
 		}
 		if (effectStrength > 0f)
 		{
-			TimeDistortData a2 = TripleBlend(b, timeSpeed, timeBlendingCurve, b2, b3);
-			a2 = TripleBlend(a2, blockPower, blockBlendingCurve, blockedForwards, blockedBackwards);
-			a = TimeDistortData.Lerp(shaderMat, a, a2, effectStrength);
+			TimeDistortData timeData = TripleBlend(pausedData, timeSpeed, timeBlendingCurve, forwardsData, backwardsData);
+			timeData = TripleBlend(timeData, blockPower, blockBlendingCurve, blockedForwards, blockedBackwards);
+			blended = TimeDistortData.Lerp(shaderMat, blended, timeData, effectStrength);
 		}
 		// The pause timer counts up while paused and down after unpause, so the pause look fades
 		// in and out over gamePauseMenuTime.
 		if (isPaused || pauseMenuTimer > 0f)
 		{
-			Gradient b4;
-			float num;
+			Gradient fogGradient;
+			float pauseAmount;
 			if (isPaused)
 			{
 				pauseMenuTimer += Time.deltaTime;
-				b4 = gamePauseMenuFogColourOn;
-				num = Mathf.Clamp01(pauseMenuTimer / gamePauseMenuTime);
+				fogGradient = gamePauseMenuFogColourOn;
+				pauseAmount = Mathf.Clamp01(pauseMenuTimer / gamePauseMenuTime);
 			}
 			else
 			{
 				pauseMenuTimer -= Time.deltaTime;
-				b4 = gamePauseMenuFogColourOff;
-				num = Mathf.Clamp01(pauseMenuTimer / gamePauseMenuTime);
+				fogGradient = gamePauseMenuFogColourOff;
+				pauseAmount = Mathf.Clamp01(pauseMenuTimer / gamePauseMenuTime);
 			}
-			pauseAmountEep = num;
-			if (num > 0f)
+			pauseAmountEep = pauseAmount;
+			if (pauseAmount > 0f)
 			{
 				// Sets a copy of the pause-menu colour each frame; when fading out the
 				// gradient is read reversed so both gradients run from their start.
 				TimeDistortData menuData = pauseMenu;
-				menuData.colour = b4.Evaluate((!isPaused) ? (1f - num) : num);
-				a = TimeDistortData.Lerp(shaderMat, a, menuData, num);
+				menuData.colour = fogGradient.Evaluate((!isPaused) ? (1f - pauseAmount) : pauseAmount);
+				blended = TimeDistortData.Lerp(shaderMat, blended, menuData, pauseAmount);
 			}
 		}
 		// Shader time accumulates with the blended flow rate, so the animation slows, stops or
 		// reverses smoothly instead of jumping.
-		shaderTime += a.timeFlow * Time.deltaTime;
-		shaderMat.SetColor("_DepthColor", a.colour + InteractionAddColour * interactionPower);
+		shaderTime += blended.timeFlow * Time.deltaTime;
+		shaderMat.SetColor("_DepthColor", blended.colour + InteractionAddColour * interactionPower);
 		shaderMat.SetFloat("_ShaderTime", shaderTime);
 		if (interactionCameraDelta != null)
 		{
@@ -312,38 +312,38 @@ public class TimePauseDistortEffect : MonoBehaviour
 	private float GetTimeSpeed()
 	{
 		float deltaTime = StageTimeManager.GetDeltaTime(stageTimeType);
-		float num = 1f;
+		float speedMultiplier = 1f;
 		if (GardenInputManager.instance != null)
 		{
-			num = GardenInputManager.instance.GetActiveSpeedMultiplier();
+			speedMultiplier = GardenInputManager.instance.GetActiveSpeedMultiplier();
 		}
 		if (deltaTime > 0f)
 		{
-			float num2 = SingletonScriptableObject<GlobalGameSettings>.instance.forwardInputSpeed * Time.deltaTime * num;
-			return Mathf.Clamp01(deltaTime / num2);
+			float fullSpeedDelta = SingletonScriptableObject<GlobalGameSettings>.instance.forwardInputSpeed * Time.deltaTime * speedMultiplier;
+			return Mathf.Clamp01(deltaTime / fullSpeedDelta);
 		}
 		if (deltaTime < 0f)
 		{
-			float num3 = SingletonScriptableObject<GlobalGameSettings>.instance.backInputSpeed * Time.deltaTime * num;
-			return Mathf.Clamp(deltaTime / num3, -1f, 0f);
+			float fullSpeedDelta = SingletonScriptableObject<GlobalGameSettings>.instance.backInputSpeed * Time.deltaTime * speedMultiplier;
+			return Mathf.Clamp(deltaTime / fullSpeedDelta, -1f, 0f);
 		}
 		return 0f;
 	}
 
 	private float GetBlockPower()
 	{
-		float num = 0f;
+		float blockRatio = 0f;
 		if (SingletonMonoBehaviour<StageTimeBlockers>.instance != null)
 		{
-			num = SingletonMonoBehaviour<StageTimeBlockers>.instance.GetForwardsBlockRatio(stageTimeType, TimeTypeUtils.GetTime(stageTimeType));
+			blockRatio = SingletonMonoBehaviour<StageTimeBlockers>.instance.GetForwardsBlockRatio(stageTimeType, TimeTypeUtils.GetTime(stageTimeType));
 			// Forward blocking wins; backwards blocking is checked only when there is none, and
 			// returned negative.
-			if (num == 0f)
+			if (blockRatio == 0f)
 			{
-				num = 0f - SingletonMonoBehaviour<StageTimeBlockers>.instance.GetBackwardsBlockRatio(stageTimeType, TimeTypeUtils.GetTime(stageTimeType));
+				blockRatio = 0f - SingletonMonoBehaviour<StageTimeBlockers>.instance.GetBackwardsBlockRatio(stageTimeType, TimeTypeUtils.GetTime(stageTimeType));
 			}
 		}
-		return num;
+		return blockRatio;
 	}
 
 	private void AltTimeManager_OnEnabledGlitchTime()
