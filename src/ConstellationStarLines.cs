@@ -204,40 +204,38 @@ public class ConstellationStarLines : MonoBehaviour
 	{
 		for (int i = 0; i < stars.Length; i++)
 		{
-			TransformPositionPair transformPositionPair = stars[i];
-			transformPositionPair.UpdatePosition(GetCurveValue(value, stars[i].randomSeed));
-			Animator component = (transformPositionPair.star != null) ? transformPositionPair.star.GetComponent<Animator>() : null;
-			if (component != null)
+			TransformPositionPair starPair = stars[i];
+			starPair.UpdatePosition(GetCurveValue(value, stars[i].randomSeed));
+			Animator animator = (starPair.star != null) ? starPair.star.GetComponent<Animator>() : null;
+			if (animator != null)
 			{
 				// Outside play mode the Animator may not be bound yet, and setting parameters
 				// needs a rebind first.
-				if (!Application.isPlaying && (!component.isInitialized || !component.hasBoundPlayables))
+				if (!Application.isPlaying && (!animator.isInitialized || !animator.hasBoundPlayables))
 				{
-					component.Rebind();
+					animator.Rebind();
 				}
 				// With the default threshold 0.1 and lerpMaterialValue 1, a star with activation
 				// seed 0.2 or more turns on; at lerpMaterialValue 0.25 it needs a seed above 0.4.
-				component.SetBool("Activated", lerpMaterialValue * stars[i].randomSeed_Activate > starActivateMaterialValue);
-				component.SetBool("Hide", hideStars);
+				animator.SetBool("Activated", lerpMaterialValue * stars[i].randomSeed_Activate > starActivateMaterialValue);
+				animator.SetBool("Hide", hideStars);
 			}
 		}
 	}
 
 	private void RedrawLines()
 	{
-		LinePair[] array = pairs;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < pairs.Length; i++)
 		{
-			LinePair linePair = array[i];
+			LinePair linePair = pairs[i];
 			if (linePair.renderer != null)
 			{
-				ScreenSpaceLines component = linePair.renderer.GetComponent<ScreenSpaceLines>();
-				float num = component.lerpMaterialValue;
+				ScreenSpaceLines screenSpaceLines = linePair.renderer.GetComponent<ScreenSpaceLines>();
 				// Writes only when the value changed, so line components are not touched every
 				// frame.
-				if (!MathUtils.Almost(num, lerpMaterialValue, float.Epsilon))
+				if (!MathUtils.Almost(screenSpaceLines.lerpMaterialValue, lerpMaterialValue, float.Epsilon))
 				{
-					component.lerpMaterialValue = lerpMaterialValue;
+					screenSpaceLines.lerpMaterialValue = lerpMaterialValue;
 				}
 				linePair.UpdateLines();
 			}
