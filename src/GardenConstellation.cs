@@ -160,12 +160,12 @@ public class GardenConstellation : SingletonMonoBehaviour<GardenConstellation>
 	{
 		// Reports progress as a fraction of the full hold: 0.5s held of a 2s hold gives 0.25. With
 		// no hold duration set, the raw seconds are passed on.
-		float param = holdDuration;
+		float progress = holdDuration;
 		if (button.holdDuration > 0f)
 		{
-			param /= button.holdDuration;
+			progress /= button.holdDuration;
 		}
-		GardenConstellation.OnSnapshotResolutionChanged.CallSafe(param);
+		GardenConstellation.OnSnapshotResolutionChanged.CallSafe(progress);
 	}
 
 	private bool IsInSnapshot()
@@ -224,8 +224,8 @@ public class GardenConstellation : SingletonMonoBehaviour<GardenConstellation>
 			}
 			else
 			{
-				float num = SingletonMonoBehaviour<LetterboxHelper>.instance.DoDemoFadeToBlack();
-				this.DoAfterDelay(num, delegate
+				float delay = SingletonMonoBehaviour<LetterboxHelper>.instance.DoDemoFadeToBlack();
+				this.DoAfterDelay(delay, delegate
 				{
 					GameLoadingScreen.DemoLoadGarden(nextGarden);
 				});
