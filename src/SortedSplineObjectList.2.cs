@@ -32,13 +32,12 @@ public class SortedSplineObjectList<T> : IEnumerable<T>, IEnumerable where T : S
 	{
 		for (int i = 0; i < list.Count; i++)
 		{
-			T t = list[i];
-			if (t.splineOffset > offset)
+			if (list[i].splineOffset > offset)
 			{
 				return list[i];
 			}
 		}
-		return (T)null;
+		return null;
 	}
 
 	/// <summary>
@@ -49,17 +48,15 @@ public class SortedSplineObjectList<T> : IEnumerable<T>, IEnumerable where T : S
 	{
 		if (list.Count == 0)
 		{
-			return (T)null;
+			return null;
 		}
-		T t = list[0];
-		if (t.splineOffset > offset)
+		if (list[0].splineOffset > offset)
 		{
-			return (T)null;
+			return null;
 		}
 		for (int i = 1; i < list.Count; i++)
 		{
-			T t2 = list[i];
-			if (t2.splineOffset > offset)
+			if (list[i].splineOffset > offset)
 			{
 				return list[i - 1];
 			}
@@ -107,10 +104,10 @@ public class SortedSplineObjectList<T> : IEnumerable<T>, IEnumerable where T : S
 	/// </summary>
 	public static int ComparisonFunc(T x, T y)
 	{
-		int num = x.splinePosition.CompareTo(y.splinePosition);
-		if (num != 0)
+		int positionOrder = x.splinePosition.CompareTo(y.splinePosition);
+		if (positionOrder != 0)
 		{
-			return num;
+			return positionOrder;
 		}
 		if (x.transform.parent == y.transform.parent)
 		{
@@ -135,8 +132,7 @@ public class SortedSplineObjectList<T> : IEnumerable<T>, IEnumerable where T : S
 	{
 		for (int i = 0; i < list.Count; i++)
 		{
-			T t = list[i];
-			if (t.splinePosition.offset > offset)
+			if (list[i].splinePosition.offset > offset)
 			{
 				return i;
 			}
