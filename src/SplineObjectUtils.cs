@@ -100,45 +100,45 @@ public static class SplineObjectUtils
 	/// </summary>
 	public static List<T> GetAllOnSpline<T>(Spline spline) where T : SplineObject
 	{
-		List<T> list = new List<T>();
+		List<T> onSpline = new List<T>();
 		if (spline != null)
 		{
-			T[] array = UnityEngine.Object.FindObjectsOfType<T>();
-			for (int i = 0; i < array.Length; i++)
+			T[] allObjects = UnityEngine.Object.FindObjectsOfType<T>();
+			for (int i = 0; i < allObjects.Length; i++)
 			{
-				T item = array[i];
-				if (item.spline == spline)
+				T splineObject = allObjects[i];
+				if (splineObject.spline == spline)
 				{
-					list.Add(item);
+					onSpline.Add(splineObject);
 				}
 			}
 		}
-		list.Sort(SplineObjectUtils.CompareSplinePositions<T>);
-		return list;
+		onSpline.Sort(SplineObjectUtils.CompareSplinePositions<T>);
+		return onSpline;
 	}
 
 	public static T GetPreviousOnSpline<T>(T splineObject) where T : SplineObject
 	{
 		List<T> allOnSpline = SplineObjectUtils.GetAllOnSpline<T>(splineObject.spline);
-		int num = allOnSpline.IndexOf(splineObject);
+		int index = allOnSpline.IndexOf(splineObject);
 		// The first item, or one not on the list, has no predecessor and gives null.
-		if (1 <= num && num < allOnSpline.Count)
+		if (1 <= index && index < allOnSpline.Count)
 		{
-			return allOnSpline[num - 1];
+			return allOnSpline[index - 1];
 		}
-		return (T)null;
+		return null;
 	}
 
 	public static T GetNextOnSpline<T>(T splineObject) where T : SplineObject
 	{
 		List<T> allOnSpline = SplineObjectUtils.GetAllOnSpline<T>(splineObject.spline);
-		int num = allOnSpline.IndexOf(splineObject);
+		int index = allOnSpline.IndexOf(splineObject);
 		// The last item, or one not on the list, has no successor and gives null.
-		if (0 <= num && num + 1 < allOnSpline.Count)
+		if (0 <= index && index + 1 < allOnSpline.Count)
 		{
-			return allOnSpline[num + 1];
+			return allOnSpline[index + 1];
 		}
-		return (T)null;
+		return null;
 	}
 
 	private static int CompareSplinePositions<T>(T x, T y) where T : SplineObject
