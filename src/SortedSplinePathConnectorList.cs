@@ -91,13 +91,13 @@ public class SortedSplinePathConnectorList : IEnumerable<SplinePathConnector>, I
 	/// </summary>
 	public int CompareFunc(SplinePathConnector a, SplinePathConnector b)
 	{
-		bool flag = a != null && a.splineNode != null && a.splineNode.IsOnSpline(spline);
-		bool flag2 = b != null && b.splineNode != null && b.splineNode.IsOnSpline(spline);
-		if (flag && flag2)
+		bool aOnSpline = a != null && a.splineNode != null && a.splineNode.IsOnSpline(spline);
+		bool bOnSpline = b != null && b.splineNode != null && b.splineNode.IsOnSpline(spline);
+		if (aOnSpline && bOnSpline)
 		{
 			return a.splineNode.GetSplinePosition(spline).CompareTo(b.splineNode.GetSplinePosition(spline));
 		}
-		return flag.CompareTo(flag2);
+		return aOnSpline.CompareTo(bOnSpline);
 	}
 
 	public IEnumerator<SplinePathConnector> GetEnumerator()
