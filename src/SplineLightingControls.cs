@@ -128,12 +128,12 @@ public class SplineLightingControls : MonoBehaviour
 
 	private float CalcRatio(SplinePosition a, SplinePosition b, SplinePosition pos)
 	{
-		float num = b.offset - a.offset;
+		float span = b.offset - a.offset;
 		float result = 0f;
 		// Two points at the same offset give a ratio of 0, avoiding division by zero.
-		if (num > 0f)
+		if (span > 0f)
 		{
-			result = Mathf.Clamp01((pos.offset - a.offset) / num);
+			result = Mathf.Clamp01((pos.offset - a.offset) / span);
 		}
 		return result;
 	}
