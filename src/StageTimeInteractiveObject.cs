@@ -110,8 +110,8 @@ public class StageTimeInteractiveObject : InteractiveObject, IEditModeBehaviour
 		{
 			Spline defaultSpline = this.node.GetDefaultSpline();
 			float posInSpline = this.node.Parameters[defaultSpline].PosInSpline;
-			float num = defaultSpline.InverseLength * size;
-			return new SplineParamRange(defaultSpline, posInSpline - num, posInSpline + num);
+			float paramSize = defaultSpline.InverseLength * size;
+			return new SplineParamRange(defaultSpline, posInSpline - paramSize, posInSpline + paramSize);
 		}
 
 		public SplineNode node;
