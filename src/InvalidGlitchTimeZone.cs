@@ -37,14 +37,14 @@ public class InvalidGlitchTimeZone : MonoBehaviour, IEditModeBehaviour
 
 	private void AltTimeManager_OnDisabledGlitchTime(float glitchTime, ref float fixTime)
 	{
-		float num;
-		if (this.CheckFudgePosition(out num))
+		float fudgeOffset;
+		if (this.CheckFudgePosition(out fudgeOffset))
 		{
-			float num2 = this.controller.CalculateStageTimeAtSplinePosition(this.position.splinePosition.WithOffset(num));
+			float stageTime = this.controller.CalculateStageTimeAtSplinePosition(this.position.splinePosition.WithOffset(fudgeOffset));
 			// A stage time of zero or less is not applied, leaving fixTime as it was.
-			if (num2 > 0f)
+			if (stageTime > 0f)
 			{
-				fixTime = num2;
+				fixTime = stageTime;
 			}
 		}
 	}
