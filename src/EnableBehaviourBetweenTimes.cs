@@ -15,11 +15,11 @@ public class EnableBehaviourBetweenTimes : MonoBehaviour
 	{
 		if (startTime != null)
 		{
-			float num = startTime.CalculateStageTime();
-			float num2 = num + duration;
+			float start = startTime.CalculateStageTime();
+			float end = start + duration;
 			float time = TimeTypeUtils.GetTime(timeType);
 			// Both ends are inclusive, e.g. start 5 and duration 2 enables it for 5 <= t <= 7.
-			componentToEnable.enabled = num <= time && time <= num2;
+			componentToEnable.enabled = start <= time && time <= end;
 		}
 	}
 }
