@@ -61,8 +61,8 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				// The soft span is pushed past the block point along the block direction, e.g.
 				// block at 10, soft 0.5, backwards gives roughly 9.5 if the multiplier is -1.
-				float num = softBlockTime * DirectionUtils.MultiplierValue(blockDir);
-				StageTimeBlockers.CreateTimeBlockInScene(blockID.Value, base.Fsm.GameObject, timeType, blockDir, GetTimeOfBlock() + num, softBlockTime);
+				float softSpan = softBlockTime * DirectionUtils.MultiplierValue(blockDir);
+				StageTimeBlockers.CreateTimeBlockInScene(blockID.Value, base.Fsm.GameObject, timeType, blockDir, GetTimeOfBlock() + softSpan, softBlockTime);
 			}
 			else
 			{
