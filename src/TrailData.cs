@@ -29,14 +29,14 @@ public class TrailData
 	{
 		// Guesses a start index assuming evenly spaced keys, stepping back four to absorb uneven
 		// spacing.
-		int num = Mathf.Max(0, Mathf.FloorToInt(Count * time / duration) - 4);
-		for (int i = num; i < _keys.Length - 1; i++)
+		int startIndex = Mathf.Max(0, Mathf.FloorToInt(Count * time / duration) - 4);
+		for (int i = startIndex; i < _keys.Length - 1; i++)
 		{
 			if (time < _keys[i + 1])
 			{
-				float num2 = _keys[i + 1] - _keys[i];
-				float t = (time - _keys[i]) / num2;
-				return Vector3.Lerp(_points[i], _points[i + 1], t);
+				float keyInterval = _keys[i + 1] - _keys[i];
+				float fraction = (time - _keys[i]) / keyInterval;
+				return Vector3.Lerp(_points[i], _points[i + 1], fraction);
 			}
 		}
 		return _points[_points.Length - 1];
