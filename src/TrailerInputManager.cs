@@ -31,25 +31,25 @@ public class TrailerInputManager : InputManager, IStageTimeController
 		// Negative input scales by inputSpeedUp.from, positive by .to; with the defaults, input
 		// -0.5 gives 0.5 * -5 = -2.5 stage seconds per second.
 		float moveTimeInput = SingletonMonoBehaviour<RewiredInput>.instance.GetMoveTimeInput() * InputManager.EditorHackTimeSpeed;
-		float num = Mathf.Abs(moveTimeInput) * ((!(moveTimeInput < 0f)) ? inputSpeedUp.to : inputSpeedUp.from);
-		// flag is true when there is no meaningful input, meaning auto-play.
-		bool flag = MathUtils.Almost(num, 0f, 1E-05f);
-		if (flag)
+		float timeSpeed = Mathf.Abs(moveTimeInput) * ((!(moveTimeInput < 0f)) ? inputSpeedUp.to : inputSpeedUp.from);
+		// isAutoPlay is true when there is no meaningful input, meaning auto-play.
+		bool isAutoPlay = MathUtils.Almost(timeSpeed, 0f, 1E-05f);
+		if (isAutoPlay)
 		{
-			num = playbackSpeed;
+			timeSpeed = playbackSpeed;
 		}
-		float newStageTime = stageTimeLimits.ClampValue(currentStageTime + num * Time.deltaTime);
+		float newStageTime = stageTimeLimits.ClampValue(currentStageTime + timeSpeed * Time.deltaTime);
 		// Events fire only on transitions: the first auto-play frame after scrubbing, or the first
 		// scrubbed frame after auto-play.
-		if (flag && !wasAutoPlay)
+		if (isAutoPlay && !wasAutoPlay)
 		{
 			EventExtensions.CallSafe(TrailerInputManager.OnStageTimeManuallyChanged, newStageTime);
 		}
-		else if (!flag && wasAutoPlay)
+		else if (!isAutoPlay && wasAutoPlay)
 		{
 			EventExtensions.CallSafe(TrailerInputManager.OnStageTimeStartManualControl, newStageTime);
 		}
-		wasAutoPlay = flag;
+		wasAutoPlay = isAutoPlay;
 		return newStageTime;
 	}
 
