@@ -28,12 +28,12 @@ public class ScrollbarGardenInput : MonoBehaviour
 		}
 		else
 		{
-			float num = this.scrollArea.horizontalNormalizedPosition - this.VALUE;
+			float positionDelta = this.scrollArea.horizontalNormalizedPosition - this.VALUE;
 			this.VALUE = this.scrollArea.horizontalNormalizedPosition;
 			// Per-second position change, clamped to [-1, 1]; e.g. 0.01 per frame at 60 fps gives
 			// 0.6.
-			RewiredInput.magicInput =  Mathf.Clamp(unitsPerFrame*(num / Time.deltaTime),-1,1);
-            funTime.x = unitsPerFrame*(num / Time.deltaTime);
+			RewiredInput.magicInput =  Mathf.Clamp(unitsPerFrame*(positionDelta / Time.deltaTime),-1,1);
+            funTime.x = unitsPerFrame*(positionDelta / Time.deltaTime);
             funTime.y = RewiredInput.magicInput;
 		}
 	}
