@@ -65,13 +65,13 @@ public class VelocityMaterialOffset : MonoBehaviour
 		}
 		// This equals 100 times deltaTime, and with the 0.01 factor below the offset step is
 		// velocity times deltaTime, i.e. distance moved.
-		float num = 100f / (1f / Time.deltaTime);
+		float scaledDeltaTime = 100f / (1f / Time.deltaTime);
 		velocity = (trackedTransform.position - previous).magnitude / Time.deltaTime;
 		// Renderer.material creates a per-renderer material instance on first use, so other
 		// renderers are not scrolled.
 		Vector2 textureOffset = _renderer.material.GetTextureOffset(textureName);
-		float x = _renderer.material.GetTextureScale(textureName).x;
-		_renderer.material.SetTextureOffset(textureName, textureOffset + new Vector2(num * speedMultiplier * 0.01f * velocity * x, 0f));
+		float tilingX = _renderer.material.GetTextureScale(textureName).x;
+		_renderer.material.SetTextureOffset(textureName, textureOffset + new Vector2(scaledDeltaTime * speedMultiplier * 0.01f * velocity * tilingX, 0f));
 		previous = trackedTransform.position;
 	}
 }
