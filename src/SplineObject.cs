@@ -44,25 +44,25 @@ public class SplineObject : MonoBehaviour, IPlayModeBehaviour, IEditModeBehaviou
 	{
 		add
 		{
-			SplinePositionChangedEventHandler splinePositionChangedEventHandler = splinePositionChanged;
-			SplinePositionChangedEventHandler splinePositionChangedEventHandler2;
+			SplinePositionChangedEventHandler current = splinePositionChanged;
+			SplinePositionChangedEventHandler expected;
 			do
 			{
-				splinePositionChangedEventHandler2 = splinePositionChangedEventHandler;
-				splinePositionChangedEventHandler = System.Threading.Interlocked.CompareExchange(ref splinePositionChanged, splinePositionChangedEventHandler2 + value, splinePositionChangedEventHandler);
+				expected = current;
+				current = System.Threading.Interlocked.CompareExchange(ref splinePositionChanged, expected + value, current);
 			}
-			while (splinePositionChangedEventHandler != splinePositionChangedEventHandler2);
+			while (current != expected);
 		}
 		remove
 		{
-			SplinePositionChangedEventHandler splinePositionChangedEventHandler = splinePositionChanged;
-			SplinePositionChangedEventHandler splinePositionChangedEventHandler2;
+			SplinePositionChangedEventHandler current = splinePositionChanged;
+			SplinePositionChangedEventHandler expected;
 			do
 			{
-				splinePositionChangedEventHandler2 = splinePositionChangedEventHandler;
-				splinePositionChangedEventHandler = System.Threading.Interlocked.CompareExchange(ref splinePositionChanged, splinePositionChangedEventHandler2 - value, splinePositionChangedEventHandler);
+				expected = current;
+				current = System.Threading.Interlocked.CompareExchange(ref splinePositionChanged, expected - value, current);
 			}
-			while (splinePositionChangedEventHandler != splinePositionChangedEventHandler2);
+			while (current != expected);
 		}
 	}
 
@@ -155,10 +155,10 @@ public class SplineObject : MonoBehaviour, IPlayModeBehaviour, IEditModeBehaviou
 	/// </summary>
 	public virtual void PlayMode_Link()
 	{
-		SplineNode component = GetComponent<SplineNode>();
-		if (component != null)
+		SplineNode ownNode = GetComponent<SplineNode>();
+		if (ownNode != null)
 		{
-			relativeToNode = component;
+			relativeToNode = ownNode;
 		}
 		// Snaps the stored spline position to the node, so sorting and offset lookups agree with
 		// where the node sits.
