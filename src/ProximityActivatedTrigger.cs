@@ -17,33 +17,33 @@ public class ProximityActivatedTrigger : MonoBehaviour
 	private void Update()
 	{
 		float nearestDistanceCharacterWithFire = this.GetNearestDistanceCharacterWithFire();
-		bool flag = nearestDistanceCharacterWithFire < this.radius;
+		bool fireIsNear = nearestDistanceCharacterWithFire < this.radius;
 		// The XOR flips the meaning: with blockedByProximity set, volumes block while fire is
 		// near; otherwise they block while it is absent.
-		this.SetBlocked(!MathUtils.XOR(flag, this.blockedByProximity));
+		this.SetBlocked(!MathUtils.XOR(fireIsNear, this.blockedByProximity));
 	}
 
 	private void SetBlocked(bool blocked)
 	{
-		foreach (SceneGatedVolume.GatedVolume gatedVolume in this.gatedVolume.gatedVolumes)
+		foreach (SceneGatedVolume.GatedVolume volume in this.gatedVolume.gatedVolumes)
 		{
-			gatedVolume.isBlocking = blocked;
+			volume.isBlocking = blocked;
 		}
 	}
 
 	private float GetNearestDistanceCharacterWithFire()
 	{
-		float num = float.MaxValue;
+		float nearestSqr = float.MaxValue;
 		foreach (Lantern lantern in this.lanterns)
 		{
 			if (!(lantern == null) && lantern.IsLit())
 			{
-				float num2 = (lantern.transform.position - base.transform.position).sqrMagnitude;
+				float sqrDistance = (lantern.transform.position - base.transform.position).sqrMagnitude;
 				// Sources at or beyond radius are discarded, so with none near the result stays
 				// over radius and counts as absent.
-				if (num2 < this.radiusSq && num2 < num)
+				if (sqrDistance < this.radiusSq && sqrDistance < nearestSqr)
 				{
-					num = num2;
+					nearestSqr = sqrDistance;
 				}
 			}
 		}
@@ -51,14 +51,14 @@ public class ProximityActivatedTrigger : MonoBehaviour
 		{
 			if (!(interactiveIgnitable == null) && interactiveIgnitable.IsLit())
 			{
-				float num3 = (interactiveIgnitable.transform.position - base.transform.position).sqrMagnitude;
-				if (num3 < this.radiusSq && num3 < num)
+				float sqrDistance = (interactiveIgnitable.transform.position - base.transform.position).sqrMagnitude;
+				if (sqrDistance < this.radiusSq && sqrDistance < nearestSqr)
 				{
-					num = num3;
+					nearestSqr = sqrDistance;
 				}
 			}
 		}
-		return Mathf.Sqrt(num);
+		return Mathf.Sqrt(nearestSqr);
 	}
 
 	public float radiusSq
