@@ -40,8 +40,8 @@ public class temp_ScaleNearCharacterWithFire : MonoBehaviour
 		}
 		if (distance < this.outerRadius)
 		{
-			float b = this.outerRadius - this.hiddenRadius;
-			float t = Mathf.Clamp01((distance - this.hiddenRadius) / b);
+			float fadeRange = this.outerRadius - this.hiddenRadius;
+			float t = Mathf.Clamp01((distance - this.hiddenRadius) / fadeRange);
 			return Mathf.Lerp(this.hidden, this.defaultScale, t);
 		}
 		return this.defaultScale;
@@ -51,15 +51,15 @@ public class temp_ScaleNearCharacterWithFire : MonoBehaviour
 	{
 		// Fires outside outerRadius are ignored, so with none in range this stays MaxValue and its
 		// root exceeds outerRadius, giving defaultScale.
-		float num = float.MaxValue;
+		float nearestSqr = float.MaxValue;
 		foreach (Lantern lantern in this.lanterns)
 		{
 			if (!(lantern == null) && lantern.IsLit())
 			{
-				float num2 = (lantern.transform.position - base.transform.position).sqrMagnitude;
-				if (num2 < this.outerRadius * this.outerRadius && num2 < num)
+				float sqrDistance = (lantern.transform.position - base.transform.position).sqrMagnitude;
+				if (sqrDistance < this.outerRadius * this.outerRadius && sqrDistance < nearestSqr)
 				{
-					num = num2;
+					nearestSqr = sqrDistance;
 				}
 			}
 		}
@@ -67,14 +67,14 @@ public class temp_ScaleNearCharacterWithFire : MonoBehaviour
 		{
 			if (!(interactiveIgnitable == null) && interactiveIgnitable.IsLit())
 			{
-				float num3 = (interactiveIgnitable.transform.position - base.transform.position).sqrMagnitude;
-				if (num3 < this.outerRadius * this.outerRadius && num3 < num)
+				float sqrDistance = (interactiveIgnitable.transform.position - base.transform.position).sqrMagnitude;
+				if (sqrDistance < this.outerRadius * this.outerRadius && sqrDistance < nearestSqr)
 				{
-					num = num3;
+					nearestSqr = sqrDistance;
 				}
 			}
 		}
-		return Mathf.Sqrt(num);
+		return Mathf.Sqrt(nearestSqr);
 	}
 
 	[DefaultSelf]
