@@ -7,15 +7,14 @@ public class ProximityTriggerActivator : MonoBehaviour
 {
 	private void Update()
 	{
-		bool flag = this.IsPresent();
-		foreach (ProximityTriggerActivator.Activations activations in this.activations)
+		bool present = this.IsPresent();
+		foreach (ProximityTriggerActivator.Activations activation in this.activations)
 		{
-			if (activations.go.activated != null)
+			if (activation.go.activated != null)
 			{
 				// XOR with not-present makes turnOnWhenPresent activate only while tracked objects
 				// are inside, and a false flag does the reverse.
-				bool isActivated = MathUtils.XOR(activations.turnOnWhenPresent, !flag);
-				activations.go.activated.isActivated = isActivated;
+				activation.go.activated.isActivated = MathUtils.XOR(activation.turnOnWhenPresent, !present);
 			}
 		}
 	}
