@@ -42,31 +42,29 @@ public class TransformPhobicVines : MonoBehaviour, IPerParticleColorProvider
 	/// </summary>
 	private float GetDistanceFromPoint(Vector3 worldPos)
 	{
-		float num = float.MaxValue;
+		float nearestSqr = float.MaxValue;
 		foreach (Transform transform in this.transformsToHideFrom)
 		{
-			float a = Vector3.SqrMagnitude(transform.position - worldPos);
-			num = Mathf.Min(num, a);
+			nearestSqr = Mathf.Min(nearestSqr, Vector3.SqrMagnitude(transform.position - worldPos));
 		}
-		return Mathf.Sqrt(num);
+		return Mathf.Sqrt(nearestSqr);
 	}
 
 	public Vector4 GetColor(ParticleSystem particleSystem, ParticleSystem.Particle particle)
 	{
 		// Treats particle positions as local to the system's transform; this uses the serialized
 		// particleSystem rather than the parameter.
-		Vector3 v = this.particleSystem.transform.TransformPoint(particle.position);
-		float distanceFromPoint = this.GetDistanceFromPoint(v);
+		Vector3 worldPos = this.particleSystem.transform.TransformPoint(particle.position);
+		float distanceFromPoint = this.GetDistanceFromPoint(worldPos);
 		// Distance is mapped through gradientLerpRange and clamped, so with the default 1 to 2
 		// anything nearer than 1 samples the gradient start and beyond 2 its end.
 		float t = Mathf.Clamp01(this.gradientLerpRange.GetParam(distanceFromPoint));
-		Vector4 v2 = this.vineData.particleDistanceGradient.Evaluate(t);
+		Vector4 color = this.vineData.particleDistanceGradient.Evaluate(t);
 		// The y channel is overwritten with the negated height parameter of the particle relative
 		// to the system's origin, and it is not clamped.
-		float num = v.y - particleSystem.transform.position.y;
-		float num2 = -this.heightRange.GetParam(num);
-		v2.y = num2;
-		return v2;
+		float height = worldPos.y - particleSystem.transform.position.y;
+		color.y = -this.heightRange.GetParam(height);
+		return color;
 	}
 
 	public void Update()
