@@ -18,11 +18,11 @@ public class RumbleCurve
 	/// </summary>
 	public float GetValueAtTime(float playbackHead)
 	{
-		float num = curve.Evaluate(playbackHead);
+		float value = curve.Evaluate(playbackHead);
 		if (mod != null)
 		{
-			num += mod.GetModifierAtTime(playbackHead);
+			value += mod.GetModifierAtTime(playbackHead);
 		}
-		return num;
+		return value;
 	}
 }

@@ -31,9 +31,9 @@ public class RumbleNoisePlayer
 	{
 		// Taking the absolute difference lets the playback head move backwards and still resample
 		// after noiseInterval.
-		float num = Mathf.Abs(newTime - lastSampleTime);
+		float timeSinceSample = Mathf.Abs(newTime - lastSampleTime);
 		// The first call always samples so that noise is never left at zero on start.
-		if (num >= rumbleNoise.noiseInterval || requiresInitialRandom)
+		if (timeSinceSample >= rumbleNoise.noiseInterval || requiresInitialRandom)
 		{
 			requiresInitialRandom = false;
 			if (rumbleNoise.isPercentageBased)
