@@ -14,20 +14,20 @@ public class PushbackRumble : MonoBehaviour
 
 	private void Update()
 	{
-		float num = 0f;
+		float strength = 0f;
 		// A missing, blocked or unfocused garden input counts as zero strength, so both loops
 		// stop.
-		num = ((GardenInputManager.instance == null || GardenInputManager.instance.IsBlocked() || !GardenInputManager.instance.isFocused) ? 0f : GardenInputManager.GetElasticStrength());
+		strength = ((GardenInputManager.instance == null || GardenInputManager.instance.IsBlocked() || !GardenInputManager.instance.isFocused) ? 0f : GardenInputManager.GetElasticStrength());
 		// The dead zone of MIN_PUSHBACK (0.01) avoids rumbling on tiny residual strength; for
 		// example, -0.3 plays forwards at volume 0.3.
-		if (num <= -0.01f)
+		if (strength <= -0.01f)
 		{
-			PlayForwardsRumble(Mathf.Abs(num));
+			PlayForwardsRumble(Mathf.Abs(strength));
 			StopBackwardsRumble();
 		}
-		else if (num >= 0.01f)
+		else if (strength >= 0.01f)
 		{
-			PlayBackwardsRumble(Mathf.Abs(num));
+			PlayBackwardsRumble(Mathf.Abs(strength));
 			StopForwardsRumble();
 		}
 		else

@@ -36,9 +36,9 @@ public class RumbleFilePlayer
 
 	public bool IsCurrentSampleValid()
 	{
-		float num = Duration();
+		float duration = Duration();
 		// A zero or negative duration makes every sample invalid.
-		if (num > 0f && playbackHead <= num)
+		if (duration > 0f && playbackHead <= duration)
 		{
 			return playbackHead >= 0f;
 		}
