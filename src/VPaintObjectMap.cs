@@ -108,9 +108,9 @@ public class VPaintObjectMap : IEnumerable<VPaintObject>, ISerializationCallback
 		{
 			return false;
 		}
-		ulong num = GUID.GenerateULong();
-		objects.Add(vc, num);
-		lookup.Add(num, vc);
+		ulong id = GUID.GenerateULong();
+		objects.Add(vc, id);
+		lookup.Add(id, vc);
 		return true;
 	}
 
@@ -128,7 +128,7 @@ public class VPaintObjectMap : IEnumerable<VPaintObject>, ISerializationCallback
 
 	public int RemoveAll(Func<VPaintObject, bool> removeFunc)
 	{
-		int num = 0;
+		int removed = 0;
 		IList<VPaintObject> list = objects.Keys.ToList<VPaintObject>();
 		for (int i = 0; i < list.Count; i++)
 		{
@@ -138,10 +138,10 @@ public class VPaintObjectMap : IEnumerable<VPaintObject>, ISerializationCallback
 				ulong key = objects[vpaintObject];
 				lookup.Remove(key);
 				objects.Remove(vpaintObject);
-				num++;
+				removed++;
 			}
 		}
-		return num;
+		return removed;
 	}
 
 	public IEnumerator<VPaintObject> GetEnumerator()
@@ -150,8 +150,7 @@ public class VPaintObjectMap : IEnumerable<VPaintObject>, ISerializationCallback
 		{
 			while (enumerator.MoveNext())
 			{
-				VPaintObject item = enumerator.Current;
-				yield return item;
+				yield return enumerator.Current;
 			}
 		}
 		yield break;
@@ -166,16 +165,16 @@ public class VPaintObjectMap : IEnumerable<VPaintObject>, ISerializationCallback
 	{
 		this.serializedObjects = new VPaintObject[this.objects.Count];
 		this.serializedIDs = new ulong[this.objects.Count];
-		int num = 0;
+		int index = 0;
 		foreach (KeyValuePair<VPaintObject, ulong> keyValuePair in this.objects)
 		{
 			// ReferenceEquals keeps destroyed objects here. The overloaded != null drops them on
 			// load.
 			if (!object.ReferenceEquals(keyValuePair.Key, null))
 			{
-				this.serializedObjects[num] = keyValuePair.Key;
-				this.serializedIDs[num] = keyValuePair.Value;
-				num++;
+				this.serializedObjects[index] = keyValuePair.Key;
+				this.serializedIDs[index] = keyValuePair.Value;
+				index++;
 			}
 		}
 	}
