@@ -74,15 +74,15 @@ public class IntroMusicAndAmbience : MonoBehaviour, ICustomEventReceiver
 		// Controllers are only stopped and emptied if this component loaded them.
 		if (isSoundGroupLoaded)
 		{
-			PlaylistController playlistController = PlaylistController.InstanceByName(MUSIC_PLAYLIST_CONTROLLER_NAME, false);
-			if (playlistController != null)
+			PlaylistController musicController = PlaylistController.InstanceByName(MUSIC_PLAYLIST_CONTROLLER_NAME, false);
+			if (musicController != null)
 			{
 				MasterAudio.StopPlaylist(MUSIC_PLAYLIST_CONTROLLER_NAME);
 				MasterAudio.ChangePlaylistByName(MUSIC_PLAYLIST_CONTROLLER_NAME, "[No Playlist]");
 			}
 
-			PlaylistController playlistController2 = PlaylistController.InstanceByName(AMBIENCE_PLAYLIST_CONTROLLER_NAME, false);
-			if (playlistController2 != null)
+			PlaylistController ambienceController = PlaylistController.InstanceByName(AMBIENCE_PLAYLIST_CONTROLLER_NAME, false);
+			if (ambienceController != null)
 			{
 				MasterAudio.StopPlaylist(AMBIENCE_PLAYLIST_CONTROLLER_NAME);
 				MasterAudio.ChangePlaylistByName(AMBIENCE_PLAYLIST_CONTROLLER_NAME, "[No Playlist]");
@@ -143,14 +143,14 @@ public class IntroMusicAndAmbience : MonoBehaviour, ICustomEventReceiver
 			MasterAudio.FadePlaylistToVolume(MUSIC_PLAYLIST_CONTROLLER_NAME, 1f, 0f);
 			// If the ambience controller already holds the intro playlist, the playing track is
 			// kept, so the selection below does not restart it when it is already on the loop.
-			PlaylistController playlistController = PlaylistController.InstanceByName(AMBIENCE_PLAYLIST_CONTROLLER_NAME, true);
-			if (playlistController.PlaylistName != AMBIENCE_PLAYLIST_NAME)
+			PlaylistController ambienceController = PlaylistController.InstanceByName(AMBIENCE_PLAYLIST_CONTROLLER_NAME, true);
+			if (ambienceController.PlaylistName != AMBIENCE_PLAYLIST_NAME)
 			{
 				MasterAudio.ChangePlaylistByName(AMBIENCE_PLAYLIST_CONTROLLER_NAME, AMBIENCE_PLAYLIST_NAME);
 			}
 			else
 			{
-				currentAmbience = playlistController.GetCurrentTrackName();
+				currentAmbience = ambienceController.GetCurrentTrackName();
 			}
 
 			MasterAudio.FadePlaylistToVolume(AMBIENCE_PLAYLIST_CONTROLLER_NAME, 1f, 0f);
@@ -197,39 +197,39 @@ public class IntroMusicAndAmbience : MonoBehaviour, ICustomEventReceiver
 	{
 		if (isSoundGroupLoaded)
 		{
-			string text = "Intro_Loop";
-			string text2 = "Intro_Loop";
+			string ambienceTrack = "Intro_Loop";
+			string musicTrack = "Intro_Loop";
 			if (inCutscene)
 			{
-				text2 = cutsceneMusicTrack;
+				musicTrack = cutsceneMusicTrack;
 			}
 
-			if (currentAmbience != text)
+			if (currentAmbience != ambienceTrack)
 			{
-				if (!string.IsNullOrEmpty(text))
+				if (!string.IsNullOrEmpty(ambienceTrack))
 				{
-					MasterAudio.TriggerPlaylistClip(AMBIENCE_PLAYLIST_CONTROLLER_NAME, text);
+					MasterAudio.TriggerPlaylistClip(AMBIENCE_PLAYLIST_CONTROLLER_NAME, ambienceTrack);
 				}
 				else
 				{
 					MasterAudio.StopPlaylist(AMBIENCE_PLAYLIST_CONTROLLER_NAME);
 				}
 
-				currentAmbience = text;
+				currentAmbience = ambienceTrack;
 			}
 
-			if (currentMusic != text2)
+			if (currentMusic != musicTrack)
 			{
-				if (!string.IsNullOrEmpty(text2))
+				if (!string.IsNullOrEmpty(musicTrack))
 				{
-					MasterAudio.TriggerPlaylistClip(MUSIC_PLAYLIST_CONTROLLER_NAME, text2);
+					MasterAudio.TriggerPlaylistClip(MUSIC_PLAYLIST_CONTROLLER_NAME, musicTrack);
 				}
 				else
 				{
 					MasterAudio.StopPlaylist(MUSIC_PLAYLIST_CONTROLLER_NAME);
 				}
 
-				currentMusic = text2;
+				currentMusic = musicTrack;
 			}
 		}
 	}
