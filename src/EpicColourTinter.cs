@@ -29,13 +29,12 @@ public class EpicColourTinter : MonoBehaviour
 		// Fixed mode with the same colour at both keys keeps the line one colour along its whole
 		// length.
 		gradient.mode = GradientMode.Fixed;
-		LineRenderer[] array = lineRenderers;
-		foreach (LineRenderer lineRenderer in array)
+		foreach (LineRenderer lineRenderer in lineRenderers)
 		{
 			// Start colour, end colour and gradient are all set so every colour source on the
 			// renderer matches.
-			Color endColor = (lineRenderer.startColor = colour);
-			lineRenderer.endColor = endColor;
+			lineRenderer.startColor = colour;
+			lineRenderer.endColor = colour;
 			lineRenderer.colorGradient = gradient;
 		}
 	}
