@@ -67,11 +67,11 @@ public class GardenMusicAndAmbience : MonoBehaviour, ICustomEventReceiver
             if (_glitchMusicSet == null)
             {
                 _glitchMusicSet = new GardenMusicSet();
-                Act[] array = (Act[])Enum.GetValues(typeof(Act));
-                _glitchMusicSet.actsEnabledIn = new Act[array.Length];
-                for (int i = 0; i < array.Length; i++)
+                Act[] acts = (Act[])Enum.GetValues(typeof(Act));
+                _glitchMusicSet.actsEnabledIn = new Act[acts.Length];
+                for (int i = 0; i < acts.Length; i++)
                 {
-                    _glitchMusicSet.actsEnabledIn[i] = array[i];
+                    _glitchMusicSet.actsEnabledIn[i] = acts[i];
                 }
 
                 _glitchMusicSet.musicTrackName = "Glitch";
