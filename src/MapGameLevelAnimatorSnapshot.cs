@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class MapGameLevelAnimatorSnapshot : MapGameLevelAnimator {
 
-	[SerializeField, AnimatorParamater(AnimatorControllerParameterType.Int, "memorySelected")]
+	[SerializeField, AnimatorParamater(AnimatorControllerParameterType.Int, "LevelsRemaining")]
 	private int intLevelsRemaining;
     public override int LevelsRemaining {
         get {
