@@ -165,7 +165,7 @@ public class MassFromPhysicMaterial : MonoBehaviour
             vol += CalculateTriangleVolume(v1, v2, v3);
         }
 
-        return vol;
+        return Mathf.Abs(vol);
     }
 
     float CalculateTriangleVolume(Vector3 vert1, Vector3 vert2, Vector3 vert3)
@@ -177,11 +177,11 @@ public class MassFromPhysicMaterial : MonoBehaviour
         float v132 = (vert1.x * vert3.y) * vert2.z;
         float v213 = (vert2.x * vert1.y) * vert3.z;
         float v123 = (vert1.x * vert2.y) * vert3.z;
-        // Each triangle contributes the volume of the tetrahedron it forms with the mesh origin,
-        // which is a sixth of the triple product. For example, (1,0,0), (0,1,0), (0,0,1) gives
-        // 1/6.
+        // Each triangle contributes the signed volume of the tetrahedron it forms with the mesh
+        // origin, which is a sixth of the triple product. For example, (1,0,0), (0,1,0), (0,0,1)
+        // gives 1/6.
         vol = (-v321 + v231 + v312 - v132 - v213 + v123) * 0.16666666666666666666666666666667f;
-        return Mathf.Abs(vol);
+        return vol;
     }
 
     float GetVolumeFromBox(BoxCollider box)
@@ -197,7 +197,7 @@ public class MassFromPhysicMaterial : MonoBehaviour
 
     float GetVolumeFromCapsule(CapsuleCollider capsule)
     {
-        return 1.33333333333333333333333333333f * Mathf.PI * capsule.radius * capsule.radius * capsule.radius + 1.0f * Mathf.PI * capsule.radius * capsule.radius * capsule.height;
+        return 1.33333333333333333333333333333f * Mathf.PI * capsule.radius * capsule.radius * capsule.radius + 1.0f * Mathf.PI * capsule.radius * capsule.radius * Mathf.Max(0f, capsule.height - 2f * capsule.radius);
     }
 
     float GetDensity(Collider col)
