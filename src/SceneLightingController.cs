@@ -128,11 +128,13 @@ public class SceneLightingController : SingletonMonoBehaviour<SceneLightingContr
       directionalLight.transform.SetParent(transform, false);
       // Places the new light ten units back along the default angle and aims it at the origin, so
       // its forward direction matches that angle; for example an angle of (0, -1, 0) puts the
-      // light at (0, 10, 0) looking straight down. This dereferences settings, so a light can only
-      // be created once settings are assigned.
-      directionalLight.transform.position = settings.defaultLightAngle * -10f;
-      directionalLight.transform.LookAt(Vector3.zero, Vector3.up);
-      settings.ApplySettings(directionalLight);
+      // light at (0, 10, 0) looking straight down. With no settings assigned yet the light is left
+      // where it is, and settings assigned later only colour it.
+      if (settings != null) {
+        directionalLight.transform.position = settings.defaultLightAngle * -10f;
+        directionalLight.transform.LookAt(Vector3.zero, Vector3.up);
+        settings.ApplySettings(directionalLight);
+      }
     }
   }
 

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -44,6 +46,27 @@ namespace Game.Tests {
             ScrubTo(1.5f);
             Assert.NotEqual(before, boat.position.y);
             Assert.Equal(WorldBouyancyController.instance.materialSettings.GetWaterHeight(boat.parent.position).y, boat.position.y, 3);
+        }
+
+        [Fact]
+        public void AControllerWhoseSettingsComeLaterStartsWithALightAndColoursItWhenTheyCome() {
+            TestGame.Boot(3.5f);   // the start menu is up
+            var lighting = new GameObject("SceneLighting").AddComponent<SceneLightingController>();
+            var log = new StringWriter();
+            var console = Console.Out;
+            try {
+                Console.SetOut(log);
+                TestGame.Run(TestGame.Frame);
+            } finally {
+                Console.SetOut(console);
+            }
+            Assert.DoesNotContain("Exception", log.ToString());
+            Assert.NotNull(lighting.directionalLight);
+
+            var settings = ScriptableObject.CreateInstance<SceneLightingSettings>();
+            settings.lightColour = Color.red;
+            lighting.settings = settings;
+            Assert.Equal(Color.red, lighting.directionalLight.color);
         }
     }
 }
